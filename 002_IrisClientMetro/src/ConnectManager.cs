@@ -1,0 +1,924 @@
+using WelneVio.AnalyticClient;
+using MetroHelpers;
+using System;
+using System.IO;
+using System.Runtime.InteropServices.WindowsRuntime;
+using System.Text;
+using System.Threading;
+using Windows.Foundation;
+using Windows.Networking;
+using Windows.Networking.Sockets;
+using Windows.Security.Cryptography;
+using Windows.Security.Cryptography.Certificates;
+using Windows.Storage;
+using Windows.Storage.Streams;
+using Windows.UI;
+using Windows.UI.Core;
+using Windows.UI.Popups;
+using Windows.UI.StartScreen;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Input;
+using Windows.UI.Xaml.Media.Imaging;
+using Windows.Web.Http;
+using Windows.Web.Http.Filters;
+
+namespace IrisClientMetro
+{
+    public abstract class ConnectManager : BaseConnectManager
+    {
+        #region static data
+        //
+        // network broker implementation
+        //
+        static NetworkBroker m_networkBroker = null;
+
+        //
+        // debug video for bandwidth issue.
+        //
+        static private bool enableDebugVideo = false;
+
+        //
+        // Login/Logoff authentication data.
+        //
+        static protected String spid = "";
+        static protected String spidpw = "";
+
+        static protected String code2SV = "";
+        static protected String authToken = "";
+
+        public enum BackendVerifyStausCode
+        {
+            STATUS_OK = 20200,
+            STATUS_NOT_VERIFIED = 20201,
+            STATUS_NOT_SUPPORTED_2SV = 40401,
+            STATUS_PRODUCT_BANNED = 40402,
+            STATUS_FEATURE_DISABLED = 40403,
+            STATUS_ITEM_NOT_FOUND = 40404,
+            STATUS_WRONG_PASSWORD = 41401,
+            STATUS_ACCOUNT_DISABLED = 41403,
+            STATUS_ACCOUNT_NOT_FOUND = 41404,
+            STATUS_ACCOUNT_NEED_2SV = 41405,
+            STATUS_ACCOUNT_CONFLICT = 41409,
+            STATUS_WRONG_USER_AGENT = 40417, /* User-Agent */ 
+            STATUS_UNPROCESSABLE = 40422,
+            STATUS_DEVICE_NOT_FOUND = 42404,
+        };
+        #endregion
+        public enum ErrorCode
+        {
+            CONNECT_ERROR_NONE = 0,
+            CONNECT_ERROR_CONNECTION_DATA,
+            CONNECT_ERROR_CONNECTION_DATA_HOST,
+            CONNECT_ERROR_CONNECTION_DATA_BUSY,
+            CONNECT_ERROR_CONNECTION_DATA_SOCKET,
+            CONNECT_ERROR_BACKGROUND_WORKER_CREATE,
+            CONNECT_ERROR_BACKGROUND_WORKER_BUSY,
+            CONNECT_ERROR_AUTH_REJECTED,
+            CONNECT_ERROR_AUTH_BUSY,
+            CONNECT_ERROR_CONTROL_NOT_OPEN,
+            CONNECT_ERROR_VIDEO_NOT_OPEN,
+            CONNECT_ERROR_AUDIO_NOT_OPEN,
+            CONNECT_ERROR_LOGIN_BACKEND_FORBIDDEN,
+            CONNECT_ERROR_GET_SERVERLIST_FORBIDDEN,
+            CONNECT_ERROR_BACKEND_GET_RELAY_KEY_FORBIDDEN,
+            CONNECT_ERROR_BACKEND_CREATE_ACCOUNT_FORBIDDEN,
+            CONNECT_ERROR_CONNECTION_NOT_OPEN,
+            CONNECT_ERROR_CONNECTION_HAS_BEEN_OPENED,
+            CONNECT_ERROR_RESET_PASSWORD_FAIL,
+            CONNECT_ERROR_DEBUG,
+            CONNECT_ERROR_SRS_NOT_READY,
+            CONNECT_ERROR_S2C_COMMAND_RECEIVED,
+            CONNECT_ERROR_S2C_POOR_NETWORK,
+            CONNECT_ERROR_GET_FEATURELIST_FORBIDDEN,
+            CONNECT_ERROR_SOCKET_READ,
+            CONNECT_ERROR_SOCKET_WRITE,
+            CONNECT_ERROR_UNKNOW,
+            CONNECT_ERROR_NETWORK_FAILED,
+            CONNECT_ERROR_WRONG_SRS,
+            CONNECT_ERROR_CERT_ERROR,
+            CONNECT_ERROR_UNSUPPORTED_RESOLUTION,
+            CONNECT_ERROR_GET_TEAMLIST_FORBIDDEN,
+            CONNECT_ERROR_REMOTEWAKEUP_FORBIDDEN,
+            CONNECT_ERROR_USER_CANCEL,
+            CONNECT_ERROR_USER_TIMEOUT,
+            CONNECT_ERROR_SHARE_SRS_NOT_READY,
+            CONNECT_ERROR_AUTH_WRONG_OSC,
+            CONNECT_ERROR_AUTH_WRONG_PSC,
+        };
+
+        protected const int SOCKET_TIMEOUT = 15000;    // 15000ms
+        protected const int SOCKET_PROBE_TIMEOUT = 3000;    // 3000ms
+        protected const int SOCKET_VIDEO_TIMEOUT = 8000;    // 8000ms
+        protected const int SOCKET_CONNECT_TIMEOUT = 15000;    // 15000ms
+
+        protected const int LOW_BANDWIDTH_THRESHOLD = 300;    // 300 kBps
+
+        // network setting
+        protected String m_strBEStatusUrl = "http://be-status.example/";
+
+        protected PageRemoteAudio m_Audio = new PageRemoteAudio();
+
+        protected AutoResetEvent m_eventChangeSharpSmoothMode = new AutoResetEvent(false);
+        protected AutoResetEvent m_eventChangeDisplay = new AutoResetEvent(false);
+
+        protected bool m_bAdaptiveBandwidth = false;
+
+        //
+        // Video/Audio Data
+        //
+        protected uint serverVersion = 0;
+        protected uint videoWidth = 0;
+        protected uint videoHeight = 0;
+        protected uint serverType = 0;
+        protected bool enableAVSync = false;
+        protected bool enableCommandChannel = false;
+        protected bool enableDataChannel = false;
+        protected bool enableVideoSyncOverlap = false;
+
+        protected bool enable2SVTrust = false;
+
+        protected uint featOpt = 0;
+
+        protected bool smoothMode = false;
+        protected bool extDisplay = false;
+        protected bool m_SupportWin8Gesture = false;
+        protected bool m_SmoothLogin = false;
+
+        // for video queue management
+        protected uint m_nVideoTS = 0;
+        protected uint m_nAudioTS = 0;
+        protected uint m_nVideoFrameCount = 0;
+        protected static AVMediaStreamSource m_MediaSource = null;
+
+        //
+        // Network Brocker
+        //
+        static protected VideoBridgingBroker m_videoBridgingBroker = new VideoBridgingBroker();
+
+        #region abstract interfaces
+
+        public abstract void ProbeStreamer(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void LoginStreamer(StreamerSecurityCode ssc, String strAddress, int nPort = 0, int nResIdx = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void OpenControlConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendControlMsg(ControlMsg msg, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void CloseControlConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void StartVideoStream(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void StopVideoStream(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void StartAudioStream(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void StopAudioStream(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void OpenReadCommandConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void CloseReadCommandConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void OpenWriteCommandConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void CloseWriteCommandConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendBlendCursorCommandChannelMessage(bool bBlendCursor, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendDisconnectCommandChannelMessage(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendOSKCommandChannelMessage(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendRequestingIconCommandChannelMessage(bool bStart, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void OpenReadDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void CloseReadDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void OpenWriteDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void CloseWriteDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        public abstract void SendDataChannelMessage(FileInfo info, String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        protected abstract void SendABWPingCommandChannelMessage(UInt32 nPing, UInt32 nFrameReceiveTime, UInt32 nBps, UInt32 nFps, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        protected abstract void SendCommandChannelMessage(CommandMsg msg, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
+
+        protected abstract void StandardConnector(NetworkingCmdItem item);
+
+        public void SendFeatureDoAuthCommandChannelMessage(UInt32 nFeature, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 0x00;        // core
+            cmd.msgType = 0x15;         // feature cmd
+            cmd.wparam = 0;             // request auth
+            cmd.lparam = 1;
+            string strFeature = "unknown";
+
+            // Only the annotation feature (0x0E000000) fills the payload. For any other value, the
+            // message is sent with an empty res payload and logged as "unknown".
+            switch (nFeature)
+            {
+                case 0x0E000000u:
+                    {
+                        ST_RES_AUTH msgRes = new ST_RES_AUTH();
+
+                        msgRes.pluginId = 0x00;
+                        // Echoes the host's feature mask OR'd with the annotation bits, so
+                        // FeatureOpt must already have been set by ParseAuthAck.
+                        msgRes.cli_feat_opt = 0x0E000000u | FeatureOpt;
+                        msgRes.cli_feat_must = 0x00000002u;
+                        // Serializes the struct into the command's reserved bytes. cmd.res must be
+                        // large enough for the struct.
+                        msgRes.Read(cmd.res, 0, cmd.res.Length);
+
+                        strFeature = String.Format("annotation,must={0:X8},opt={1:X8}", msgRes.cli_feat_must, msgRes.cli_feat_opt);
+                    }
+                    break;
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, String.Format("Send Do Auth({2}) to {0}:{1}", strAddress, nPort, strFeature));
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void SendFeatureRunCommandChannelMessage(UInt32 nFeature, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 0x00;        // core
+            cmd.msgType = 0x15;         // feature cmd
+            cmd.wparam = 1;             // request run
+            cmd.lparam = 1;
+            string strFeature = "unknown";
+
+            switch (nFeature)
+            {
+                case 0x0E000000u:
+                    {
+                        ST_RES_AUTH msgRes = new ST_RES_AUTH();
+
+                        msgRes.pluginId = 0x00;
+                        msgRes.cli_feat_opt = 0x0E000000u | FeatureOpt;
+                        msgRes.cli_feat_must = 0x00000002u;
+                        msgRes.Read(cmd.res, 0, cmd.res.Length);
+
+                        strFeature = String.Format("annotation,must={0:X8},opt={1:X8}", msgRes.cli_feat_must, msgRes.cli_feat_opt);
+                    }
+                    break;
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, String.Format("Send feature run({2}) to {0}:{1}", strAddress, nPort, strFeature));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void SendFeatureStopCommandChannelMessage(UInt32 nFeature, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 0x00;        // core
+            cmd.msgType = 0x15;         // feature cmd
+            cmd.wparam = 2;             // request stop
+            cmd.lparam = 1;
+            string strFeature = "unknown";
+
+            switch (nFeature)
+            {
+                case 0x0E000000u:
+                    {
+                        ST_RES_AUTH msgRes = new ST_RES_AUTH();
+
+                        msgRes.pluginId = 0x00;
+                        msgRes.cli_feat_opt = 0x0E000000u | FeatureOpt;
+                        msgRes.cli_feat_must = 0x00000002u;
+                        msgRes.Read(cmd.res, 0, cmd.res.Length);
+
+                        strFeature = String.Format("annotation,must={0:X8},opt={1:X8}", msgRes.cli_feat_must, msgRes.cli_feat_opt);
+                    }
+                    break;
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, String.Format("Send feature stop({2}) to {0}:{1}", strAddress, nPort, strFeature));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+        public void AnnotationSendSwitchModeCommandChannelMessage(UInt32 nMode, byte btState, byte btSubMode, byte btToolbar, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0;
+
+            // The mode goes in lparam. State, sub-mode and toolbar are packed into the reserved
+            // bytes.
+            cmd.lparam = nMode;
+            ST_RESANN2_MODE msgRes = new ST_RESANN2_MODE();
+            msgRes.State = btState;
+            msgRes.SubMode = btSubMode;
+            msgRes.ToolBar = btToolbar;
+
+            msgRes.Read(cmd.res, 0, cmd.res.Length);
+
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: switch mode to {2}, state={3},submode={4},toolbar={5}({0}:{1})", strAddress, nPort, nMode, btState, btSubMode, btToolbar));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendDrawTypeCommandChannelMessage(UInt32 nDrawType, ushort nSubType, ushort nSpacing, ushort nSize, Color color, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 1;
+
+            cmd.lparam = nDrawType;
+            ST_RESANN2_DRAWTYPE msgRes = new ST_RESANN2_DRAWTYPE();
+            msgRes.SubType = nSubType;
+            msgRes.Spacing = nSpacing;
+            msgRes.Size = nSize;
+            // The color is stored in A, R, G, B byte order.
+            msgRes.Color[0] = color.A;
+            msgRes.Color[1] = color.R;
+            msgRes.Color[2] = color.G;
+            msgRes.Color[3] = color.B;
+
+            msgRes.Read(cmd.res, 0, cmd.res.Length);
+
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: set draw type to {2}, subtype={3},spacing={4},size={5},color={6:X2},{7:X2},{8:X2},{9:X2}({0}:{1})", strAddress, nPort, nDrawType, nSubType, nSpacing, nSize, color.A, color.R, color.G, color.B));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendRedoUndoCommandChannelMessage(UInt32 nDo, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x11;
+
+            cmd.lparam = nDo;   // 0x01: undo; 0x02: redo;
+            string strDo = "do unknown???";
+            // Values other than 1 or 2 are still sent to the host as they are. Only the log text
+            // marks them as unknown.
+            if (nDo == 0x01)
+            {
+                strDo = "undo";
+            }
+            else if (nDo == 0x02)
+            {
+                strDo = "redo";
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: set {2}({0}:{1})", strAddress, nPort, strDo));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendAutoClearCommandChannelMessage(bool bEnable, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x02;  // auto clear
+
+            cmd.lparam = bEnable ? (uint)1 : 0;   // 0x00: disable; 0x01: enable;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: {2} auto clear({0}:{1})", strAddress, nPort, bEnable ? "enable" : "disable"));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendPageCommandChannelMessage(UInt32 nPage, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x10;
+
+            cmd.lparam = nPage;    // 0x00: page disable; 0x01: page enable; 0x02: page up; 0x03: page down
+            string strPageCmd = "unknown";
+            // Values outside 0 to 3 are still sent as they are.
+            switch (nPage)
+            {
+                case 0x00: strPageCmd = "page disable"; break;
+                case 0x01: strPageCmd = "page enable"; break;
+                case 0x02: strPageCmd = "page up"; break;
+                case 0x03: strPageCmd = "page down"; break;
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: set {2} ({0}:{1})", strAddress, nPort, strPageCmd));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+        public void AnnotationSendSaveResultCommandChannelMessage(UInt32 nMode, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x12;
+            string strSaveResult = "unknown";
+            // Any mode other than 2 is sent as 1, save snapshot.
+            if (nMode == 0x02)
+            {
+                cmd.lparam = 0x02;    // 0x01: save snapshot; 0x02: save gallery
+                strSaveResult = "save gallery";
+            }
+            else
+            {
+                cmd.lparam = 0x01;    // 0x01: save snapshot; 0x02: save gallery
+                strSaveResult = "save snapshot";
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: {2} ({0}:{1})", strAddress, nPort, strSaveResult));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+        public void AnnotationSendRecordingCommandChannelMessage(bool bEnable, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x15;
+
+            cmd.lparam = bEnable ? (uint)1 : 0;    // 0x00: stop; 0x01: start;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: {2} recording({0}:{1})", strAddress, nPort, bEnable ? "enable" : "disable"));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendClearAllCommandChannelMessage(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0x13;
+
+            cmd.lparam = 1;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: erase all({0}:{1})", strAddress, nPort));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendSpotlightPinchCommandChannelMessage(SpotlightPinchAction action, long nDistance, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0xEFFB;
+
+            // If the action is not one of the three cases, lparam keeps the CommandMsg default.
+            switch (action)
+            {
+                case SpotlightPinchAction.Start:    cmd.lparam = 0x00; break;
+                case SpotlightPinchAction.Move:     cmd.lparam = 0x01; break;
+                case SpotlightPinchAction.End:      cmd.lparam = 0x02; break;
+            }
+            // The 8-byte distance is copied in machine byte order, little-endian on Windows, into
+            // the start of res. res must hold at least 8 bytes.
+            byte[] values = BitConverter.GetBytes(nDistance);
+            Array.Copy(values, cmd.res, values.Length);
+
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: spotlight pinch ({0}:{1})", strAddress, nPort));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+
+        public void AnnotationSendFileTransferCommandChannelMessage(FILE_TRANSFER fileTransferParam, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
+        {
+            CommandMsg cmd = new CommandMsg();
+
+            cmd.pluginId = 16;
+            cmd.msgType = 1;
+            cmd.wparam = 0xEFFC;
+
+            // Sends the enum's underlying integer value. A negative value wraps to a large
+            // unsigned number.
+            int nLParam = (int)fileTransferParam;
+            cmd.lparam = (uint)nLParam;
+
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("Whiteboard: file transfer {2}({0}:{1})", strAddress, nPort, fileTransferParam));
+
+            SendCommandChannelMessage(cmd, strAddress, nPort, handler, objParam);
+        }
+        #endregion
+
+        public ConnectManager()
+        {
+            // The broker is static and created once, by the first ConnectManager constructed.
+            // Later instances reuse it. The null check is not locked against concurrent
+            // construction.
+            if (m_networkBroker == null)
+            {
+                m_networkBroker = new NetworkBroker();
+            }
+        }
+
+        public NetworkBroker networkBroker
+        {
+            get
+            {
+                return m_networkBroker;
+            }
+        }
+
+        public String BackendServerAddress
+        {
+            get;
+            private set;
+        }
+
+        public Int32 BackendServerPort
+        {
+            get;
+            private set;
+        }
+
+
+        public AVMediaStreamSource MediaStreamSource
+        {
+            get {
+                return m_MediaSource;
+            }
+        }
+
+        public AutoResetEvent EventChangeSharpSmoothMode
+        {
+            get { return m_eventChangeSharpSmoothMode; }
+        }
+
+        public void ResumeVideo()
+        {
+            // Wakes whatever waits on the smooth-mode event without changing the mode.
+            m_eventChangeSharpSmoothMode.Set();
+        }
+
+        public bool SupportWin8Gesture
+        {
+            get { return m_SupportWin8Gesture; }
+            set
+            {
+                m_SupportWin8Gesture = value;
+            }
+        }
+
+        public bool SmoothLogin
+        {
+            get { return m_SmoothLogin; }
+            set { m_SmoothLogin = value; }
+        }
+        //
+        //	Login/Logoff Authentication
+        //
+        public String SPID
+        {
+            get { return spid; }
+            set
+            {
+                // The value is split on "@@@". The first piece is the account id, and each later
+                // piece is an option. An input with no "@@@" is just the id. A null value throws
+                // at Split.
+                String[] delimiters = {"@@@"};
+                String[] split = value.Split(delimiters, StringSplitOptions.None);
+
+                // Every assignment starts by resetting the debug-video flag and the backend
+                // address, so options from an earlier SPID never persist.
+                enableDebugVideo = false;
+
+                BackendServerAddress = "https://st2.api.example/";
+                BackendServerPort = 443;
+
+                spid = split[0].Trim();
+                // Keeps the full input, options included, while spid holds only the trimmed id.
+                OriginalSPID = value;
+
+                for (var i = 1; i < split.Length; i++)
+                {
+                    var tmpUnit = split[i].Trim();
+                    // Option comparisons ignore case. "dvmtest" also turns on the static
+                    // debug-video logging used by LogVideo.
+                    if (tmpUnit.ToUpperInvariant() == "DVMTEST")
+                    {
+                        enableDebugVideo = true;
+                    }
+                    else if (tmpUnit.ToUpperInvariant().IndexOf("HTTP") == 0)
+                    {
+                        // like https://host:port
+                        int dotIndex = tmpUnit.IndexOf(':', 7);
+                        if (dotIndex != -1)        // with port
+                        {
+                            // The address is cut before the port, so the QA comparison below still
+                            // matches when a port was given.
+                            BackendServerAddress = tmpUnit.Substring(0, dotIndex);
+                            try
+                            {
+                                BackendServerPort = Convert.ToInt32(tmpUnit.Substring(dotIndex + 1));
+                            }
+                            catch (Exception)
+                            {
+                                // use default port 
+                                if (tmpUnit.ToUpperInvariant().IndexOf("HTTPS://") == 0)
+                                {
+                                    BackendServerPort = 443;
+                                }
+                                else
+                                {
+                                    BackendServerPort = 80; // http
+                                }
+                            }
+                        }
+                        else
+                        {
+                            //No port, use default
+                            BackendServerAddress = tmpUnit;
+                            if (tmpUnit.ToUpperInvariant().IndexOf("HTTPS://") == 0)
+                            {
+                                BackendServerPort = 443;
+                            }
+                            else
+                            {
+                                BackendServerPort = 80; // http
+                            }
+                        }
+
+                        // The comparison is exact after upper-casing. A trailing slash or a port
+                        // in the address does not match, and the production status URL is used
+                        // instead.
+                        if (BackendServerAddress.ToUpperInvariant() == "HTTPS://BE-QA.API.EXAMPLE")
+                        {
+                            m_strBEStatusUrl = "http://be-status-qa.example/";
+                        }
+                        else
+                        {
+                            m_strBEStatusUrl = "http://be-status.example/";
+                        }
+                    }
+                }
+            }
+        }
+        public String OriginalSPID
+        {
+            get;
+            private set;
+        }
+
+        public String SPIDPW
+        {
+            get { return spidpw; }
+            set
+            {
+                spidpw = value;
+            }
+        }
+
+        public String AUTHTOKEN
+        {
+            get { return authToken; }
+            set { authToken = value; }
+        }
+
+        public String CODE2SV
+        {
+            get { return code2SV; }
+            set
+            {
+                code2SV = value;
+            }
+        }
+
+        public bool Enable2SVTrust
+        {
+            get { return enable2SVTrust; }
+            set { enable2SVTrust = value; }
+        }
+
+
+        //
+        //	Video/Audio
+        //
+        public UInt32 ServerVersion { get { return serverVersion; } }
+        public UInt32 VideoWidth { get { return videoWidth; } }
+        public UInt32 VideoHeight { get { return videoHeight; } }
+        public UInt32 ServerType { get { return serverType; } }
+        public bool EnableAVSync { get { return enableAVSync; } }
+        public bool EnableCommandChannel { get { return enableCommandChannel; } }
+        public bool EnableDataChannel { get { return enableDataChannel; } }
+        public bool EnableVideoSyncOverlap { get { return enableVideoSyncOverlap; } }
+
+        public bool SmoothMode
+        {
+            get
+            {
+                return smoothMode;
+            }
+            set
+            {
+                // The event is signaled only on a real change, so setting the same value again
+                // does not wake the video loop. The event is set before the field changes, so a
+                // waiter that wakes at once may still read the old value.
+                if (smoothMode != value)
+                {
+                    m_eventChangeSharpSmoothMode.Set();
+                    smoothMode = value;
+                }
+            }
+        }
+
+        public bool ExtendedDisplay
+        {
+            get
+            {
+                return extDisplay;
+            }
+            set
+            {
+                // Same pattern as SmoothMode, applied to the display-change event.
+                if (extDisplay != value)
+                {
+                    m_eventChangeDisplay.Set();
+                    extDisplay = value;
+                }
+            }
+        }
+
+        public UInt32 FeatureOpt
+        {
+            get { return featOpt; }
+            protected set
+            {
+                featOpt = value;
+            }
+        }
+
+        public bool EnableDebugVideo
+        {
+            get { return enableDebugVideo; }
+        }
+
+        public bool EnableAdaptiveBandwidth
+        {
+            get { return m_bAdaptiveBandwidth; }
+            set { m_bAdaptiveBandwidth = value; }
+        }
+
+        protected int ParseAuthAck(LITE_AUTH_ACK msg)
+        {
+            int ret = 0;
+            // Clears all state from the previous session before parsing, so no flag carries over
+            // from an earlier host.
+            ResetStatus();
+
+            // Builds the version as four bytes from two 16-bit halves: the two bytes of
+            // serv_ver_ms go to the top two bytes and the two bytes of serv_ver_ls go to the low
+            // two. The shifts look mismatched, but the masks keep only one byte each. Example:
+            // ms=0x0102, ls=0x0304 gives 0x01020304. Any other field layout is lost.
+            serverVersion = (((UInt32)msg.serv_ver_ms << 8) & 0xFF000000) |
+                            (((UInt32)msg.serv_ver_ms << 16) & 0x00FF0000) |
+                            (((UInt32)msg.serv_ver_ls >> 8) & 0x0000FF00) |
+                            ((UInt32)msg.serv_ver_ls & 0x000000FF);
+            // Only accept==0 fills in resolution and feature flags. On a refusal the ResetStatus
+            // values stay in place, so width, height and every channel flag read as zero or false
+            // after a failed login.
+            if (msg.accept == 0)
+            {
+                // serv_res packs the width in the high 16 bits and the height in the low 16 bits.
+                // Example: 0x07800438 gives 1920x1080.
+                videoWidth = ((UInt32)msg.serv_res & 0xFFFF0000) >> 16;
+                videoHeight = msg.serv_res & 0x0000FFFF;
+
+                // m_MediaSource is static and is never assigned here. It must be created before
+                // the login reply is parsed, or this line throws.
+                m_MediaSource.SetVideoFormat((int)videoWidth, (int)videoHeight);
+
+
+                // The raw feature mask is kept whole so the feature-auth messages can echo it
+                // back. Only the bits tested below turn into flags: 0x0002 AV sync, 0x0010 command
+                // channel, 0x0020 data channel, 0x0100 video sync overlap.
+                FeatureOpt = msg.serv_feat;
+                if ((msg.serv_feat & 0x0002) != 0)
+                {
+                    enableAVSync = true;
+                }
+                else
+                {
+                    enableAVSync = false;
+                }
+                if ((msg.serv_feat & 0x0010) != 0)
+                {
+                    enableCommandChannel = true;
+                }
+                else
+                {
+                    enableCommandChannel = false;
+                }
+                if ((msg.serv_feat & 0x0020) != 0)
+                {
+                    enableDataChannel = true;
+                }
+                else
+                {
+                    enableDataChannel = false;
+                }
+                if ((msg.serv_feat & 0x0100) != 0)
+                {
+                    enableVideoSyncOverlap = true;
+                }
+                else
+                {
+                    enableVideoSyncOverlap = false;
+                }
+
+                ret = 0;
+            }
+            else
+            {
+                // Maps the host's refusal code to an ErrorCode value by number:
+                // 1→AUTH_REJECTED(7), 2→AUTH_BUSY(8), 9→UNSUPPORTED_RESOLUTION(33),
+                // 10→REMOTEWAKEUP_FORBIDDEN(34), 12→USER_TIMEOUT(36), 13→SHARE_SRS_NOT_READY(37).
+                // Any other nonzero code falls through and returns 0 (CONNECT_ERROR_NONE), the
+                // same value a success returns. The numbers depend on the enum order, so
+                // reordering ErrorCode changes this mapping.
+                switch (msg.accept)
+                {
+                    case 1:
+                        ret = 7;
+                        break;
+                    case 10:
+                        ret = 34;
+                        break;
+                    case 12:
+                        ret = 36;
+                        break;
+                    case 13:
+                        ret = 37;
+                        break;
+                    case 2:
+                        ret = 8;
+                        break;
+                    case 9:
+                        ret = 33;
+                        break;
+                }
+            }
+
+            return ret;
+        }
+
+        /// <summary>
+        /// Runs at the start of every ParseAuthAck. Overrides should call base so the shared fields
+        /// are still cleared.
+        /// </summary>
+        protected virtual void ResetStatus()
+        {
+            serverVersion = 0;
+            videoWidth = 0;
+            videoHeight = 0;
+            serverType = 0;
+            enableAVSync = false;
+            enableCommandChannel = false;
+            enableDataChannel = false;
+            enableVideoSyncOverlap = false;
+            
+
+            smoothMode = false;
+            extDisplay = false;
+            m_SupportWin8Gesture = false;
+
+            // Expects the App instance and its root settings to exist when a login reply is
+            // parsed.
+            App app = App.GetAppInstance();
+
+            Settings.SettingItem item = app.RootSettingItem;
+
+            // If the setting is missing, m_bAdaptiveBandwidth keeps its current value. Any stored
+            // value other than the exact string "False", including a non-string, turns adaptive
+            // bandwidth on.
+            Settings.SettingItem adaptiveBandwidthItem = item.Find("AdaptiveBandwidth");
+            if (adaptiveBandwidthItem != null)
+            {
+                if (adaptiveBandwidthItem.Value as String == "False")
+                {
+                    m_bAdaptiveBandwidth = false;
+                }
+                else
+                {
+                    m_bAdaptiveBandwidth = true;
+                }
+            }
+
+        }
+
+        protected void LogVideo(LogManager.LogLevel level, String strMsg)
+        {
+            if (EnableDebugVideo)
+            {
+                // Logs only when the debug-video option was given in the SPID.
+                App.logManager.Log(this, level, strMsg);
+            }
+        }
+    };
+}

@@ -1,0 +1,19 @@
+using Windows.ApplicationModel.Activation;
+using Windows.UI.Xaml;
+
+namespace IrisClientMetro
+{
+    /// <summary>
+    /// Override of the application Main.
+    /// Runs the app.
+    /// </summary>
+    public static class Program
+    {
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks", " 4.0.0.0")]
+        private static void Main(string[] args)
+        {
+            Application.Start((p) => new App());
+        }
+    }
+}

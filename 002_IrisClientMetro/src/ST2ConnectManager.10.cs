@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Windows.Storage.Streams;
+using Windows.System.Threading;
+using Windows.UI.Core;
+using IrisAudioWinRT;
+using libceltWinRT;
+using MetroHelpers;
+
+namespace IrisClientMetro
+{
+    public class SingleStreamConnectionData : CommonConnectionData
+    {
+        CommunicatingCompletedHandler[] m_cchCompletedHandler;  // send callback
+        uint m_nChannelMask;    // Opened channels
+        int m_nAccess;      // lock 0=unlock 1=lock
+
+        public IPPortParam<string> ippParam;
+        ConcurrentQueue<byte[]>[] m_queueStreamBuffer;  // received package queue
+
+        /// <summary>
+        /// Completion handlers, one per stream channel
+        /// </summary>
+        public CommunicatingCompletedHandler[] ComplatedHandlers
+        {
+            get { return m_cchCompletedHandler; }
+        }
+
+        /// <summary>
+        /// Opened channels
+        /// </summary>
+        public uint StreamMask
+        {
+            get { return m_nChannelMask; }
+        }
+
+        /// <summary>
+        /// Initialize instance variables with connection parameter and netwrok stream.
+        /// </summary>
+        /// <param name="item">Connection parameters for request</param>
+        /// <param name="param">Connection instance for requesting</param>
+        public SingleStreamConnectionData(NetworkingCmdItem item, IPPortParam<string> param, Windows.Networking.Sockets.StreamSocket s)
+            : base(item, s)
+        {
+            ippParam = param;
+            // One queue and one handler slot per TLVTAG value; TLVTagToIndex must return indexes
+            // below this count.
+            int sCount = Enum.GetValues(typeof(TLVTAG)).Length;
+            m_queueStreamBuffer = new ConcurrentQueue<byte[]>[sCount];
+
+            for (int i = 0; i < sCount; ++i)
+            {
+                m_queueStreamBuffer[i] = new ConcurrentQueue<byte[]>();
+            }
+
+            m_cchCompletedHandler = new CommunicatingCompletedHandler[sCount];
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            // The handlers are cleared after base disposal, so ComplatedHandlers returns null
+            // afterwards.
+            m_cchCompletedHandler = null;
+        }
+
+        /// <summary>
+        /// Stream channel covert to index
+        /// </summary>
+        /// <param name="tag">Stream channel</param>
+        /// <returns>Index value. -1 stands for wrong tag</returns>
+        public int TLVTagToIndex(TLVTAG tag)
+        {
+            int index = -1;
+
+            switch (tag)
+            {
+                case TLVTAG.TLV_NONE:
+                    {
+                        index = 0;
+                    }
+                    break;
+                case TLVTAG.TLV_IRISMSG:
+                    {
+                        index = 1;
+                    }
+                    break;
+                case TLVTAG.TLV_CONTROL:
+                    {
+                        index = 2;
+                    }
+                    break;
+                case TLVTAG.TLV_VIDEO1:
+                    {
+                        index = 3;
+                    }
+                    break;
+                case TLVTAG.TLV_VIDEO2:
+                    {
+                        index = 4;
+                    }
+                    break;
+                case TLVTAG.TLV_AUDIO:
+                    {
+                        index = 5;
+                    }
+                    break;
+                case TLVTAG.TLV_CMD_C2S:
+                    {
+                        index = 6;
+                    }
+                    break;
+                case TLVTAG.TLV_CMD_S2C:
+                    {
+                        index = 7;
+                    }
+                    break;
+                case TLVTAG.TLV_DATA_C2S:
+                    {
+                        index = 8;
+                    }
+                    break;
+                case TLVTAG.TLV_DATA_S2C:
+                    {
+                        index = 9;
+                    }
+                    break;
+                default: break;
+            }
+
+            return index;
+        }
+
+        /// <summary>
+        /// Read data cache
+        /// </summary>
+        /// <param name="tag">Stream channel</param>
+        /// <returns>Payload cache</returns>
+        public ConcurrentQueue<byte[]> GetStreamBuffer(TLVTAG tag)
+        {
+            int index = TLVTagToIndex(tag);
+
+            // An unknown tag yields null, so callers must check before using the queue.
+            if (index < 0)
+            {
+                return null;
+            }
+
+            return m_queueStreamBuffer[index];
+        }
+
+        /// <summary>
+        /// Set channel to "opened"
+        /// </summary>
+        /// <param name="tag">Stream channel</param>
+        /// <returns>m_nChannelMask</returns>
+        public uint MaskStream(TLVTAG tag)
+        {
+            // A try-lock rather than a wait: if another thread holds the flag, the mask is left
+            // unchanged and the current mask is returned, so a concurrent call can be silently
+            // skipped.
+            if (Interlocked.Exchange(ref m_nAccess, 1) == 0)
+            {
+                int index = TLVTagToIndex(tag);
+
+                if (index >= 0)
+                {
+                    // Index n sets bit n of a 32-bit mask, e.g. TLV_AUDIO at index 5 sets 0x20;
+                    // indexes must stay below 32.
+                    m_nChannelMask |= (1U << index);
+                }
+
+                Interlocked.Exchange(ref m_nAccess, 0);
+            }
+
+            return m_nChannelMask;
+        }
+
+        /// <summary>
+        /// Set channel to "closed"
+        /// </summary>
+        /// <param name="tag">Stream channel</param>
+        /// <returns>m_nChannelMask</returns>
+        public uint UnmaskStream(TLVTAG tag)
+        {
+            // Same try-lock as MaskStream; a contended call returns without clearing the bit.
+            if (Interlocked.Exchange(ref m_nAccess, 1) == 0)
+            {
+                int index = TLVTagToIndex(tag);
+
+                if (index >= 0)
+                {
+                    m_nChannelMask &= ~(1U << index);
+                }
+
+                Interlocked.Exchange(ref m_nAccess, 0);
+            }
+
+            return m_nChannelMask;
+        }
+
+        /// <summary>
+        /// Check whether channel is "opened"
+        /// </summary>
+        /// <param name="tag">Stream channel</param>
+        /// <returns>true if the channel is opened</returns>
+        public bool IsStreamOpened(TLVTAG tag)
+        {
+            int index = TLVTagToIndex(tag);
+
+            // Reads the mask without taking the flag, so the result can lag behind a concurrent
+            // change.
+            return index >= 0 && (m_nChannelMask & (1U << index)) != 0;
+        }
+    }
+
+    /// <summary>
+    /// Implements basic behaviors of normal Single Stream connection.
+    /// </summary>
+    public partial class ST2ConnectManager : ConnectManager
+    {
+        async Task<int> ReadData(DataPacket packet, SingleStreamConnectionData data)
+        {
+            bool bChange = false;
+            int nChanged = 0;
+            if (packet.fmt != 129)
+            {
+                // Packet 1 carries only the file info; every later packet needs that info, so
+                // pieces arriving before it are dropped.
+                if (packet.indexpkt == 1)
+                {
+                    if (packet.UnpackFileInfo(out m_dataFileInfo) == 0)
+                    {
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("FileInfo: {0}, size {1} ", m_dataFileInfo.name, m_dataFileInfo.size));
+                    }
+                }
+                else if (packet.indexpkt <= packet.totalpkt && m_dataFileInfo != null)
+                {
+                    if (packet.indexpkt == 2)
+                    {
+                        // The payload after the 24-byte header starts with a 64-byte file-transfer
+                        // header, so this is the content length; e.g. length 1000 gives 1000 - 24
+                        // - 64 = 912 bytes of content.
+                        int length = packet.length - 24 - 64;
+
+                        // The buffer must hold the 64-byte header plus the content, otherwise the
+                        // copy below would run past the end of packet.data.
+                        if (packet.data != null && length >= 0 && packet.data.Length - 64 >= length)
+                        {
+                            m_dataFileInfo.fileTransferHdr.Write(packet.data, 0, 64);
+                            byte[] buf = new byte[length];
+
+                            Array.Copy(packet.data, 64, buf, 0, buf.Length);
+
+                            // These two wparam values keep the received file in memory instead of
+                            // storage; the header must be written first so wparam is read from
+                            // this packet.
+                            if (m_dataFileInfo.fileTransferHdr.wparam == 255 || m_dataFileInfo.fileTransferHdr.wparam == 253)
+                            {
+                                m_dataFileInfo.FileType = FileInfo.StorageType.stInMemory;
+                            }
+
+                            // A minutes, seconds and milliseconds suffix keeps repeated transfers
+                            // of the same name from landing on one file.
+                            m_dataFileInfo.name += DateTime.Now.ToString(".mmssfff");
+                            m_dataFileInfo.CreateFile("data");
+                            // Bytes taken by the extra info at the start of the content are
+                            // skipped when writing, so only the file body is stored.
+                            int skip = m_dataFileInfo.ExtractExtraInfo(buf);
+
+                            await m_dataFileInfo.WriteContent(buf, skip);
+                        }
+                    }
+                    else
+                    {
+                        if (packet.indexpkt <= packet.totalpkt)
+                        {
+                            // Later packets hold no 64-byte header, so only the 24-byte packet
+                            // header is subtracted.
+                            int length = packet.length - 24;
+
+                            if (length > 0 && packet.data != null && length <= packet.data.Length)
+                            {
+                                byte[] buf = new byte[length];
+
+                                Array.Copy(packet.data, 0, buf, 0, buf.Length);
+                                await m_dataFileInfo.AppendContent(buf);
+                            }
+                        }
+                    }
+
+                    // The last piece marks the file complete; a file of a single packet never
+                    // reaches this check because packet 1 takes the branch above.
+                    if (packet.indexpkt == packet.totalpkt)
+                    {
+                        bChange = true;
+                    }
+                }
+
+                if (bChange)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Data Channel: '{0}' ready. {1} bytes.", m_dataFileInfo.name, m_dataFileInfo.size));
+
+                    // The received packet object itself is reused as the confirmation, so its
+                    // fields are overwritten here and the original values are lost.
+                    DataPacket outPacket = packet;
+                    outPacket.fmt = 128;
+                    outPacket.trans = 65535;
+                    outPacket.length = 24;
+                    outPacket.totalpkt = 1;
+                    outPacket.indexpkt = 1;
+                    outPacket.checksum = outPacket.CheckSum();
+
+                    int writeResult = await SocketWriteDataWrite(data, outPacket);
+
+                    InvokeHandler(data, TLVTAG.TLV_DATA_S2C, 0, m_dataFileInfo);
+                }
+            }
+
+            return nChanged;
+        }
+
+        async void PacketDistribute(SingleStreamConnectionData data, NetworkingCmdItem item)
+        {
+            int nErr = 0;
+            IPPortParam<string> param = item.CommandData as IPPortParam<string>;
+            StreamerInfo streamer = param.objData as StreamerInfo;
+
+            if (streamer == null)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Streamer information is null");
+
+                nErr = 1;
+            }
+            else if (streamer.fileInfo == null)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Data message is null");
+
+                nErr = 1;
+            }
+            else
+            {
+                int length = 0;
+                DataPacket packet = null;
+
+                // Only wparam 253 is sent; any other type is reported to the interface as error 1.
+                switch (streamer.fileInfo.fileTransferHdr.wparam)
+                {
+                    case 253:
+                        {
+                            packet = await streamer.fileInfo.PackNext();
+                            length = packet.Length;
+
+                            // While pieces remain, the next send is queued before this one is
+                            // written, so the file goes out one packet per command.
+                            if (packet.indexpkt < packet.totalpkt)
+                            {
+                                SendDataChannelMessage(streamer.fileInfo, false, param.address, param.nPort, item.completedHandler, streamer.key);
+                            }
+                        }
+                        break;
+                    default:
+                        {
+                            nErr = 1;
+
+                            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING,
+                                string.Format("Unknown data type {0}, {1}:{2}",
+                                streamer.fileInfo.fileTransferHdr.wparam,
+                                data.ippParam.address, data.ippParam.nPort));
+                        }
+                        break;
+                }
+
+                if (packet != null)
+                {
+                    int result = await SocketWriteDataWrite(data, packet);
+
+                    // The write is counted as complete only when 4 bytes beyond the packet length
+                    // were written and this was the final piece; only then is success reported.
+                    if (result == (4 + packet.Length) && packet.indexpkt == packet.totalpkt)
+                    {
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL,
+                            string.Format("{0} has been sent to streamer key {3}, IP:Port({1}:{2})",
+                            streamer.fileInfo == null ? "some file " : streamer.fileInfo.name,
+                            data.ippParam.address, data.ippParam.nPort, streamer.key));
+
+                        // A fresh connection data object carrying only the command item is passed
+                        // for the success report.
+                        InvokeUIThreadHandler(new SingleStreamConnectionData(item, null, null), 0);
+                    }
+                }
+            }
+
+            // Failures are reported with a new object built from the command item and no socket.
+            if (nErr != 0)
+            {
+                InvokeUIThreadHandler(new CommonConnectionData(data.cmdItem, null), nErr);
+            }
+        }
+
+        /// <summary>
+        /// Returns 0 when either argument is null; otherwise the result of SingleStreamSend.
+        /// </summary>
+        async Task<int> SendDataPacket(SingleStreamConnectionData ssData, DataPacket packet)
+        {
+            int result = 0;
+
+            if (ssData != null && packet != null)
+            {
+                // Every data packet is sent as a fixed 1460-byte buffer, whatever the packet
+                // length.
+                byte[] buffer = new byte[1460];
+
+                packet.Read(buffer, 0, buffer.Length);
+                result = await SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_DATA_C2S, ssData);
+
+                LogManager.LogLevel level = LogManager.LogLevel.LOG_LEVEL_NORMAL;
+                App.logManager.Log(this, level,
+                    string.Format("Write data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, to {0}:{1}",
+                    ssData.ippParam.address, ssData.ippParam.nPort,
+                    packet.pluginId, packet.indexpkt, packet.totalpkt, packet.length,
+                    packet.trans, packet.fmt, packet.timestamp));
+            }
+
+            return result;
+        }
+    }
+}

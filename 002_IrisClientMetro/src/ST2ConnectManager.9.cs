@@ -1,0 +1,381 @@
+namespace IrisClientMetro
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Windows.Networking;
+    using Windows.Networking.Sockets;
+    using Windows.Storage.Streams;
+    using Windows.UI.Core;
+
+    public partial class ST2ConnectManager : ConnectManager
+    {
+        private async Task<string> ReadResponseAsync(DataReader read, int length)
+        {
+            await Task.Delay(1000);
+            string response = "";
+            uint loaded = await read.LoadAsync((uint)length);
+            response = read.ReadString(loaded);
+            if (!response.Equals(""))
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("response =  {0}", response));
+            }
+            return response;
+        }
+
+        private async void SocketReadAuth(SingleStreamConnectionData data)
+        {
+            int result = 0;
+            if (data.dataReader == null)
+            {
+                data.dataReader = new DataReader(data.socket.InputStream);
+            }
+            Task<TLVHeader> typelengthcheck = null;
+            try
+            {
+                typelengthcheck = TLVHeader.StreamRead(data.dataReader);
+                typelengthcheck.Wait(0x3a98);
+                if (typelengthcheck.Status == TaskStatus.WaitingForActivation)
+                {
+                    result = 0x18;
+                }
+            }
+            catch (Exception exception)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SocketReadAuth: TLVHeader.StreamRead timeout, type={0}, HResult:{1:x8}, {2}", new object[] { exception.GetType().ToString(), exception.HResult, exception.Message }));
+                result = 0x18;
+            }
+            if (result == 0)
+            {
+                TLVHeader header = typelengthcheck.Result;
+                if (header == null)
+                {
+                    result = 0x18;
+                }
+                else if ((header.tag < 0x20) || (header.tag >= 40))
+                {
+                    result = 0x18;
+                }
+                else
+                {
+                    uint length = await data.dataReader.LoadAsync((uint)header.len);
+                    if (length != header.len)
+                    {
+                        result = 0x18;
+                    }
+                    else
+                    {
+                        byte[] buffer = new byte[length];
+                        data.dataReader.ReadBytes(buffer);
+                        HDR hdr = new HDR();
+                        hdr.Write(buffer, 0, (int)length);
+                        if (hdr.type == 14)
+                        {
+                            CoreDispatcher dispatcher = BaseConnectManager.coreDispatcher;
+                            await dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(this.OnAuthHeaderReceived));
+                            LITE_AUTH_ACK authAck = new LITE_AUTH_ACK();
+                            data.irisMsg = authAck;
+                            authAck.Write(buffer, 0, (int)length);
+                            result = this.ParseAuthAck(authAck);
+                            if ((result == 0x24) || (result == 0x25))
+                            {
+                                StreamerInfo objData = data.ippParam.objData as StreamerInfo;
+                                if (objData != null)
+                                {
+                                    string address = data.ippParam.address;
+                                    long nPort = data.ippParam.nPort;
+                                    ulong streamId = this.GenConnectDataKey(address, nPort, objData.key);
+                                    this.ReleaseConnectionDataDirectly(streamId, null);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            result = 0x18;
+                        }
+                    }
+                }
+            }
+            this.InvokeHandler(data, TLVTAG.TLV_NONE, result, null);
+            if (result == 0)
+            {
+                this.StartSingleStreamReceive(data);
+            }
+            else
+            {
+                if (ConnectManager.m_MediaSource != null)
+                {
+                    ConnectManager.m_MediaSource.Dispose();
+                    ConnectManager.m_MediaSource = null;
+                }
+            }
+        }
+
+        private async void SendVideoToken(NetworkingCmdItem item, bool bIsInitial)
+        {
+            int num;
+            IPPortParam<string> commandData = item.CommandData as IPPortParam<string>;
+            if (commandData != null)
+            {
+                StreamerInfo objData = commandData.objData as StreamerInfo;
+                if (objData != null)
+                {
+                    ulong streamId = this.GenConnectDataKey(commandData.address, (long) commandData.nPort, objData.key);
+                    CommonConnectionData obj2 = null;
+                    this.m_nVideoFrameCount++;
+                    if (this.m_nVideoFrameCount == 20)
+                    {
+                        this.m_eventChangeSharpSmoothMode.Set();
+                    }
+                    if (this.RetrieveConnectionDataDirectly(streamId, out obj2))
+                    {
+                        uint token;
+                        byte[] buffer;
+                        SingleStreamConnectionData data = obj2 as SingleStreamConnectionData;
+                        token = 0;
+                        if (this.m_eventChangeSharpSmoothMode.WaitOne(1))
+                        {
+                            if (this.smoothMode)
+                            {
+                                token = 0x12345612;
+                            }
+                            else
+                            {
+                                token = 0x12345611;
+                            }
+                        }
+                        else if (this.m_eventChangeDisplay.WaitOne(1))
+                        {
+                            token = 0x12345622;
+                        }
+                        else if (bIsInitial)
+                        {
+                            token = 0x12345601;
+                        }
+                        else
+                        {
+                            token = 0x12345600;
+                        }
+                        buffer = BitConverter.GetBytes(token);
+                        this.SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_VIDEO1, data);
+                        num = 0;
+                        this.LogVideo(LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Video token sent, ip:port={0}:{1}, token={2:x}", commandData.address, commandData.nPort, token));
+                    }
+                    else
+                    {
+                        num = 1;
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("write video token failed, ip:port={0}:{1},", commandData.address, commandData.nPort));
+                    }
+                }
+                else
+                {
+                    num = 1;
+                }
+            }
+            else
+            {
+                num = 1;
+            }
+            if (num != 0)
+            {
+                this.InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket) null), num);
+            }
+        }
+
+        private async void ProcessVideoStream(object objData)
+        {
+            SingleStreamConnectionData data = objData as SingleStreamConnectionData;
+            if (data != null)
+            {
+                ConcurrentQueue<byte[]> streamBuffer = data.GetStreamBuffer(TLVTAG.TLV_VIDEO1);
+                if (streamBuffer != null)
+                {
+                    byte[] item = null;
+                    byte[] pkt = null;
+                    int offset = 0;
+                    do
+                    {
+                        if (!streamBuffer.TryDequeue(out item))
+                        {
+                            break;
+                        }
+                        if ((item.Length == 4) && (offset == 0))
+                        {
+                            this.VideoFrameLength = BitConverter.ToUInt32(item, 0) + 4;
+                            if (this.EnableAVSync)
+                            {
+                                this.VideoFrameLength += 4;
+                            }
+                            pkt = new byte[this.VideoFrameLength];
+                            Array.Copy(item, pkt, item.Length);
+                        }
+                        else if (pkt != null)
+                        {
+                            if ((offset + item.Length) > this.VideoFrameLength)
+                            {
+                                Array.Copy(item, 0, pkt, offset, (int) this.VideoFrameLength - offset);
+                            }
+                            else
+                            {
+                                Array.Copy(item, 0, pkt, offset, item.Length);
+                            }
+                        }
+                        offset += item.Length;
+                        item = null;
+                    }
+                    while (offset < this.VideoFrameLength);
+                    if (pkt != null)
+                    {
+                        if (this.EnableAVSync)
+                        {
+                            byte[] timestamp = new byte[4];
+                            Array.Copy(pkt, 4, timestamp, 0, 4);
+                            this.m_nVideoTS = BitConverter.ToUInt32(timestamp, 0);
+                            timestamp = null;
+                        }
+                        if (this.m_nFirstFrameStreamerTS == 0)
+                        {
+                            this.m_nFirstFrameStreamerTS = this.m_nVideoTS;
+                        }
+                        this.m_nVideoTS -= this.m_nFirstFrameStreamerTS;
+                        if (ConnectManager.m_MediaSource != null)
+                        {
+                            ConnectManager.m_MediaSource.PushVideoData(pkt, this.m_nVideoTS, 0UL);
+                        }
+                        else
+                        {
+                            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Can not push video data to media source. It has been closed.", new object[0]));
+                        }
+                    }
+                }
+            }
+        }
+
+        private async Task<string> GetRelayFQDN(string strIP)
+        {
+            string domainName = "";
+            string relayDomain = "";
+            if (IRISUtil.IsPatternFQDN(strIP))
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Address {0} is already a FQDN.", strIP));
+                return strIP;
+            }
+            App app = App.GetAppInstance();
+            Settings.SettingItem rootSetting = app.RootSettingItem;
+            Settings.SettingItem domainSetting = rootSetting.Find("DefaultRelayDomain");
+            EndpointPair endpoint = null;
+            if (domainSetting != null)
+            {
+                relayDomain = domainSetting.Value as string;
+            }
+            if (relayDomain != "")
+            {
+                if (relayDomain == "cnrelay.vendor.example")
+                {
+                    domainName = strIP.Replace('.', '-') + "." + relayDomain;
+                }
+                else
+                {
+                    domainName = "ec2-" + strIP.Replace('.', '-') + "." + relayDomain;
+                }
+                try
+                {
+                    IReadOnlyList<EndpointPair> endpointPairs = await DatagramSocket.GetEndpointPairsAsync(new HostName(domainName), "0");
+                    endpoint = endpointPairs[0];
+                    if ((endpoint != null) && (endpoint.RemoteHostName.DisplayName != strIP))
+                    {
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("IP reverse lookup error: IP {0} is not {1} in fact.", strIP, domainName));
+                        endpoint = null;
+                    }
+                }
+                catch (Exception exception)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("GetDomainName error, type={0}, HResult:{1:x8}, {2}", new object[] { exception.GetType().ToString(), exception.HResult, exception.Message }));
+                }
+            }
+            if (endpoint == null)
+            {
+                for (int i = 0; i < this.RELAY_DOMAIN_COUNT; i++)
+                {
+                    if (this.m_DomainStrList[i] == "cnrelay.vendor.example")
+                    {
+                        domainName = strIP.Replace('.', '-') + "." + this.m_DomainStrList[i];
+                    }
+                    else
+                    {
+                        domainName = "ec2-" + strIP.Replace('.', '-') + "." + this.m_DomainStrList[i];
+                    }
+                    try
+                    {
+                        IReadOnlyList<EndpointPair> endpointPairs = await DatagramSocket.GetEndpointPairsAsync(new HostName(domainName), "0");
+                        endpoint = endpointPairs[0];
+                        if ((endpoint != null) && (endpoint.RemoteHostName.DisplayName != strIP))
+                        {
+                            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("IP reverse lookup error: IP {0} is not {1} in fact. Try the next.", strIP, domainName));
+                            endpoint = null;
+                            continue;
+                        }
+                        domainSetting.Value = this.m_DomainStrList[i];
+                        await app.SaveSettingFile(app.RootSettingItem);
+                        break;
+                    }
+                    catch (Exception exception)
+                    {
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("GetDomainName error, type={0}, HResult:{1:x8}, {2}", new object[] { exception.GetType().ToString(), exception.HResult, exception.Message }));
+                    }
+                }
+            }
+            if ((endpoint != null) && (strIP == endpoint.RemoteHostName.DisplayName))
+            {
+                return domainName;
+            }
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("FATAL GetDomainName error: Can't get the FQDN of relay, IP={0}", strIP));
+            return strIP;
+        }
+
+        private async void ProcessDataStream(NetworkingCmdItem item, object objData)
+        {
+            SingleStreamConnectionData data = objData as SingleStreamConnectionData;
+            if (data == null)
+            {
+                return;
+            }
+            ConcurrentQueue<byte[]> dataBuffer = data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C);
+            if ((dataBuffer == null) || (dataBuffer.Count == 0))
+            {
+                return;
+            }
+            byte[] peekA = null;
+            IPPortParam<string> ippParam = item.CommandData as IPPortParam<string>;
+            while (dataBuffer.TryDequeue(out peekA))
+            {
+                if ((this.m_offset + peekA.Length) > this.m_buffer.Length)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Data msg exceeds buffer size {0}, dropped, offset {1}, chunk {2}", this.m_buffer.Length, this.m_offset, peekA.Length));
+                    this.m_offset = 0;
+                    continue;
+                }
+                if (this.m_offset == 0)
+                {
+                    this.m_peekPacket.Write(peekA, 0, peekA.Length);
+                }
+                Array.Copy(peekA, 0, this.m_buffer, this.m_offset, peekA.Length);
+                this.m_offset += peekA.Length;
+                if (this.m_offset < this.m_peekPacket.length)
+                {
+                    continue;
+                }
+                DataPacket peekpkt = new DataPacket();
+                peekpkt.Write(this.m_buffer, 0, (int) this.m_peekPacket.length);
+                this.m_offset = 0;
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Read data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, from {0}:{1}", new object[] { (ippParam == null) ? "x.x.x.x" : ippParam.address, (ippParam == null) ? 0 : ippParam.nPort, peekpkt.pluginId, peekpkt.indexpkt, peekpkt.totalpkt, peekpkt.length, peekpkt.trans, peekpkt.fmt, peekpkt.timestamp }));
+                if (peekpkt.length == 0)
+                {
+                    continue;
+                }
+                await this.ProcessData(peekpkt, item, data);
+            }
+        }
+    }
+}
