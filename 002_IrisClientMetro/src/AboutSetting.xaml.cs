@@ -98,7 +98,7 @@ namespace IrisClientMetro
             }
             else
             {
-                PanelAAP.Visibility = Visibility.Collapsed;
+                PanelAAP.Visibility = Visibility.Visible;
             }
         }
         

@@ -118,7 +118,7 @@ namespace IrisClientMetro
                 return;
             
             _contentLoaded = true;
-            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///GUI/AccountSetting.xaml"), global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///src/AccountSetting.xaml"), global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
  
             GridAccountMain = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridAccountMain");
             PanelAccountMain = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelAccountMain");

@@ -627,8 +627,8 @@ namespace IrisClientMetro
                         imgPath = "/Images/AnnoToolBarRes/Shapes/rectangle_";
                         break;
                     case ToolType.LINE:
-                        // A line with any LineType other than NONE gets the arrow icon.
-                        if (app.RemoteSessionData.AnnotationInfo.Line == LineType.NONE)
+                        // A line with any LineType other than SOLID gets the arrow icon.
+                        if (app.RemoteSessionData.AnnotationInfo.Line == LineType.SOLID)
                             imgPath = "/Images/AnnoToolBarRes/Shapes/line_";
                         else
                             imgPath = "/Images/AnnoToolBarRes/Shapes/line_arrow_";

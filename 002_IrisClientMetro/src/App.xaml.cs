@@ -1,6 +1,4 @@
-using CelticHaze;
 using IrisClientMetro.IrisCommon;
-using IrisCommon;
 using MetroHelpers;
 using System;
 using System.Collections.Generic;
@@ -351,8 +349,7 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// The early return leaves the loop at the first match outside group 0, so later matches
-        /// are not removed and the empty-list warning is not refreshed.
+        /// Removes every match of the IP in group 0, then refreshes the empty-list warning.
         /// </summary>
         public static void ServerIsOffline(string IP)
         {
@@ -371,7 +368,7 @@ namespace IrisClientMetro
                     int nGroup = indexArray[i].Collection;
                     if (nGroup != 0)
                     {
-                        return;
+                        continue;
                     }
                     _serverData.RemoveServer(indexArray[i]);
                 }
@@ -644,8 +641,8 @@ namespace IrisClientMetro
 
 
         /// <summary>
-        /// OnInitApp starts async work without awaiting it. Settings and logManager may still be
-        /// unset when OnLaunched runs.
+        /// OnInitApp starts the async init (settings, analytics); OnLaunched awaits it before the
+        /// first page reads the settings.
         /// </summary>
         public App()
         {
@@ -667,7 +664,7 @@ namespace IrisClientMetro
         /// <summary>
         /// Only logs the exception and does not mark it handled.
         /// </summary>
-        void Application_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        void Application_UnhandledException(object sender, Windows.UI.Xaml.UnhandledExceptionEventArgs e)
         {
             if (e.Exception != null)
             {
@@ -686,7 +683,7 @@ namespace IrisClientMetro
         /// 例如專門啟動某個檔案時，會使用其他進入點。
         /// </summary>
         /// <param name="args">起始啟動要求及處理序的相關資訊。</param>
-        protected override void OnLaunched(LaunchActivatedEventArgs args)
+        protected override async void OnLaunched(LaunchActivatedEventArgs args)
         {
             // The connect managers start before the first page loads, so discovery can fill the
             // list during login.
@@ -723,6 +720,7 @@ namespace IrisClientMetro
             Window.Current.SizeChanged += OnWindowSizeChanged;
 
             // The first page is login, and it receives the group collection it will later show.
+            await m_initTask;
             m_AppFrame.Navigate(typeof(PageLogin), _serverData.ItemGroups);
             m_PageServerList = m_AppFrame.Content as PageServerList;
 
@@ -766,9 +764,11 @@ namespace IrisClientMetro
             this.StartConnectManager();
         }
 
+        Task<bool> m_initTask;
+
         void OnInitApp()
         {
-            OnInitAppAsync();
+            m_initTask = OnInitAppAsync();
         }
 
         /// <summary>
@@ -895,8 +895,8 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// m_ServerTarget is the server being connected to. m_CurrentServerTarget is updated only
-        /// on the non-direct navigation path.
+        /// m_ServerTarget is the server being connected to. m_CurrentServerTarget is the one the
+        /// remote page was last opened for.
         /// </summary>
         static ServerData.ServerDataItem m_ServerTarget;
         static ServerData.ServerDataItem m_CurrentServerTarget;
@@ -906,8 +906,14 @@ namespace IrisClientMetro
             return m_CurrentServerTarget;
         }
 
-        public void Goto(Type t)
+        public async void Goto(Type t)
         {
+            // The server list fills in with the per-server settings of the signed-in account, so
+            // that account's file is read (or created) before the list page fetches the servers.
+            if (t == typeof(PageServerList))
+            {
+                await PrepareUserInfoFile(GetConnectManager(CONNECT_TYPE.ctRelay).SPID);
+            }
             m_AppFrame.Navigate(t, _serverData.ItemGroups);
         }
 
@@ -948,7 +954,7 @@ namespace IrisClientMetro
         /// A null sdi falls back to m_ServerTarget. Relay servers first ask the service for a fresh
         /// relay address, port and key, then log in.
         /// </summary>
-        public void LogingStreamer(ServerData.ServerDataItem sdi, StreamerSecurityCode ssc)
+        public void LogingStreamer(ServerData.ServerDataItem sdi, StreamerSecurityCode ssc = null)
         {
             App appCurrent = App.GetAppInstance();
 
@@ -1126,6 +1132,7 @@ namespace IrisClientMetro
 
                 // record remote OS
                 appCurrent.RemoteSessionData.StreamerOS = m_ServerTarget.PlatformOS;
+                m_CurrentServerTarget = m_ServerTarget;
 
                 if (m_ServerTarget.ConnectType == CONNECT_TYPE.ctDirect)
                 {
@@ -1148,7 +1155,6 @@ namespace IrisClientMetro
                         p = new IPPortParam<string>(m_ServerTarget.IP, m_ServerTarget.ControlPort, m_ServerTarget.Key);
                     }
 
-                    m_CurrentServerTarget = m_ServerTarget;
                     m_AppFrame.Navigate(typeof(PageRemote), p);
                 }
             }
@@ -1436,6 +1442,19 @@ namespace IrisClientMetro
         public void SetShowSplashScreen(bool bShow)
         {
             m_bShowSplashScreen = bShow;
+        }
+
+        public void SetFullScreenMode(bool bFullScreen)
+        {
+            ApplicationView view = ApplicationView.GetForCurrentView();
+            if (bFullScreen)
+            {
+                view.TryEnterFullScreenMode();
+            }
+            else
+            {
+                view.ExitFullScreenMode();
+            }
         }
 
         /// <summary>

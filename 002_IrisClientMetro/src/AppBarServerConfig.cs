@@ -334,11 +334,10 @@ namespace IrisClientMetro
         private void PopupEdit(object sender, RoutedEventArgs e)
 		{
 			// 編集ポップアップを開く。
-			// ポップアップの幅は312
 			m_PopupCtrl.VerticalOffset = 0;
-			// 312 is the popup's width, so this puts it flush with the right edge of the window.
+			// The settings view's border width puts the popup flush with the right edge of the window.
 			Rect rcBounds = Window.Current.Bounds;
-			m_PopupCtrl.HorizontalOffset = rcBounds.Width - 312;
+			m_PopupCtrl.HorizontalOffset = rcBounds.Width - m_PopupEdit.BorderWidth;
 			m_PopupCtrl.HorizontalAlignment = HorizontalAlignment.Right;
 
 			// 表示系の初期化

@@ -153,8 +153,8 @@ namespace IrisClientMetro
             m_FrameWidth = nWidth;
             m_FrameHeight = nHeight;
 
-            m_VideoProps.Height = (UInt32)m_FrameWidth;
-            m_VideoProps.Width = (UInt32)m_FrameHeight;
+            m_VideoProps.Height = (UInt32)m_FrameHeight;
+            m_VideoProps.Width = (UInt32)m_FrameWidth;
             m_VideoProps.Subtype = "H264";
             m_VideoProps.ProfileId = H264ProfileIds.Baseline;
             m_VideoProps.Bitrate = 5000;

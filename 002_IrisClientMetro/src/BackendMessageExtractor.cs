@@ -441,7 +441,7 @@ namespace IrisClientMetro
                     PushValue.version = JsonObjectGetNamedString(server, "version", "");
                     // os and capability are set again from extra_info when that object is present.
                     PushValue.os = (int)JsonObjectGetNamedNumber(server, "os", 5 /*OS_SERVER*/);
-                    PushValue.capability = (uint)JsonObjectGetNamedNumber(server, "capaility", 0);
+                    PushValue.capability = (uint)JsonObjectGetNamedNumber(server, "capability", 0);
                     PushValue.isOnLine = server.GetNamedBoolean("online", false);
                     if (share) {
                         PushValue.s_spid = JsonObjectGetNamedString(server, "spid", "");
@@ -522,12 +522,11 @@ namespace IrisClientMetro
                     // Extra Information
                     JsonObject extra = JsonObjectGetNamedObject(server, "extra_info");
                     if (extra != null) {
-                        // When extra_info exists, it overrides the top-level values, and a key
-                        // missing from it resets the value to its default: os 7 at the top level
-                        // with no os in extra_info ends as 5.
-                        PushValue.os = (int)JsonObjectGetNamedNumber(extra, "os", 5/*OS_SERVER*/);
+                        // When extra_info exists, its values override the top-level ones; a key
+                        // missing from it keeps the top-level value.
+                        PushValue.os = (int)JsonObjectGetNamedNumber(extra, "os", PushValue.os);
                         PushValue.force_auth = (int)JsonObjectGetNamedNumber(extra, "force_auth", 0);
-                        PushValue.capability = (uint)JsonObjectGetNamedNumber(extra, "capability", 0);
+                        PushValue.capability = (uint)JsonObjectGetNamedNumber(extra, "capability", PushValue.capability);
                     }
 
                     streamerList.Add(PushValue);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using IrisCommunication;
 using System.Collections.Concurrent;
 using Windows.Foundation;
 using Windows.System.Threading;
@@ -106,7 +105,7 @@ namespace IrisClientMetro
             // clears a failed reference before calling Start().
             if (threadPoolWorkItem == null)
             {
-                threadPoolWorkItem = ThreadPool.RunAsync(new WorkItemHandler(Run), WorkItemPriority.Normal);
+                threadPoolWorkItem = Windows.System.Threading.ThreadPool.RunAsync(new WorkItemHandler(Run), WorkItemPriority.Normal);
                 threadPoolWorkItem.Completed = new AsyncActionCompletedHandler(RunCompleted);
             }
             

@@ -4,11 +4,9 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Controls;
 using IrisClientMetro.Common;
 using IrisClientMetro.Annotation;
-using IrisClientMetro.RemoteDesktop;
 
 using Windows.UI;
 using Windows.UI.Xaml.Media.Imaging;
-using IrisClientMetro.Drawer;
 
 namespace IrisClientMetro
 {

@@ -172,6 +172,12 @@ namespace IrisClientMetro
 
     public class CommandMsg : CommandMsgHdr
     {
+        // wparam of CMD_DESKTOP_TYPE_CLIENT_DISCONNECT.
+        public enum DISCONNECTREASON
+        {
+            DISCONNECT_DISCONNECT
+        }
+
         /// <summary>
         /// Body size after the 4-byte header: wparam 4 + lparam 4 + res 52 = 60.
         /// </summary>

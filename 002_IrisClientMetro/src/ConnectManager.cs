@@ -1,4 +1,3 @@
-using WelneVio.AnalyticClient;
 using MetroHelpers;
 using System;
 using System.IO;
@@ -839,9 +838,8 @@ namespace IrisClientMetro
                 // Maps the host's refusal code to an ErrorCode value by number:
                 // 1→AUTH_REJECTED(7), 2→AUTH_BUSY(8), 9→UNSUPPORTED_RESOLUTION(33),
                 // 10→REMOTEWAKEUP_FORBIDDEN(34), 12→USER_TIMEOUT(36), 13→SHARE_SRS_NOT_READY(37).
-                // Any other nonzero code falls through and returns 0 (CONNECT_ERROR_NONE), the
-                // same value a success returns. The numbers depend on the enum order, so
-                // reordering ErrorCode changes this mapping.
+                // Any other nonzero code is a refusal too and gives AUTH_REJECTED(7). The numbers
+                // depend on the enum order, so reordering ErrorCode changes this mapping.
                 switch (msg.accept)
                 {
                     case 1:
@@ -861,6 +859,9 @@ namespace IrisClientMetro
                         break;
                     case 9:
                         ret = 33;
+                        break;
+                    default:
+                        ret = 7;
                         break;
                 }
             }
@@ -910,6 +911,38 @@ namespace IrisClientMetro
                 }
             }
 
+        }
+
+        /// <summary>
+        /// Writes one message on the shared socket as a TLV frame: the 4-byte header with the
+        /// channel tag and the payload length, then the first nSize bytes of btBuffer. Returns the
+        /// number of bytes written, header included, or -1 when the frame did not go out whole.
+        /// </summary>
+        protected async System.Threading.Tasks.Task<int> SingleStreamSend(byte[] btBuffer, int nSize, TLVTAG type, SingleStreamConnectionData data)
+        {
+            if (data == null || btBuffer == null)
+            {
+                return -1;
+            }
+            byte[] frame = SingleStreamFrame(btBuffer, nSize, type);
+            uint nWritten = await data.SocketWrite(frame, frame.Length);
+            if (nWritten != frame.Length)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, String.Format("SingleStreamSend({0}): {1} of {2} bytes written", type, nWritten, frame.Length));
+                return -1;
+            }
+            return (int)nWritten;
+        }
+
+        internal static byte[] SingleStreamFrame(byte[] btBuffer, int nSize, TLVTAG type)
+        {
+            TLVHeader hdr = new TLVHeader();
+            hdr.tag = (byte)type;
+            hdr.len = (ushort)nSize;
+            byte[] frame = new byte[TLVHeader.SIZE + nSize];
+            hdr.Read(frame, 0, TLVHeader.SIZE);
+            Array.Copy(btBuffer, 0, frame, TLVHeader.SIZE, nSize);
+            return frame;
         }
 
         protected void LogVideo(LogManager.LogLevel level, String strMsg)

@@ -4,7 +4,6 @@ namespace IrisClientMetro
     using System.IO;
     using System.Runtime.CompilerServices;
     using MetroHelpers;
-    using IrisAudio;
     using Windows.Storage.Streams;
     using Windows.Networking.Sockets;
     using Windows.Networking;

@@ -11,6 +11,17 @@ namespace IrisClientMetro
     /// </summary>
     public class DataPacket : DataMsgHdr
     {
+        // fmt of a file sent by the client (IRIS.DataChannel.FMT_CLIENT_REQUEST).
+        public enum DataMsgType
+        {
+            DATA_MSG_FILE = IRIS.DataChannel.FMT_CLIENT_REQUEST
+        }
+
+        public enum TransferType
+        {
+            TransMode_Cancel
+        }
+
         // Public Data
         public const int SIZE = 1436;
         public Byte[] data;

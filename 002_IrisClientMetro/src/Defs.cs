@@ -39,7 +39,8 @@ namespace IrisClientMetro
     {
         ctDirect,		// direct connect
         ctRelay,		// relay connection
-        ctST2Direct	//st2 direct
+        ctST2Direct,	//st2 direct
+        ctReversal
     }
     public enum CONNECTINGSTATUS
     {
@@ -82,7 +83,12 @@ namespace IrisClientMetro
         cctRemoteWakeUP,
         cctGetTeamList,
         cctGetServiceInfo,
-        cctGetSRSServiceToken
+        cctGetSRSServiceToken,
+        cctVideoData,
+        cctCmdData,
+        cctReadData,
+        cctConnectVideoServer,
+        cctRelay
     }
 
     public enum RelayRequest
@@ -148,5 +154,138 @@ namespace IrisClientMetro
         OK,
         OKCancel,
         TryAgainCancel
+    }
+
+    /// <summary>
+    /// Results the connection managers hand to the UI handlers. The numbered ones are the codes
+    /// they pass (15 backend status, 16 connection lost, 18 backend data, 21 a command for the
+    /// open handler, 22 low bandwidth, 27 server unreachable); FAILED, SERVICE_IS_STOPPED and
+    /// NOT_SUPPORTED are compared by their low byte with the plugin result the streamer sends
+    /// (IRIS.ACK_AUTH_IAP_PLUGIN_*).
+    /// </summary>
+    public enum IRIS_ERROR_CODE
+    {
+        IRIS_ERROR_SUCCESS = (int)LibErrorCode.IERR_OK,
+        IRIS_ERROR_TIMEOUT = (int)LibErrorCode.IERR_NET_TIMEOUT,
+        IRIS_ERROR_RSP_STATUS_FAILURE = 15,
+        IRIS_ERROR_DISCONNECTED_FROM_SERVER = 16,
+        IRIS_ERROR_SERVER_DATA_INVALID = 18,
+        IRIS_ERROR_UNEXPECTED_MESSAGE = 21,
+        IRIS_ERROR_POOR_NETWORK = 22,
+        IRIS_ERROR_CONNECT = 27,
+        IRIS_ERROR_FAILED = IRIS.ACK_AUTH_IAP_PLUGIN_REJECT,
+        IRIS_ERROR_SERVICE_IS_STOPPED = IRIS.ACK_AUTH_IAP_PLUGIN_FEAT_NOT_WORK_NOW,
+        IRIS_ERROR_NOT_SUPPORTED = IRIS.ACK_AUTH_IAP_PLUGIN_NOT_REQUIREMENT
+    }
+
+    public enum LibErrorCode
+    {
+        IERR_OK,
+        IERR_FAIL,
+        IERR_NET_TIMEOUT,
+        IERR_NET_READ_SOCKET,
+        IERR_NET_WRITE_SOCKET,
+        IERR_NET_CONNECTION_MISMATCH
+    }
+
+    /// <summary>
+    /// Relay request results: OK, local failures, or the HTTP status of the relay's reply.
+    /// </summary>
+    public static class CommonConstant
+    {
+        public const int OK = 0;
+        public const int ERR_CONNECT_TIMEOUT = 1;
+        public const int ERR_CONNECTION_REFUSED = 2;
+        public const int ERR_INVALID_PARAMETER = 3;
+        public const int ERR_INVALID_COMMAND = 4;
+        public const int ERR_RECV_ERR = 5;
+        public const int ERR_BAD_REQUEST = 400;
+        public const int ERR_FORBIDDEN = 403;
+        public const int ERR_NOT_FOUND = 404;
+    }
+
+    public static class CommunicatingCommands
+    {
+        // End of the relay's HTTP-style reply header.
+        public const string PROTOCOL_ENDING = "\r\n\r\n";
+    }
+
+    // Backend request failures; other results are the HTTP status.
+    public enum ErrorMessageCode
+    {
+        ERROR_HTTP_SENDREQUEST = 1,
+        ERROR_RSP_REMOTEWAKEUP,
+        ERROR_RSP_TEAMS,
+        ERROR_BACKEND_NO_RELAYSRC
+    }
+
+    /// <summary>
+    /// Pairing keys a server may force (ServerDataItem.ForceAuth); OTP_KEY is the 1 that
+    /// StreamerInfo.force_auth describes.
+    /// </summary>
+    public enum PAIRING_FLAG
+    {
+        OTP_KEY = 0x01,
+        SMK_KEY = 0x02,
+        RSAPUB_KEY = 0x04
+    }
+
+    // Command plugin ids: the remote desktop and the annotation plugin (IRIS.PLUGIN_ID_*).
+    public enum ANO_COMMAND
+    {
+        ANO_COMMAND_PID_STREAMER = IRIS.PLUGIN_ID_REMOTEDESKTOP,
+        ANO_COMMAND_PID_ANNO = IRIS.PLUGIN_ID_ANNOTATION_IAP
+    }
+
+    public enum Plugin
+    {
+        PLUGIN_ANNOTATION = IRIS.PLUGIN_ID_ANNOTATION_IAP
+    }
+
+    public enum STMR_COMMAND
+    {
+        STMR_COMMAND_BANDWIDTH = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_ABW_SEND_BANDWIDTH
+    }
+
+    // wparam 1 (IRIS.STREAMER_REQ_TYPE_MULTITOUCH) or 0 (user session switch).
+    public enum CLIENT_COMMAND
+    {
+        IRIS_CLIENT_COMMAND_THROTTLE_SERVER = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST
+    }
+
+    // The plugin hot-swap command; its wparam says what happened to the plugin.
+    public enum HOTSWAP_COMMAND
+    {
+        HOTSWAP_COMMAND_REMOTE = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PLUGIN_HOTSWAP,
+        HOTSWAP_AUTH = 0,
+        HOTSWAP_RUN,
+        HOTSWAP_STOP
+    }
+
+    public enum CLIENT_FEATURE : uint
+    {
+        CLIENT_FEATURE_ANNOTATION_MASK = IRIS.FEAT_MUST_PLUGIN
+    }
+
+    public static class MetroPlatform
+    {
+        // The device id reported in the client info.
+        public enum ePlatform
+        {
+            Metro_WIN8 = (int)DEV_TYPE.DEV_TYPE_WINDOWS_METRO
+        }
+    }
+}
+
+namespace IrisCore
+{
+    // Client info items the streamer asks for (IRIS.CLIENT_INFO_*).
+    public enum c2sClientInfo : uint
+    {
+        irisCC2Suuid = IrisClientMetro.IRIS.CLIENT_INFO_UDID,
+        irisCC2SVersion = IrisClientMetro.IRIS.CLIENT_INFO_APPVERSION,
+        irisCC2SDevid = IrisClientMetro.IRIS.CLIENT_INFO_DEVICEID,
+        irisCC2Suseraccount = IrisClientMetro.IRIS.CLIENT_INFO_USERACCOUNT,
+        irisCC2Suseraccount2 = IrisClientMetro.IRIS.CLIENT_INFO_SPID
     }
 }

@@ -42,9 +42,9 @@ namespace IrisClientMetro
         {
             Int32 nRetOffset = nOffset;
             nRetOffset += base.Read(buffer, nOffset, nCount);
-            // The limit is nCount bytes past the end of the base fields. A field that would cross
-            // it stops the loop, so it and every later field are left out.
-            Int32 nPeeledLength = (nRetOffset + nCount);
+            // The limit is nCount bytes from nOffset. A field that would cross it stops the loop,
+            // so it and every later field are left out.
+            Int32 nPeeledLength = (nOffset + nCount);
             byte[] target = null;
             for (Int32 i = 0; i < 4; ++i)
             {
@@ -89,7 +89,7 @@ namespace IrisClientMetro
             base.Write(buffer, nOffset, nCount);
 
             Int32 nPos = nOffset + (Int32)base.Length;
-            Int32 nMaxLen = nPos + nCount;
+            Int32 nMaxLen = nOffset + nCount;
             Int32 nLen = 0;
 
             byte[] temp = null;

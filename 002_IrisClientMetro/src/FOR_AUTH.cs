@@ -40,7 +40,7 @@ namespace IrisClientMetro
         {
             Int32 nRetOffset = nOffset;
             nRetOffset += base.Read(buffer, nOffset, nCount);
-            Int32 nPeeledLength = (nRetOffset + nCount);
+            Int32 nPeeledLength = (nOffset + nCount);
             byte[] target = null;
             for (Int32 i = 0; i < 8; ++i)
             {
@@ -83,8 +83,8 @@ namespace IrisClientMetro
                         break;
                 }
 
-                // Fields that would pass nCount bytes beyond the header are dropped, together with
-                // every field after them.
+                // Fields that would pass nCount bytes from nOffset are dropped, together with every
+                // field after them.
                 if ((nRetOffset + target.Length) > nPeeledLength)
                     break;
                 Array.Copy(target, 0, buffer, nRetOffset, target.Length);
@@ -96,14 +96,14 @@ namespace IrisClientMetro
 
         /// <summary>
         /// Parses the reply fields that follow the header. Each field is taken only if it ends
-        /// within nCount bytes of the header end.
+        /// within nCount bytes of nOffset.
         /// </summary>
         public override void Write(byte[] buffer, Int32 nOffset, Int32 nCount)
         {
             base.Write(buffer, nOffset, nCount);
 
             Int32 nPos = (nOffset + (Int32)base.Length);
-            Int32 nMaxLen = (nPos + nCount);
+            Int32 nMaxLen = (nOffset + nCount);
             Int32 nLen = 0;
             Int32 nEndPos;
 

@@ -36,9 +36,7 @@ namespace IrisClientMetro
         public override void Write(byte[] buffer, int nOffset, int nCount)
         {
             base.Write(buffer, nOffset, nCount);
-            // Copies from buffer index 0, so data receives the header bytes too, not just the
-            // payload after them.
-            Array.Copy(buffer, 0, data, 0, data.Length);
+            Array.Copy(buffer, nOffset + SIZE, data, 0, data.Length);
         }
     }
 }

@@ -11,6 +11,7 @@ using System.Threading;
 
 namespace IrisClientMetro
 {
+#if LEFT_OUT
     public interface IHttpWebClient
     {
         string BaseAddress { get; set; }
@@ -22,6 +23,7 @@ namespace IrisClientMetro
         void Dispose();
 
     }
+#endif
 
 
     public abstract class BaseHttpWebClient : IHttpWebClient, IDisposable

@@ -691,6 +691,9 @@ namespace IrisClientMetro
 
 			/* omnpdata plugin */
 			CMD_OEM_GAMESTOP = 161,
+
+			/* annotation plugin (16): its action messages, the type DrawInfo sends */
+			CMD_DESKTOP_TYPE_ANO_ENDABLE = 1,
 		};
 	}
 }

@@ -65,4 +65,61 @@ namespace IrisClientMetro
         public const uint QUALITY_MASK_USE_SEND_MESSAGE = 0x00010000;
         public const uint QUALITY_MASK_DM_MODE = 0x00020000;
     }
+
+    /// <summary>
+    /// Control message types of the keyboard path; the values are IRISControl's codes (the text
+    /// buffer sends its characters with 64 as well).
+    /// </summary>
+    public static class ControlMessage
+    {
+        public const uint CTRLMSG_TYPE_KEYDOWN = IRISControl.CONTROL_MSG_KEYDOWN;
+        public const uint CTRLMSG_TYPE_KEYUP = IRISControl.CONTROL_MSG_KEYUP;
+        public const uint CTRLMSG_TYPE_IMESTRING = IRISControl.CONTROL_MSG_USER1;
+        public const uint CTRLMSG_TYPE_CTRLALTDEL = IRISControl.CONTROL_MSG_SPECIAL_KEY;
+    }
+
+    public static class KeyMessage
+    {
+        // One UTF-16 code unit.
+        public const int CHAR_UNIT_SIZE = 2;
+    }
+
+    /// <summary>
+    /// Pointer messages emitted by PointerEventHandler and sent on by IRISInputEventHandler; the
+    /// values are IRISControl's codes. A touch contact is sent as MULTITOUCHDOWN both when it
+    /// lands and while it moves (there is no multitouch move code), so MSG_POINTER_MOVE shares
+    /// that value; the trackpad cursor moves as a mouse move.
+    /// </summary>
+    public static class IRISPointerConstants
+    {
+        public const uint MSG_LB_DOWN = IRISControl.CONTROL_MSG_LBUTTONDOWN;
+        public const uint MSG_LB_UP = IRISControl.CONTROL_MSG_LBUTTONUP;
+        public const uint MSG_LB_MOVE = IRISControl.CONTROL_MSG_MOUSEMOVE;
+        public const uint MSG_RB_DOWN = IRISControl.CONTROL_MSG_RBUTTONDOWN;
+        public const uint MSG_RB_UP = IRISControl.CONTROL_MSG_RBUTTONUP;
+        public const uint MSG_MB_DOWN = IRISControl.CONTROL_MSG_MBUTTONDOWN;
+        public const uint MSG_MB_UP = IRISControl.CONTROL_MSG_MBUTTONUP;
+        public const uint MSG_MV_MOVE = IRISControl.CONTROL_MSG_MOUSEMOVE;
+        public const uint MSG_MV_MOUSEWHEEL = IRISControl.CONTROL_MSG_WHEELMOVE;
+        public const uint MSG_POINTER_DOWN = IRISControl.CONTROL_MSG_MULTITOUCHDOWN;
+        public const uint MSG_POINTER_MOVE = IRISControl.CONTROL_MSG_MULTITOUCHDOWN;
+        public const uint MSG_POINTER_UP = IRISControl.CONTROL_MSG_MULTITOUCHUP;
+
+        public static class HSTOUCH_EVENTTYPE
+        {
+            public const uint EVENT_TYPE_KEYDOWN = ControlMessage.CTRLMSG_TYPE_KEYDOWN;
+            public const uint EVENT_TYPE_KEYUP = ControlMessage.CTRLMSG_TYPE_KEYUP;
+        }
+    }
+
+    public static class KeyCodeConversion
+    {
+        // Windows virtual-key codes, as Keymap takes them.
+        public static class VirtualKey
+        {
+            public const ushort c = 67;
+            public const ushort z = 90;
+            public const ushort LWIN = 91;
+        }
+    }
 }

@@ -14,6 +14,7 @@ namespace IrisClientMetro
     public class IRISStreamIO
     {
         private const uint MAX_FILE_SIZE = 16384; // Max size of interal buffer.
+        public const ulong APPEND_FILE_END = UInt64.MaxValue; // File position meaning "at the end".
         private string m_strFile = "temp.dat"; // File name
         private string m_strFolder = "temp"; // Folder the file reside
 

@@ -151,7 +151,7 @@ namespace IrisClientMetro
             new TableEntry(162, Keymap.WinKey.VK_LCONTROL, 29),
             new TableEntry(160, Keymap.WinKey.VK_LSHIFT, 42),
             new TableEntry(164, Keymap.WinKey.VK_LMENU, 56),
-            new TableEntry(91, Keymap.WinKey.VK_LWIN, 344),
+            new TableEntry(91, Keymap.WinKey.VK_LWIN, 347),
             new TableEntry(163, Keymap.WinKey.VK_RCONTROL, 285),
             new TableEntry(161, Keymap.WinKey.VK_RSHIFT, 54),
             new TableEntry(165, Keymap.WinKey.VK_RMENU, 312),

@@ -57,8 +57,8 @@ namespace IrisClientMetro
         {
             get
             {
-                // Length depends on v2, but Read does not. A caller that passes nCount = 76 gets
-                // only the first twelve fields written.
+                // Length depends on v2, but Read does not. A caller that passes nCount = Length
+                // (80) gets the header and only the first twelve fields written.
                 return (v2 ? (base.Length + SIZE_v2) : (base.Length + SIZE));
             }
         }
@@ -71,7 +71,7 @@ namespace IrisClientMetro
         {
             Int32 nRetOffset = nOffset;
             nRetOffset += base.Read(buffer, nOffset, nCount);
-            Int32 nPeeledLength = (nRetOffset + nCount);
+            Int32 nPeeledLength = (nOffset + nCount);
             byte[] target = null;
             for (Int32 i = 0; i < 17; ++i)
             {

@@ -45,7 +45,7 @@ namespace IrisClientMetro
         {
             Int32 nRetOffset = nOffset;
             nRetOffset += base.Read(buffer, nOffset, nCount);
-            Int32 nPeeledLength = (nRetOffset + nCount);
+            Int32 nPeeledLength = (nOffset + nCount);
             byte[] target = null;
             for (Int32 i = 0; i < 10; ++i)
             {
@@ -110,7 +110,7 @@ namespace IrisClientMetro
             base.Write(buffer, nOffset, nCount);
 
             Int32 nPos = (nOffset + (Int32)base.Length);
-            Int32 nMaxLen = (nPos + nCount);
+            Int32 nMaxLen = (nOffset + nCount);
             Int32 nLen = 0;
 
             byte[] temp = null;

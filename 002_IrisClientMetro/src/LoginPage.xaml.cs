@@ -9,7 +9,10 @@ using Windows.Foundation;
 using Windows.Networking.Connectivity;
 using Windows.ApplicationModel.Store;
 using Windows.Storage;
+using Windows.Storage.Streams;
+using Windows.System;
 using Windows.UI;
+using Windows.UI.Text;
 using Windows.UI.ViewManagement;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -157,6 +160,7 @@ namespace IrisClientMetro
             }
         }
         
+#if LEFT_OUT
         /// <summary>
         /// In snapped view, panels switch through a visual state instead of sliding.
         /// </summary>
@@ -170,7 +174,25 @@ namespace IrisClientMetro
                 await linearGradientContent.TranslateTo(UI_PAGES.PAGE_IDX_LOGIN, UI_PAGES.PAGE_IDX_CREATE_ACCOUNT, PageSlider, page_title, page_back_button);
             }
         }
+#endif
+        private async void BtnSlideToPageCreateAccount_Click(object sender, RoutedEventArgs e)
+        {
+            // Only in this mode is the in-app create-account panel used; otherwise signup opens in
+            // the browser.
+            if (App.IsSupportModeP)
+            {
+                this.LeavePage(this.m_CurIndex);
+                this.m_CurIndex = PAGE_IDX_CREATE_ACCOUNT;
+                await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+                this.EnterPage(this.m_CurIndex);
+                return;
+            }
 
+            //for US mode, or s5, create account originally in showing tand c
+            await Launcher.LaunchUriAsync(new Uri("https://my.selrono.example/stb-trial/signup"));
+        }
+
+#if LEFT_OUT
         private async void BtnSlideToPageLogin_Click(object sender, RoutedEventArgs e)
         {
             if(IsSnapped)
@@ -181,6 +203,11 @@ namespace IrisClientMetro
             {
                 await linearGradientContent.TranslateTo(UI_PAGES.PAGE_IDX_CREATE_ACCOUNT, UI_PAGES.PAGE_IDX_LOGIN, PageSlider, page_title, page_back_button);
             }
+        }
+#endif
+        private void BtnSlideToPageLogin_Click(object sender, RoutedEventArgs e)
+        {
+            BackToLoginClick(sender, e);
         }
         /// <summary>
         /// Completion callback for ResetPassword. A zero error code shows the success popup and
@@ -194,9 +221,7 @@ namespace IrisClientMetro
             {
                 GridPopupSendPassword.Visibility = Visibility.Visible;
                 TextSendPasswordResultTitle.Text = App.GetResString("FORGOT_PASSWORD_010");
-                // The description is appended with += rather than assigned, so each further
-                // success adds the text again to whatever the popup already holds.
-                TextSendPasswordResultDesc.Text += App.GetResString("FORGOT_PASSWORD_011"); ;
+                TextSendPasswordResultDesc.Text = App.GetResString("FORGOT_PASSWORD_011"); ;
                 m_bDisallowSnapview = true;
             }
             else if (item != null)
@@ -207,7 +232,7 @@ namespace IrisClientMetro
                 // A message from the server takes priority over local text. Code 18 has its own
                 // resource string, and every other failure falls back to the unreachable-server
                 // text.
-                if (sErrMsg != "")
+                if (!String.IsNullOrEmpty(sErrMsg))
                     TextBlockForgetPwdMsg.Text = sErrMsg;
                 else if (nErrCode == 18)
                     TextBlockForgetPwdMsg.Text = App.GetResString("FORGOT_PASSWORD_008");
@@ -220,6 +245,7 @@ namespace IrisClientMetro
             TxtBoxForgotPwdEmail.IsEnabled = true;
         }
 
+#if LEFT_OUT
         /// <summary>
         /// Closing the reset-password popup lifts the snap block. When a connect manager exists and
         /// its cellular broker is null, the auto-startup setting is rewritten from the local
@@ -239,7 +265,29 @@ namespace IrisClientMetro
                 m_connectManager.SetAutoStartup(pNativeSettingsFile, APP_LOCAL_FILE.FILE_DBSETTING.ToString());
             }
         }
+#endif
+        private async void BtnPopupSendPasswordOK_Click(object sender, RoutedEventArgs e)
+        {
+            // Success is recognised by comparing the popup title with the success resource string.
+            // On success, the recovery email is copied to the login box and the login panel is
+            // shown.
+            if (this.TextSendPasswordResultTitle.Text == App.GetResString("FORGOT_PASSWORD_010"))
+            {
+                this.TxtBoxLoginEmail.Text = this.TxtBoxForgotPwdEmail.Text;
+                this.LeavePage(this.m_CurIndex);
+                this.m_CurIndex = PAGE_IDX_LOGIN;
+                await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+                this.EnterPage(this.m_CurIndex);
+            }
 
+            this.TextSendPasswordResultTitle.Text = "";
+            this.TextSendPasswordResultDesc.Text = "";
+            this.GridPopupSendPassword.Visibility = Visibility.Collapsed;
+            // Snapping is allowed again only after the popup is hidden.
+            this.m_bDisallowSnapview = false;
+        }
+
+#if LEFT_OUT
         /// <summary>
         /// Creates the account directly from the create-account panel. IsHitTestVisible serves as a
         /// busy flag: it is set false while a request is in flight and set back to true by the
@@ -310,7 +358,30 @@ namespace IrisClientMetro
             }
             ((ST2ConnectManager)m_connectManager).CreateAccount(TxtBoxCreateEmail.Text, PasswordBoxCreatePassword.Password, null, CreateAccountHandler, pAccountInfo);
         }
+#endif
+        private async void BtnCreateAccount_Click(object sender, RoutedEventArgs e)
+        {
+            this.ProgressRingCreateAccount.IsActive = true;
 
+            //if no network, we don't show popup, and show error message
+            if (m_connectManager != null && (!m_connectManager.networkBroker.IsNetworkAvailable))
+            {
+                this.TextBlockCreateAccountMsg.Text = App.GetAppInstance().AppResLoader.GetString("CREATE_ACCOUNT_019");
+                this.ImageCreateAccountError.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                // The terms popup is shown unsnapped. Snapping stays disallowed until the popup is
+                // closed.
+                ApplicationView.TryUnsnap();
+                await LoadTOS();
+                this.GridPopupTOS.Visibility = Visibility.Visible;
+                m_bDisallowSnapview = true;
+            }
+            this.ProgressRingCreateAccount.IsActive = false;
+        }
+
+#if LEFT_OUT
         /// <summary>
         /// Reads the bundled terms-of-service RTF, converts it to HTML and puts the text into
         /// htmlBody.
@@ -364,7 +435,20 @@ namespace IrisClientMetro
 
 
         }
+#endif
+        private async Task LoadTOS()
+        {
+            StorageFolder installedFolder = Package.Current.InstalledLocation;
+            // The terms file is read from the app package, so it ships with each build.
+            StorageFile tosFile = await installedFolder.GetFileAsync("Assets\\Selrono2-Terms-of-Service.rtf");
+            if (tosFile != null)
+            {
+                IRandomAccessStream tosStream = await tosFile.OpenAsync(FileAccessMode.Read);
+                this.RichEditBoxTOS.Document.LoadFromStream(TextSetOptions.FormatRtf, tosStream);
+            }
+        }
 
+#if LEFT_OUT
         /// <summary>
         /// Agreeing to the terms repeats the email and empty-field checks, then closes the popup
         /// and creates the account. Unlike BtnCreateAccount_Click, this path passes the checkbox
@@ -400,6 +484,43 @@ namespace IrisClientMetro
 
             ((ST2ConnectManager)m_connectManager).CreateAccount(TxtBoxCreateEmail.Text, PasswordBoxCreatePassword.Password, null, CreateAccountHandler, CheckBoxJoinIRISMail);
         }
+#endif
+        private async void BtnAgreeTOS_Click(object sender, RoutedEventArgs e)
+        {
+            this.GridPopupTOS.Visibility = Visibility.Collapsed;
+            m_bDisallowSnapview = false;
+
+            this.TextBlockCreateAccountMsg.Text = "";
+            this.ImageCreateAccountError.Visibility = Visibility.Collapsed;
+
+            CreateAccountInfo newAccount = new CreateAccountInfo();
+            newAccount.account = this.TxtBoxCreateEmail.Text.Trim();
+            newAccount.password = this.PasswordBoxCreatePassword.Password;
+            newAccount.confirmationPassword = this.PasswordBoxCreateConfirmPassword.Password;
+
+            this.ProgressRingCreateAccount.IsActive = true;
+
+            //if no network, we don't show popup, and show error message
+            if (m_connectManager != null && (!m_connectManager.networkBroker.IsNetworkAvailable))
+            {
+                this.TextBlockCreateAccountMsg.Text = App.GetAppInstance().AppResLoader.GetString("CREATE_ACCOUNT_019");
+                this.ImageCreateAccountError.Visibility = Visibility.Visible;
+                this.ProgressRingCreateAccount.IsActive = false;
+                return;
+            }
+
+            // The SPID is written before the request so the later flow has the account id even
+            // before creation completes.
+            var connectMgr = (ST2ConnectManager)(object)m_connectManager;
+            connectMgr.SPID = newAccount.account; // need this before create account is completed
+
+            connectMgr.AccountCreate("", 0, new CommunicatingCompletedHandler(this.CreateAccountHandler), newAccount);
+            // The inputs stay disabled until CreateAccountHandler runs, which re-enables them on
+            // both success and failure.
+            this.PasswordBoxCreateConfirmPassword.IsEnabled = false;
+            this.PasswordBoxCreatePassword.IsEnabled = false;
+            this.TxtBoxCreateEmail.IsEnabled = false;
+        }
 
         private void BtnDisagreeTOS_Click(object sender, RoutedEventArgs e)
         {
@@ -409,6 +530,7 @@ namespace IrisClientMetro
             m_bDisallowSnapview = false;
         }
 
+#if LEFT_OUT
         /// <summary>
         /// Completion callback for CreateAccount. On success the new credential is stored and the
         /// user is sent to the promotion page or the notice page. On failure the matching resource
@@ -494,6 +616,47 @@ namespace IrisClientMetro
             }
 
         }
+#endif
+        private async void CreateAccountHandler(NetworkingCmdItem item, object objData, int nErrCode)
+        {
+            // The message font is set on every reply, whether or not creation succeeded.
+            this.TextBlockCreateAccountMsg.FontSize = 12;
+
+            if (nErrCode == 0)
+            {
+                this.TextBlockCreateAccountMsg.Text = "";
+                this.ImageCreateAccountError.Visibility = Visibility.Collapsed;
+
+
+                //we just created, and will request password for auto login from S5
+                //so auto input account/password for login even if we should not save password
+                this.TxtBoxLoginEmail.Text = this.TxtBoxCreateEmail.Text;
+                this.PasswordBoxLoginPassword.Password = this.PasswordBoxCreatePassword.Password;
+
+                //need spid to decide if we should say you need to confirm your acct
+                this.m_NewSPID = this.TxtBoxCreateEmail.Text;
+
+                this.GridPopupAccountCreated.Visibility = Visibility.Visible;
+                // The main view is hidden while the account-created popup is shown.
+                this.ScrollViewerMain.Visibility = Visibility.Collapsed;
+                m_bDisallowSnapview = true;
+            }
+            else
+            {
+                this.ImageCreateAccountError.Visibility = Visibility.Visible;
+
+                // On failure, the server's message is shown as is; a non-string payload leaves the
+                // text empty.
+                var msg = item.CommandData as string;
+                this.TextBlockCreateAccountMsg.Text = msg;
+            }
+
+            this.ProgressRingCreateAccount.IsActive = false;
+            this.PasswordBoxCreateConfirmPassword.IsEnabled = true;
+            this.PasswordBoxCreatePassword.IsEnabled = true;
+            this.TxtBoxCreateEmail.IsEnabled = true;
+        }
+#if LEFT_OUT
         /// <summary>
         /// Completion callback for the login request. It always hides the stay-logged-in question,
         /// re-enables hit testing and rewrites auto-startup before it looks at the result.
@@ -564,6 +727,7 @@ namespace IrisClientMetro
                 TextBlockLoginMsg.Text = App.GetAppInstance().AppResLoader.GetString("LOGIN_002");
             this.IsHitTestVisible = true;
         }
+#endif
 
         /// <summary>
         /// Re-enables panel scrolling, which the focus handlers turn off while a text field is

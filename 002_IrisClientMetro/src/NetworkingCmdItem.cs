@@ -2,7 +2,6 @@ using System;
 using Windows.Storage;
 using Windows.Storage.FileProperties;
 using Windows.Storage.Streams;
-using NEventSocketRuntime;
 
 
 namespace IrisClientMetro

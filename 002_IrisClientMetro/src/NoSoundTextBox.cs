@@ -29,7 +29,7 @@ namespace IrisClientMetro
             {
                 return;
             }
-            base.OnKeyDown(e);
+            base.OnKeyUp(e);
         }
         /// <summary>
         /// True only for the nine skipped keys; every other key passes through to the base handler.

@@ -36,7 +36,7 @@ namespace IrisClientMetro
         {
             Int32 nRetOffset = nOffset;
             nRetOffset += base.Read(buffer, nOffset, nCount);
-            Int32 nPeeledLength = (nRetOffset + nCount);
+            Int32 nPeeledLength = (nOffset + nCount);
             byte[] target = null;
             for (Int32 i = 0; i < 4; ++i)
             {

@@ -168,12 +168,18 @@ namespace IrisClientMetro
             }
         }
 
+#if LEFT_OUT
         private async void TxtBoxLoginEmailUnFocus(object sender, RoutedEventArgs e)
         {
             if (TxtBoxLoginEmail.Text != "")
             {
                 await SetStatus(VerifyStatus.USER_VERIFY_0);
             }
+        }
+#endif
+        private void TxtBoxLoginEmailUnFocus(object sender, RoutedEventArgs e)
+        {
+            LoginToggleClick(sender, e);
         }
 
         private void PasswordBoxLoginPasswordFocus(object sender, RoutedEventArgs e)
@@ -305,6 +311,7 @@ namespace IrisClientMetro
             return bValid;
         }
 
+#if LEFT_OUT
         private async Task LoadInAppPurchaseProxyFileAsync()
         {
             try
@@ -320,6 +327,7 @@ namespace IrisClientMetro
                 DebugLog.Log("load in-app purchase exception : " + ex.ToString(), DebugLog.LogLevel.LogLevelError);
             }
         }
+#endif
 
         private void InAppPurchaseRefreshScenario()
         {
@@ -332,6 +340,7 @@ namespace IrisClientMetro
             await SetStayLoggedInStatus(false);
         }
 
+#if LEFT_OUT
         private async Task SetStayLoggedInStatus(bool bStayLoggedIn)
         {
             Windows.Storage.ApplicationDataCompositeValue stayLoggedIn = new Windows.Storage.ApplicationDataCompositeValue();
@@ -369,6 +378,7 @@ namespace IrisClientMetro
                 }
             }
         }
+#endif
 
         // Network status changed event handler
         private void OnNetworkStatusChanged(object sender)
@@ -393,6 +403,7 @@ namespace IrisClientMetro
         //
         // T1504, Product Improvement
         //
+#if LEFT_OUT
         public async void SaveProductImprove(bool enable)
         {
             ApplicationData.Current.LocalSettings.Values["ProductImprove"] = enable;
@@ -406,13 +417,14 @@ namespace IrisClientMetro
                 }                
             }
         }
+#endif
 
         private void BtnProductImproveYes_Click(object sender, RoutedEventArgs e)
         {
             m_bDisallowSnapview = false;
 
             GridProductImprovement.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
-            SaveProductImprove(true);
+            SaveImprovementChoice(true);
         }
 
         private void BtnProductImproveNo_Click(object sender, RoutedEventArgs e)
@@ -420,7 +432,7 @@ namespace IrisClientMetro
             m_bDisallowSnapview = false;
 
             GridProductImprovement.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
-            SaveProductImprove(false);
+            SaveImprovementChoice(false);
         }
 
         private void Btn2SVVerify_Click(object sender, RoutedEventArgs e)

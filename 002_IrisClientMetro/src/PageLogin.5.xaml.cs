@@ -1,6 +1,5 @@
 using IrisClientMetro.Common;
 using IrisClientMetro.Settings;
-using IrisClientMetro.Util;
 using Windows.Foundation;
 using Windows.UI.Core;
 using Windows.UI.Xaml;

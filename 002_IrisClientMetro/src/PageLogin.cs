@@ -46,13 +46,68 @@ namespace IrisClientMetro
         private async void LoginClick(object sender, RoutedEventArgs e)
         {
             ST2ConnectManager cm = App.GetConnectManager(CONNECT_TYPE.ctRelay) as ST2ConnectManager;
-            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPID = "test.user@mail.example";
-            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPIDPW = "<password>";
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPID = TxtBoxLoginEmail.Text.Trim();
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPIDPW = PasswordBoxLoginPassword.Password;
             if (cm != null)
             {
                 cm.VerifyAccount("", 0, new CommunicatingCompletedHandler(LoginHandler));
             }
  
+        }
+
+        private async void BtnLogin_Click(object sender, RoutedEventArgs e)
+        {
+            if ((m_connectManager != null) &&
+                (!m_connectManager.networkBroker.IsNetworkAvailable))
+            {
+                this.TextBlockLoginMsg.Text = App.GetAppInstance().AppResLoader.GetString("CREATE_ACCOUNT_019");
+                this.ImageLoginError.Visibility = Visibility.Visible;
+                return;
+            }
+
+            var connectMgr = App.GetConnectManager(CONNECT_TYPE.ctRelay) as ST2ConnectManager;
+            connectMgr.resetNotificationContent();
+            // Credentials are stored on the relay manager before VerifyAccount, which reads them
+            // from there.
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPID = this.TxtBoxLoginEmail.Text.Trim();
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).SPIDPW = this.PasswordBoxLoginPassword.Password;
+
+            // Any code and trust choice from an earlier two-step attempt are cleared, so each
+            // login starts fresh.
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).CODE2SV = "";
+            App.GetConnectManager(CONNECT_TYPE.ctRelay).Enable2SVTrust = false;
+
+            // The stay-logged-in choice is saved before the request, whatever its outcome.
+            if (this.CheckBoxStayLogin.IsChecked == true)
+            {
+                this.SetStayLoggedInStatus(true);
+            }
+            else
+            {
+                this.SetStayLoggedInStatus(false);
+            }
+
+            if (connectMgr != null)
+            {
+                this.ProgressRingLogin.Visibility = Visibility.Visible;
+                this.ProgressRingLogin.IsActive = true;
+                // Controls are locked against a second submit. LoginHandler unlocks the boxes
+                // again, whatever the result.
+                this.BtnLogin.IsEnabled = false;
+                this.TxtBoxLoginEmail.IsEnabled = false;
+                this.PasswordBoxLoginPassword.IsEnabled = false;
+                connectMgr.VerifyAccount("", 0, new CommunicatingCompletedHandler(this.LoginHandler));
+            }
+        }
+
+        private void BtnQuickLogin_Click(object sender, RoutedEventArgs e)
+        {
+            LoginClick(sender, e);
+        }
+
+        private void BtnGo_Click(object sender, RoutedEventArgs e)
+        {
+            InstallStreamerSkipClick(sender, e);
         }
 
         private async void InstallStreamerSkipClick(object sender, RoutedEventArgs e)
@@ -100,7 +155,12 @@ namespace IrisClientMetro
             m_bDisallowSnapview = false;
         }
 
-        private async void LoginHandler(object objData, int nErrCode)
+        private void BtnContinue_Click(object sender, RoutedEventArgs e)
+        {
+            RemovePopup();
+        }
+
+        private async void LoginHandler(NetworkingCmdItem item, object objData, int nErrCode)
         {
             BEVerifyResult result = objData as BEVerifyResult;
 
@@ -294,15 +354,31 @@ namespace IrisClientMetro
                 EnterPage(m_CurIndex);
             }
         }
+
+        private void TextBlockForgotPwd_PointerReleased(object sender, Windows.UI.Xaml.Input.PointerRoutedEventArgs e)
+        {
+            GotoForgotPasswordPage();
+        }
+
+        private void BtnBackForgotPwd_Click(object sender, RoutedEventArgs e)
+        {
+            BackToLoginClick(sender, e);
+        }
+
+        private async void BtnBackLogin_Click(object sender, RoutedEventArgs e)
+        {
+            LeavePage(m_CurIndex);
+            m_CurIndex = 1;
+            await TransitionFlipView(MyFlipView, TimeSpan.FromSeconds(0.5), m_CurIndex, DIRECTION_INDEX);
+            EnterPage(m_CurIndex);
+        }
         #endregion
 
         #region create account page controls
         private async void CreateAccountClick(object sender, RoutedEventArgs e)
         {
             LeavePage(m_CurIndex);
-            // Index 1 is the create-account panel in the flip view; SignUpClick uses the same
-            // index.
-            m_CurIndex = 1;
+            m_CurIndex = PAGE_IDX_CREATE_ACCOUNT;
             await TransitionFlipView(MyFlipView, TimeSpan.FromSeconds(0.5), m_CurIndex, DIRECTION_INDEX);
             EnterPage(m_CurIndex);
 
@@ -311,7 +387,7 @@ namespace IrisClientMetro
         private async void SignUpClick(object sender, RoutedEventArgs e)
         {
             LeavePage(m_CurIndex);
-            m_CurIndex = 1;
+            m_CurIndex = PAGE_IDX_CREATE_ACCOUNT;
             await TransitionFlipView(MyFlipView, TimeSpan.FromSeconds(0.5), m_CurIndex, DIRECTION_INDEX);
             EnterPage(m_CurIndex);
         }
@@ -323,6 +399,14 @@ namespace IrisClientMetro
             m_CurIndex = PAGE_IDX_LOGIN;
             await TransitionFlipView(MyFlipView, TimeSpan.FromSeconds(0.5), m_CurIndex, DIRECTION_INDEX);
             EnterPage(m_CurIndex);
+        }
+
+        private async void BtnBackCreateAccount_Click(object sender, RoutedEventArgs e)
+        {
+            this.LeavePage(this.m_CurIndex);
+            this.m_CurIndex = PAGE_IDX_LOGIN;
+            await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+            this.EnterPage(this.m_CurIndex);
         }
         #endregion
 

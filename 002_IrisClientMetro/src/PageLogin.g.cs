@@ -2,6 +2,230 @@ namespace IrisClientMetro
 {
     public sealed partial class PageLogin : global::IrisClientMetro.Common.LayoutAwarePage, global::Windows.UI.Xaml.Markup.IComponentConnector
     {
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridMain;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridSplashScreen;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridProductImprovement;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridPopupSendPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid Grid2StepVerification;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridPopupAccountCreated;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridInstallStreamer;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridPopupTOS;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridSnappedBlock;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.ImageBrush ImageOOBEBG;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ScrollViewer ScrollViewerMain;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel MyFlipView;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ContentControl SubpageEmpty;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ContentControl SubpageST2;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ContentControl SubpageCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ContentControl SubpageLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ContentControl SubpageForgotPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelEmpty;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelST2;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelForgotPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridBottomLoginSTB;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel PanelLoginButton;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel PanelSendButton;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel PanelCreateAccountError;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel PanelCreateAccountButton;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextWelcome;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextWelcome2;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextSTBSignUp;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockLoginMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockForgetPwdMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockCreateAccountMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockEmailCreateMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockEmailConfirmMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockPasswordCreateMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockPasswordConfirmMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextSendPasswordResultTitle;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextSendPasswordResultDesc;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock Txt2SVErrMsg;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.HyperlinkButton LinkSTB;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnSlideToPageCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnSnapSlideToPageCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnSlideToPageLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnForgotPwdSend;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button BtnCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TxtBoxLoginEmail;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TxtPasswordBoxLoginPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TxtBoxForgotPwdEmail;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TxtBoxCreateEmail;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TxtBoxCreateConfirmEmail;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TextPasswordBoxCreatePassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox TextPasswordBoxCreateConfirmPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBox Txt2SVCode;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.PasswordBox PasswordBoxLoginPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.PasswordBox PasswordBoxCreatePassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.PasswordBox PasswordBoxCreateConfirmPassword;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.CheckBox CheckBoxStayLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.CheckBox Check2SVTrust;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ProgressRing ProgressRingLogin;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ProgressRing ProgressRingResetPwd;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.ProgressRing ProgressRingCreateAccount;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image ImageLoginError;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image ImageForgetPwdError;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image ImageCreateAccountError;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.RichEditBox RichEditBoxTOS;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.Animation.Storyboard KeyboardShowing;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.Animation.Storyboard KeyboardHiding;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.Animation.DoubleAnimation TranslateYOpen;
+        private bool _contentLoaded;
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///src/PageLogin.xaml"), global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
+
+            GridMain = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridMain");
+            GridSplashScreen = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridSplashScreen");
+            GridProductImprovement = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridProductImprovement");
+            GridPopupSendPassword = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridPopupSendPassword");
+            Grid2StepVerification = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("Grid2StepVerification");
+            GridPopupAccountCreated = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridPopupAccountCreated");
+            GridInstallStreamer = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridInstallStreamer");
+            GridPopupTOS = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridPopupTOS");
+            GridSnappedBlock = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridSnappedBlock");
+            ImageOOBEBG = (global::Windows.UI.Xaml.Media.ImageBrush)this.FindName("ImageOOBEBG");
+            ScrollViewerMain = (global::Windows.UI.Xaml.Controls.ScrollViewer)this.FindName("ScrollViewerMain");
+            MyFlipView = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("MyFlipView");
+            SubpageEmpty = (global::Windows.UI.Xaml.Controls.ContentControl)this.FindName("SubpageEmpty");
+            SubpageST2 = (global::Windows.UI.Xaml.Controls.ContentControl)this.FindName("SubpageST2");
+            SubpageCreateAccount = (global::Windows.UI.Xaml.Controls.ContentControl)this.FindName("SubpageCreateAccount");
+            SubpageLogin = (global::Windows.UI.Xaml.Controls.ContentControl)this.FindName("SubpageLogin");
+            SubpageForgotPassword = (global::Windows.UI.Xaml.Controls.ContentControl)this.FindName("SubpageForgotPassword");
+            PanelEmpty = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelEmpty");
+            PanelST2 = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelST2");
+            PanelCreateAccount = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelCreateAccount");
+            PanelLogin = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelLogin");
+            PanelForgotPassword = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelForgotPassword");
+            GridBottomLoginSTB = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridBottomLoginSTB");
+            PanelLoginButton = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelLoginButton");
+            PanelSendButton = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelSendButton");
+            PanelCreateAccountError = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelCreateAccountError");
+            PanelCreateAccountButton = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelCreateAccountButton");
+            TextWelcome = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextWelcome");
+            TextWelcome2 = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextWelcome2");
+            TextSTBSignUp = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextSTBSignUp");
+            TextBlockLoginMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockLoginMsg");
+            TextBlockForgetPwdMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockForgetPwdMsg");
+            TextBlockCreateAccountMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockCreateAccountMsg");
+            TextBlockEmailCreateMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockEmailCreateMsg");
+            TextBlockEmailConfirmMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockEmailConfirmMsg");
+            TextBlockPasswordCreateMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockPasswordCreateMsg");
+            TextBlockPasswordConfirmMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockPasswordConfirmMsg");
+            TextSendPasswordResultTitle = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextSendPasswordResultTitle");
+            TextSendPasswordResultDesc = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextSendPasswordResultDesc");
+            Txt2SVErrMsg = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("Txt2SVErrMsg");
+            LinkSTB = (global::Windows.UI.Xaml.Controls.HyperlinkButton)this.FindName("LinkSTB");
+            BtnSlideToPageCreateAccount = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnSlideToPageCreateAccount");
+            BtnSnapSlideToPageCreateAccount = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnSnapSlideToPageCreateAccount");
+            BtnSlideToPageLogin = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnSlideToPageLogin");
+            BtnLogin = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnLogin");
+            BtnForgotPwdSend = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnForgotPwdSend");
+            BtnCreateAccount = (global::Windows.UI.Xaml.Controls.Button)this.FindName("BtnCreateAccount");
+            TxtBoxLoginEmail = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TxtBoxLoginEmail");
+            TxtPasswordBoxLoginPassword = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TxtPasswordBoxLoginPassword");
+            TxtBoxForgotPwdEmail = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TxtBoxForgotPwdEmail");
+            TxtBoxCreateEmail = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TxtBoxCreateEmail");
+            TxtBoxCreateConfirmEmail = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TxtBoxCreateConfirmEmail");
+            TextPasswordBoxCreatePassword = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TextPasswordBoxCreatePassword");
+            TextPasswordBoxCreateConfirmPassword = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("TextPasswordBoxCreateConfirmPassword");
+            Txt2SVCode = (global::Windows.UI.Xaml.Controls.TextBox)this.FindName("Txt2SVCode");
+            PasswordBoxLoginPassword = (global::Windows.UI.Xaml.Controls.PasswordBox)this.FindName("PasswordBoxLoginPassword");
+            PasswordBoxCreatePassword = (global::Windows.UI.Xaml.Controls.PasswordBox)this.FindName("PasswordBoxCreatePassword");
+            PasswordBoxCreateConfirmPassword = (global::Windows.UI.Xaml.Controls.PasswordBox)this.FindName("PasswordBoxCreateConfirmPassword");
+            CheckBoxStayLogin = (global::Windows.UI.Xaml.Controls.CheckBox)this.FindName("CheckBoxStayLogin");
+            Check2SVTrust = (global::Windows.UI.Xaml.Controls.CheckBox)this.FindName("Check2SVTrust");
+            ProgressRingLogin = (global::Windows.UI.Xaml.Controls.ProgressRing)this.FindName("ProgressRingLogin");
+            ProgressRingResetPwd = (global::Windows.UI.Xaml.Controls.ProgressRing)this.FindName("ProgressRingResetPwd");
+            ProgressRingCreateAccount = (global::Windows.UI.Xaml.Controls.ProgressRing)this.FindName("ProgressRingCreateAccount");
+            ImageLoginError = (global::Windows.UI.Xaml.Controls.Image)this.FindName("ImageLoginError");
+            ImageForgetPwdError = (global::Windows.UI.Xaml.Controls.Image)this.FindName("ImageForgetPwdError");
+            ImageCreateAccountError = (global::Windows.UI.Xaml.Controls.Image)this.FindName("ImageCreateAccountError");
+            RichEditBoxTOS = (global::Windows.UI.Xaml.Controls.RichEditBox)this.FindName("RichEditBoxTOS");
+            KeyboardShowing = (global::Windows.UI.Xaml.Media.Animation.Storyboard)this.FindName("KeyboardShowing");
+            KeyboardHiding = (global::Windows.UI.Xaml.Media.Animation.Storyboard)this.FindName("KeyboardHiding");
+            TranslateYOpen = (global::Windows.UI.Xaml.Media.Animation.DoubleAnimation)this.FindName("TranslateYOpen");
+        }
+
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks", " 4.0.0.0")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
         public void Connect(int connectionId, object target)

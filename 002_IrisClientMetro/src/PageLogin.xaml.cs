@@ -31,8 +31,6 @@ using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Navigation;
 using Windows.UI.Xaml.Shapes;
-using IrisClientConnection;
-using IrisClientMetro.Background;
 using IrisClientMetro.Common;
 using IrisClientMetro.Settings;
 
@@ -40,6 +38,31 @@ namespace IrisClientMetro
 {
     public sealed partial class PageLogin : LayoutAwarePage
     {
+        ContentControl[] m_PageArray;
+        Panel[] m_PanelArray;
+        double[] m_SlidePos;
+        int m_CurIndex;
+        int m_nWidth;
+        int m_nHeight;
+        int DIRECTION_LEFT;
+        int DIRECTION_RIGHT;
+        int DIRECTION_INDEX;
+        int PAGE_IDX_CREATE_ACCOUNT;
+        int PAGE_IDX_LOGIN;
+        int PAGE_IDX_FORGOT_PWD;
+        string m_NewSPID;
+        bool m_bForceManipulationsToEnd;
+        bool m_bDisablePageScroll;
+        bool m_bDisallowSnapview;
+        ConnectManager m_connectManager;
+        double m_fCurViewPosition;
+        double m_fAccumTransitionX;
+        CompositeTransform m_CompositeTransform;
+        TransformGroup m_TransformGroup;
+        InputPane m_InputPane;
+        Popup settingsPanePopup;
+        WindowHelper m_WindowHelper;
+
         bool IsSnapped
         {
             get
@@ -271,7 +294,7 @@ namespace IrisClientMetro
                 string strStayLoggedIn = titem.Value as string;
                 string strLastSPID = pSPIDitem.Value as string;
                 string strLastPW = pPWitem.Value as string;
-                string tempPW = AESCrypt.AES_Decrypt(strLastPW, "");
+                string tempPW = AESCrypt.AES_Decrypt(strLastPW, "<aes-key>");
 
                 if (strStayLoggedIn == "True")
                 {
@@ -355,7 +378,7 @@ namespace IrisClientMetro
         void onCommandsRequested(SettingsPane settingsPane, SettingsPaneCommandsRequestedEventArgs eventArgs)
         {
             // Create an about command
-            var about = new SettingsCommand("About", App.GetResString("SETTINGS_ABOUT"), jk);
+            var about = new SettingsCommand("About", App.GetResString("SETTINGS_ABOUT"), ShowAboutSettingsPopup);
             // Add the command to the settings flyout
             eventArgs.Request.ApplicationCommands.Add(about);
 
@@ -381,6 +404,7 @@ namespace IrisClientMetro
             }
         }
 
+#if LEFT_OUT
         private async void OnWindowSizeChanged(Object sender, Windows.UI.Core.WindowSizeChangedEventArgs args)
         {
             bool bIsPortraint = false;
@@ -499,8 +523,10 @@ namespace IrisClientMetro
 
             }
         }
+#endif
 
 
+#if LEFT_OUT
         protected override async void OnNavigatedTo(NavigationEventArgs e)
         {
             base.OnNavigatedTo(e);
@@ -553,7 +579,9 @@ namespace IrisClientMetro
             }
             base.OnNavigatingFrom(e);
         }
+#endif
 
+#if LEFT_OUT
         private async Task TransitionFlipView(StackPanel flipView, TimeSpan duration, int TargetIndex, int Direction)
         {
             if (Direction == DIRECTION_INDEX)
@@ -603,6 +631,7 @@ namespace IrisClientMetro
            // We wait until this task completes.
             await taskCompletionSource.Task;
         }
+#endif
 
         private void InitManipulationTransforms()
         {
@@ -657,6 +686,7 @@ namespace IrisClientMetro
                 }
             }
         }
+#if LEFT_OUT
         private async void ScrollView_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
         {
             long fDestinationOffset = FindDestinationOffset();
@@ -672,6 +702,43 @@ namespace IrisClientMetro
             this.m_bForceManipulationsToEnd = false;
 
             this.UpdatePageAreaByCurIndex(m_CurIndex);
+        }
+#endif
+        private async void ScrollView_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
+        {
+            if (m_bDisablePageScroll || this.IsSnapped) return;
+
+            // A release more than 100 pixels left of the start moves forward one panel; more than
+            // 100 right moves back one; anything smaller snaps back to the current panel.
+            if (this.m_CompositeTransform.TranslateX < -100)
+            {
+                this.LeavePage(this.m_CurIndex);
+                // The index is clamped, so at the last panel the same page is left and then
+                // entered again.
+                if (this.m_CurIndex < (PAGE_COUNT - 1))
+                    this.m_CurIndex++;
+                await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+                this.EnterPage(this.m_CurIndex);
+            }
+            else if (this.m_CompositeTransform.TranslateX > 100)
+            {
+                this.LeavePage(this.m_CurIndex);
+                // Index 1 is the lowest panel reached by swiping, matching the left boundary in
+                // OnManipulationDelta.
+                if (this.m_CurIndex > 1)
+                    this.m_CurIndex--;
+                await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+                this.EnterPage(this.m_CurIndex);
+            }
+            else
+            {
+                await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
+            }
+
+            e.Handled = true;
+            // The accumulated offset is cleared only after the transition has finished, ready for
+            // the next gesture.
+            this.m_fAccumTransitionX = 0;
         }
 
         private void ScrollView_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingRoutedEventArgs e)

@@ -27,14 +27,9 @@ using Windows.UI.ApplicationSettings;
 using Windows.UI.Xaml.Media.Media3D;
 #endif
 
-using IrisAudio;
 using IrisClientMetro.Common;
 using IrisClientMetro.Annotation;
-using IrisClientMetro.PopUpControls;
-using IrisClientMetro.SDP;
 using MetroHelpers;
-using WelneVio.AnalyticClient;
-using IrisClientMetro.W8Charms;
 
 namespace IrisClientMetro
 {
@@ -90,6 +85,7 @@ namespace IrisClientMetro
         {
         }
 
+#if LEFT_OUT
         private async void OnVideoStream(NetworkingCmdItem item, object objData, int nErrCode)
         {
             App app = App.GetAppInstance();
@@ -157,6 +153,7 @@ namespace IrisClientMetro
 
             ShowConnectingMessage("Close Control Channel ", nErrCode);
         }
+#endif
 
         public void CloseConnections(bool bLeavePage = true, bool bRetry = false)
         {

@@ -20,16 +20,13 @@ using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Navigation;
 using Windows.UI.Xaml.Markup;
 using Windows.UI.Popups;
-using Windows.Phone.UI.Input;
 using Windows.UI;
 using Windows.UI.Notifications;
 using Windows.UI.StartScreen;
 using Windows.UI.Input;
 using IrisClientMetro.Annotation;
 using Windows.Graphics.Imaging;
-using IrisClientMetro.SysDefaultTray;
 using Windows.System;
-using GPRC;
 using Windows.Graphics.Display;
 
 // “受控页面”项模板在 http://go.microsoft.com/fwlink/?LinkId=234238 上提供
@@ -301,6 +298,7 @@ l1.803,4.66l1.865-0.721l-1.804-4.67l3.657-0.31L22.039,15.312z");
                     {
                         m_annoToolBar.enableExit(true);
                     });
+                InitWhiteboardSession(appCurrent);
 
             }
             else
@@ -346,8 +344,8 @@ l1.803,4.66l1.865-0.721l-1.804-4.67l3.657-0.31L22.039,15.312z");
                 {
                     ToolType tool = app.RemoteSessionData.AnnotationInfo.CurrentTool;
                     // Some tools open their own submenu, while shape and stamp tools open the
-                    // level-2 submenu. Other tools, such as pencil, open none.
-                    if ((tool == ToolType.NONE) ||
+                    // level-2 submenu. Other tools open none.
+                    if ((tool == ToolType.PENCIL) ||
                         (tool == ToolType.HIGHLIGHTER) ||
                         (tool == ToolType.TEXT) ||
                         (tool == ToolType.ERASER))

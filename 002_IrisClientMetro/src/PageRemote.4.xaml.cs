@@ -19,6 +19,175 @@ namespace IrisClientMetro
 {
     public sealed partial class PageRemote : LayoutAwarePage, IComponentConnector
     {
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid LayoutRoot;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid gridRender;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid gridTouch;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Rectangle TouchRect;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.MediaElement meVideo;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.MediaElement meAudio;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock InfoText;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextBlockServerName;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button ButtonFakeFocus;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid Grid_TrackpadCursor;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image TrackPadCursor;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button TrackPadLeftButtom;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Button TrackPadRightButtom;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid ArrowKey;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Slider ScrollBar;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid ShowKbSet;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid PanelTextBuffer;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Primitives.Popup PopupTextBuffer;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::IrisClientMetro.NoSoundTextBox InputTB;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::IrisClientMetro.NoSoundTextBox TextBoxBuffer;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridFTUE;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridFTUE1;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel PanelFTUE;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.StackPanel RemoteErrorScroll;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock ScrollHelp;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TapStart;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Pivot MainPivot;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private new global::Windows.UI.Xaml.Controls.Grid ManipulationDelta;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridFTWB;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::IrisClientMetro.Common.SlideScrollViewer ssvFTWB;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridWBSessionHint;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock txtWBSessionHint;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.Animation.Storyboard sbWBSessionHint;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridAnnotationStatusIcon;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image btnAnnoStatus;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridPageButtons;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridFlipchartSwitch;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Grid GridWBPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Media.Animation.Storyboard sbWBPreviewFadeout;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.Image imgPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Ellipse dotPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Ellipse ellipsePreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Rectangle rctPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Line linePreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Shapes.Polygon arrowPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock txtPreview;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.CommandBar m_AppBar;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.AppBar m_AppBarTop;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::IrisClientMetro.AppBarRemoteTop m_AppBarRemoteTop;
+
+        /// <summary>
+        /// Set once content is loaded so InitializeComponent never loads the XAML or looks up the
+        /// named fields a second time.
+        /// </summary>
+        private bool _contentLoaded;
+
+        /// <summary>
+        /// InitializeComponent()
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///src/PageRemote.xaml"), global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
+
+            LayoutRoot = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("LayoutRoot");
+            gridRender = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("gridRender");
+            gridTouch = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("gridTouch");
+            TouchRect = (global::Windows.UI.Xaml.Shapes.Rectangle)this.FindName("TouchRect");
+            meVideo = (global::Windows.UI.Xaml.Controls.MediaElement)this.FindName("meVideo");
+            meAudio = (global::Windows.UI.Xaml.Controls.MediaElement)this.FindName("meAudio");
+            InfoText = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("InfoText");
+            TextBlockServerName = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextBlockServerName");
+            ButtonFakeFocus = (global::Windows.UI.Xaml.Controls.Button)this.FindName("ButtonFakeFocus");
+            Grid_TrackpadCursor = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("Grid_TrackpadCursor");
+            TrackPadCursor = (global::Windows.UI.Xaml.Controls.Image)this.FindName("TrackPadCursor");
+            TrackPadLeftButtom = (global::Windows.UI.Xaml.Controls.Button)this.FindName("TrackPadLeftButtom");
+            TrackPadRightButtom = (global::Windows.UI.Xaml.Controls.Button)this.FindName("TrackPadRightButtom");
+            ArrowKey = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("ArrowKey");
+            ScrollBar = (global::Windows.UI.Xaml.Controls.Slider)this.FindName("ScrollBar");
+            ShowKbSet = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("ShowKbSet");
+            PanelTextBuffer = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("PanelTextBuffer");
+            PopupTextBuffer = (global::Windows.UI.Xaml.Controls.Primitives.Popup)this.FindName("PopupTextBuffer");
+            InputTB = (global::IrisClientMetro.NoSoundTextBox)this.FindName("InputTB");
+            TextBoxBuffer = (global::IrisClientMetro.NoSoundTextBox)this.FindName("TextBoxBuffer");
+            GridFTUE = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridFTUE");
+            GridFTUE1 = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridFTUE1");
+            PanelFTUE = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("PanelFTUE");
+            RemoteErrorScroll = (global::Windows.UI.Xaml.Controls.StackPanel)this.FindName("RemoteErrorScroll");
+            ScrollHelp = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("ScrollHelp");
+            TapStart = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TapStart");
+            MainPivot = (global::Windows.UI.Xaml.Controls.Pivot)this.FindName("MainPivot");
+            ManipulationDelta = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("ManipulationDelta");
+            GridFTWB = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridFTWB");
+            ssvFTWB = (global::IrisClientMetro.Common.SlideScrollViewer)this.FindName("ssvFTWB");
+            GridWBSessionHint = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridWBSessionHint");
+            txtWBSessionHint = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("txtWBSessionHint");
+            sbWBSessionHint = (global::Windows.UI.Xaml.Media.Animation.Storyboard)this.FindName("sbWBSessionHint");
+            GridAnnotationStatusIcon = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridAnnotationStatusIcon");
+            btnAnnoStatus = (global::Windows.UI.Xaml.Controls.Image)this.FindName("btnAnnoStatus");
+            GridPageButtons = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridPageButtons");
+            GridFlipchartSwitch = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridFlipchartSwitch");
+            GridWBPreview = (global::Windows.UI.Xaml.Controls.Grid)this.FindName("GridWBPreview");
+            sbWBPreviewFadeout = (global::Windows.UI.Xaml.Media.Animation.Storyboard)this.FindName("sbWBPreviewFadeout");
+            imgPreview = (global::Windows.UI.Xaml.Controls.Image)this.FindName("imgPreview");
+            dotPreview = (global::Windows.UI.Xaml.Shapes.Ellipse)this.FindName("dotPreview");
+            ellipsePreview = (global::Windows.UI.Xaml.Shapes.Ellipse)this.FindName("ellipsePreview");
+            rctPreview = (global::Windows.UI.Xaml.Shapes.Rectangle)this.FindName("rctPreview");
+            linePreview = (global::Windows.UI.Xaml.Shapes.Line)this.FindName("linePreview");
+            arrowPreview = (global::Windows.UI.Xaml.Shapes.Polygon)this.FindName("arrowPreview");
+            txtPreview = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("txtPreview");
+            m_AppBar = (global::Windows.UI.Xaml.Controls.CommandBar)this.FindName("m_AppBar");
+            m_AppBarTop = (global::Windows.UI.Xaml.Controls.AppBar)this.FindName("m_AppBarTop");
+            m_AppBarRemoteTop = (global::IrisClientMetro.AppBarRemoteTop)this.FindName("m_AppBarRemoteTop");
+        }
+
         /// <summary>
         /// Called by the XAML loader once per element that declares an event handler in the page
         /// markup. The connectionId values are the numbers the markup compiler gave those elements,

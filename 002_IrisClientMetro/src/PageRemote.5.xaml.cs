@@ -121,7 +121,7 @@ namespace IrisClientMetro
 
         private static int PAGE_COUNT = 4;
 
-        private async void OnTrackPadNotAgainClicked(bool enable)
+        public async void SaveShowHintsEveryTime(bool enable)
         {
             var appCurrent = App.GetAppInstance();
             // Settings are not written while the app is suspending, since the async save could
@@ -136,7 +136,7 @@ namespace IrisClientMetro
             await appCurrent.UserSettingFile.SaveAsync();
         }
 
-        private async void OnWindowSizeChanged(Windows.UI.Core.WindowSizeChangedEventArgs args)
+        private async void OnWindowSizeChanged(object sender, Windows.UI.Core.WindowSizeChangedEventArgs args)
         {
             // Remember the previous viewable screen dimensions
             uint previousWidth = App.ScreenResX;
@@ -237,7 +237,7 @@ namespace IrisClientMetro
         /// <summary>
         /// handler when the window is activated, sends the local clipboard text to the streamer
         /// </summary>
-        private async void Window_Activated(object a, Windows.UI.Core.WindowActivatedEventArgs e)
+        private async void OnWindowActivated(object a, Windows.UI.Core.WindowActivatedEventArgs e)
         {
             if (e.WindowActivationState == Windows.UI.Core.CoreWindowActivationState.Deactivated)
             {

@@ -193,7 +193,7 @@ namespace IrisClientMetro
             }
         }
 
-        private async void DataTransferManager_DataRequested(DataTransferManager sender, DataRequestedEventArgs args)
+        private async void OnDataRequested(DataTransferManager sender, DataRequestedEventArgs args)
         {
             App appCurrent = App.GetAppInstance();
             args.Request.Data.Properties.Title = "Selrono Whiteboard Image";

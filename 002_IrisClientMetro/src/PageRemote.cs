@@ -12,10 +12,7 @@ using Windows.UI.Xaml.Shapes;
 using libceltWinRT;
 using IrisClientMetro.ServerData;
 using IrisClientMetro.Settings;
-using IrisClientMetroApp;
 using System.Collections.Generic;
-using libceltWinRT.LibcPort;
-using libceltWinRT.LibcThreadQueue;
 using Windows.UI.Xaml.Navigation;
 using Windows.UI.ApplicationSettings;
 using Windows.ApplicationModel.DataTransfer;
@@ -276,13 +273,13 @@ namespace IrisClientMetro
                 SettingsCommand OptionsSettingsCommand = new SettingsCommand(
                     "Settings",
                     App.GetResString("WB_046"),
-                    (x) => appCurrent.RemoteSessionData.AnnotationInfo.ShowSettings());
+                    (x) => OnSettingClicked(x));
                 eventArgs.Request.ApplicationCommands.Add(OptionsSettingsCommand);
 
                 SettingsCommand HelpCommand = new SettingsCommand(
                    "Help",
                    App.GetResString("SETTINGS_HELP"),
-                   (x) => appCurrent.RemoteSessionData.AnnotationInfo.ShowHelp());
+                   (x) => OnHelpClicked(x));
                 eventArgs.Request.ApplicationCommands.Add(HelpCommand);
             }
             else
@@ -330,7 +327,7 @@ namespace IrisClientMetro
             }
 
             SettingsCommand AboutCommand = new SettingsCommand(
-                "About", App.GetResString("SETTINGS_ABOUT"), (x) => { AppBar(false); ShowAboutFlyout(); });
+                "About", App.GetResString("SETTINGS_ABOUT"), (x) => { AppBar(false); OnThreeBarLinkClicked(x); });
 
             eventArgs.Request.ApplicationCommands.Add(AboutCommand);
 
@@ -341,7 +338,7 @@ namespace IrisClientMetro
         }
 
         private void OnPopupClosed(object sender, object args)
-        {}
+        { AppBar(true); }
 
 
         public void PageConnectingOpened(object sender, object e)
@@ -401,7 +398,7 @@ namespace IrisClientMetro
 
 
 
-            IPPortParam<ServerDataItem> param = args.Parameter as IPPortParam<ServerDataItem>;
+            IPPortParam param = args.Parameter as IPPortParam;
 
             if (param != null)
             {
@@ -419,23 +416,22 @@ namespace IrisClientMetro
                 {
                     Frame frame = Window.Current.Content as Frame;
                     if (frame != null) frame.GoBack();
+                    return;
                 }
             }
 
             App app = App.GetAppInstance();
 
-            // This runs even when the parameter matched neither type and GoBack was requested, so
-            // the current server target must already be set by then.
             ServerDataItem currentServer = app.GetCurrentServerTarget();
             //Set PopupConnecting
             m_PageConnectingPage = new PageConnecting(currentServer.ComputerName, currentServer.ForceAuth, App.GetConnectManager(CONNECT_TYPE.ctRelay).SPIDPW);
             m_PopupConnecting.Child = m_PageConnectingPage;
-            m_PopupConnecting.IsOpen = true;
 
-            // The handlers are attached after IsOpen is set to true, so this first open may not
-            // reach PageConnectingOpened.
+            // The popup is shared by every page instance: the handlers are attached before it opens
+            // and detached again in OnNavigatingFrom.
             m_PopupConnecting.Opened += PageConnectingOpened;
             m_PopupConnecting.Closed += PageConnectingPageClosed;
+            m_PopupConnecting.IsOpen = true;
 
             // The sticky app bar is marked open before AppBar(false) hides it, and the session
             // begins at the auth stage.
@@ -489,6 +485,9 @@ namespace IrisClientMetro
             // The connections are closed first, and then every handler attached in OnNavigatedTo
             // is detached, so a page left behind gets no more window, suspend or network events.
             CloseConnections(false, false);
+            m_bExit = true;
+            m_PopupConnecting.Opened -= PageConnectingOpened;
+            m_PopupConnecting.Closed -= PageConnectingPageClosed;
             //Unregister onCommandsRequested event from settingsPane
             Windows.UI.ApplicationSettings.SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
 
@@ -549,10 +548,9 @@ namespace IrisClientMetro
                     case (int)IRIS_ERROR_CODE.IRIS_ERROR_RSP_STATUS_FAILURE:
                         bWithPP = false;
                         break;
-                    // The feature list is read only under this error code; success is not a
-                    // separate case here, so every other code, including unknown ones, leaves the
-                    // flag false.
-                    case (int)IRIS_ERROR_CODE.IRIS_ERROR_SERVER_DATA_INVALID:
+                    // The feature list is read only on success; every other code, including
+                    // unknown ones, leaves the flag false.
+                    case (int)IRIS_ERROR_CODE.IRIS_ERROR_SUCCESS:
                         // features comes from an "as" cast, so a reply whose irisMsg is not a
                         // List<FeatureInfo> reaches this Count with a null list.
                         if (features.Count == 0)

@@ -20,6 +20,7 @@ using IrisAudioWinRT;
 using IrisClientMetro.Annotation;
 using Windows.System.Threading;
 using IrisClientMetro.ServerData;
+using IrisClientMetro.Settings;
 
 namespace IrisClientMetro
 {
@@ -226,7 +227,7 @@ namespace IrisClientMetro
 					return;
 				}
 				
-				Thickness margin = new Thickness();
+				margin = new Thickness();
 
 				int textBufferHeight = (int)PanelTextBuffer.Height;
 
@@ -266,6 +267,7 @@ namespace IrisClientMetro
 					m_IMETimer = new Windows.UI.Xaml.DispatcherTimer();
 					m_IMETimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
 
+#if LEFT_OUT
 					string strPrevInputMethod = "";
 					m_IMETimer.Tick += (s, e) =>
 					{
@@ -394,6 +396,8 @@ namespace IrisClientMetro
 						}
 
 					};
+#endif
+					m_IMETimer.Tick += OnInputMethodCheck;
 				}
 				m_IMETimer.Start();
 			}
@@ -485,20 +489,58 @@ namespace IrisClientMetro
 				App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("open control connection succeeded ip:port={0}:{1}",
 						app.RemoteSessionData.Address, app.RemoteSessionData.PortCtrl));
 
-				// Success moves on to the audio stage. If StartAudioStream returns false the
-				// connections are closed, but the error is only reported when the stage shows the
-				// streamer step was in progress or had completed.
+				// Success moves on to the video stage; OnVideoStream then opens the command and data
+				// channels, and the end of that chain starts the audio.
 				m_bAlertLowBandwidth = true;
-				m_SessionStage = RemoteSessionStage.rssConnectingAudio;
-				var result = await m_connectManager.StartAudioStream(app.RemoteSessionData.Address, app.RemoteSessionData.PortAudio, StartAudioHandler, app.RemoteSessionData.StreamerKey);
-				if(!result) {
-					//audio connect failed
-					CloseConnections(false);
-					if(m_SessionStage >= RemoteSessionStage.rssConnectedStreamer || m_SessionStage ==  RemoteSessionStage.rssConnectingStreamer) {
-						StreamerConnectErrorHandle((int)IRIS_ERROR_CODE.IRIS_ERROR_CONNECT);
-					}
-				}
 				m_PageConnectingPage.RetryTimes = 0;
+				m_SessionStage = RemoteSessionStage.rssConnectingVideo;
+
+				m_connectManager.StartVideoStream(app.RemoteSessionData.Address, app.RemoteSessionData.PortVideo,
+					new CommunicatingCompletedHandler(OnVideoStream), app.RemoteSessionData.StreamerKey);
+
+				// Set rate number
+				SettingItem rootItem = app.RootSettingItem;
+				// The count is stored as a string under "LoginSuccessCount". If the item is
+				// missing, this is taken as the first successful login, and the guide is shown
+				// only then.
+				SettingItem rateItem = rootItem.Find("LoginSuccessCount");
+				if (rateItem != null)
+				{
+					// A null value converts to 0, so the count becomes 1. A non-numeric string
+					// throws FormatException inside this async void handler.
+					int num = Convert.ToInt32(rateItem.Value as string);
+					++num;
+					rateItem.Value = Convert.ToString(num);
+
+					await app.SaveSettingFile(app.RootSettingItem);
+				}
+				else // 1st login
+				{
+					this.m_bShowFTUE = true;
+					Windows.Foundation.Rect bounds = Window.Current.Bounds;
+
+					// The guide is shown only when the window is at least 560 wide. m_bShowFTUE is
+					// still set on narrower windows, and the counter is created either way, so a
+					// narrow first run never shows the guide again.
+					if (bounds.Width >= 560)
+					{
+						GridFTUE.Visibility = Visibility.Visible;
+						AppBar(false);
+					}
+
+					// New layout is Rate -> LoginSuccessCount = "1". The Find above looks up
+					// "LoginSuccessCount" from the root, so later logins take the increment
+					// branch.
+					SettingItem rateNum = new SettingItem();
+					rateNum.Name = "Rate";
+					rateItem = new SettingItem();
+					rateItem.Name = "LoginSuccessCount";
+					rateItem.Value = "1";
+					rateNum.Add(rateItem);
+
+					app.RootSettingItem.Add(rateNum);
+					await app.SaveSettingFile(app.RootSettingItem);
+				}
 			}
 		}
 
@@ -897,6 +939,7 @@ namespace IrisClientMetro
 			await Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
 				() =>
 				{
+					OnReadData(info);
 				}
 				);
 		}

@@ -106,8 +106,7 @@ namespace IrisClientMetro
 
             try
             {
-                // The packet size is passed as the decoder's third argument.
-                this.m_DelegateDecode(package.package.data, this.m_WavDecoded[this.m_IndexToPlay], (int)package.package.size);
+                this.m_DelegateDecode(package.package.data, this.m_WavDecoded[this.m_IndexToPlay], this.m_FrameSize);
                 
 
                 package.package.data = null;
@@ -156,10 +155,8 @@ namespace IrisClientMetro
             this.m_InitObjects = new DelegateInitObjects(InitObjects);
             this.m_IndexToPlay = 0;
             this.m_Stop = false;
-            // Exactly five buffers are removed, which assumes one full set was added.
-            if (this.m_WavDecoded.Count > 0)
-                for (int i = 0; i < MAX_WAV_DECODED; ++i)
-                    this.m_WavDecoded.RemoveAt(0);
+            // A failed Create may have added more than one set of buffers; all are dropped.
+            this.m_WavDecoded.Clear();
 
             this.m_Player.Restart();
         }

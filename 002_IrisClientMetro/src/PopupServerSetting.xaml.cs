@@ -121,8 +121,8 @@ namespace IrisClientMetro
 
             cbResolution.SelectedIndex = nResolutionIndex;
             // The handler is attached only after the stored index is applied, so loading the popup
-            // does not log a resolution-change event; each call to this overload attaches it
-            // again.
+            // does not log a resolution-change event; it is detached first so it is attached once.
+            cbResolution.SelectionChanged -= cbResolution_SelectionChanged;
             cbResolution.SelectionChanged += cbResolution_SelectionChanged;
 
             m_Server = Server;
@@ -166,8 +166,9 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Sends wake-up packets to every MAC address listed for any relay server entry whose name
-        /// matches this computer, then disables the button for three seconds.
+        /// Sends wake-up packets to every MAC address listed for the relay server entry whose UUID
+        /// matches this computer, asks the backend to wake it when it supports remote wake-up, then
+        /// disables the button for three seconds while the server list counts as waking.
         /// </summary>
         private async void BottonWOL_Click (Object sender, RoutedEventArgs e)
         {
@@ -177,7 +178,7 @@ namespace IrisClientMetro
 
             for (int i = 0; i < serverInfo.Count; i++)
             {
-                if (serverInfo[i].name.Equals(m_Server.ComputerName))
+                if (m_Server.UUID.Equals(serverInfo[i].uuid))
                 {
                     for (int j = 0; j < serverInfo[i].contactLists.Count; j++)
                     {
@@ -204,8 +205,14 @@ namespace IrisClientMetro
             }
 
 
+            if (m_Server.SupportIntelWakeup)
+            {
+                _connectManager.RemoteWakeUP(m_Server.UUID);
+            }
+
             Button_WOL.IsEnabled = false;
             this.progressRing_WOL.IsActive = true;
+            SetWaking(app, true);
 
             // The button and ring reset after three seconds no matter whether any packet was sent.
             DispatcherTimer timer = new DispatcherTimer();
@@ -214,9 +221,18 @@ namespace IrisClientMetro
             {
                 this.Button_WOL.IsEnabled = true;
                 this.progressRing_WOL.IsActive = false; ;
+                SetWaking(app, false);
                 timer.Stop();
             };
             timer.Start();
+        }
+
+        private static void SetWaking(App app, bool bWaking)
+        {
+            if (app.ServerListPage != null)
+            {
+                app.ServerListPage.IsWaking = bWaking;
+            }
         }
 
         /// <summary>

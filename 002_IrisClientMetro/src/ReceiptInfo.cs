@@ -6,7 +6,6 @@ using Windows.Storage.Streams;
 using Windows.Foundation;
 using Windows.UI.Popups;
 
-using msnLib;
 using Windows.Storage;
 
 namespace IrisClientMetro

@@ -59,6 +59,31 @@ namespace IrisClientMetro
             m_cchCompletedHandler = new CommunicatingCompletedHandler[sCount];
         }
 
+        public SingleStreamConnectionData(NetworkingCmdItem item, IPPortParam<string> param)
+            : this(item, param, null)
+        {
+        }
+
+        /// <summary>
+        /// Keeps the handler of an open command in the slot of the channel it opens, so data
+        /// arriving on that channel reaches the caller that opened it.
+        /// </summary>
+        public void RegisterCompletedHandler(NetworkingCmdItem item)
+        {
+            TLVTAG tag = TLVTAG.TLV_NONE;
+            switch ((CommunicatingCommandType)item.CommandType)
+            {
+                case CommunicatingCommandType.cctOpenControl: tag = TLVTAG.TLV_CONTROL; break;
+                case CommunicatingCommandType.cctOpenVideo: tag = TLVTAG.TLV_VIDEO1; break;
+                case CommunicatingCommandType.cctOpenAudio: tag = TLVTAG.TLV_AUDIO; break;
+                case CommunicatingCommandType.cctOpenReadCommand: tag = TLVTAG.TLV_CMD_S2C; break;
+                case CommunicatingCommandType.cctOpenWriteCommand: tag = TLVTAG.TLV_CMD_C2S; break;
+                case CommunicatingCommandType.cctOpenReadData: tag = TLVTAG.TLV_DATA_S2C; break;
+                case CommunicatingCommandType.cctOpenWriteData: tag = TLVTAG.TLV_DATA_C2S; break;
+            }
+            m_cchCompletedHandler[TLVTagToIndex(tag)] = item.completedHandler;
+        }
+
         public override void Dispose()
         {
             base.Dispose();
@@ -314,7 +339,7 @@ namespace IrisClientMetro
                     outPacket.indexpkt = 1;
                     outPacket.checksum = outPacket.CheckSum();
 
-                    int writeResult = await SocketWriteDataWrite(data, outPacket);
+                    int writeResult = await SendDataPacket(data, outPacket);
 
                     InvokeHandler(data, TLVTAG.TLV_DATA_S2C, 0, m_dataFileInfo);
                 }
@@ -352,7 +377,7 @@ namespace IrisClientMetro
                     case 253:
                         {
                             packet = await streamer.fileInfo.PackNext();
-                            length = packet.Length;
+                            length = (int)packet.Length;
 
                             // While pieces remain, the next send is queued before this one is
                             // written, so the file goes out one packet per command.
@@ -376,7 +401,7 @@ namespace IrisClientMetro
 
                 if (packet != null)
                 {
-                    int result = await SocketWriteDataWrite(data, packet);
+                    int result = await SendDataPacket(data, packet);
 
                     // The write is counted as complete only when 4 bytes beyond the packet length
                     // were written and this was the final piece; only then is success reported.

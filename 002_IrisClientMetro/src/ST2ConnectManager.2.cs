@@ -209,6 +209,7 @@ namespace IrisClientMetro
                 return;
 
             SRBenchmarkStatistics benchData = data.BenchmarkStatistics;
+            benchData.ResetPingTime();
             SendABWPingCommandChannelMessage(benchData.pingAvg, benchData.framesReceiveTime,
                 benchData.bpsLastAvg, benchData.fpsLastAvg, data.ippParam.address, data.ippParam.nPort, null, si.key);
         }
@@ -262,6 +263,7 @@ namespace IrisClientMetro
             AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
         }
 
+#if LEFT_OUT
         private async Task<int> SingleStreamSend(byte[] btBuffer, int nSize, TLVTAG type, SingleStreamConnectionData data)
         {
             IOutputStream stream = null;
@@ -328,6 +330,7 @@ namespace IrisClientMetro
             }
             return nErr;
         }
+#endif
 
         private void OnRequestVidoeAck(ThreadPoolTimer timer, StreamerInfo streamerInfo, SingleStreamConnectionData data)
         {
@@ -372,6 +375,7 @@ namespace IrisClientMetro
         {
             if (m_nAckCycle > 3) m_nAckCycle--;
         }
+#if LEFT_OUT
         private async Task<UInt32> SingleStreamReceive(SingleStreamConnectionData data)
         {
             IInputStream stream = null;
@@ -530,12 +534,14 @@ namespace IrisClientMetro
 
             return;
         }
+#endif
         private void StopSingleStreamReceive(SingleStreamConnectionData data)
         {
             m_bSSReceiveIdle = true;
             if (m_tptPingTimer != null)
                 m_tptPingTimer.Cancel();
         }
+#if LEFT_OUT
         private async void RunSingleStreamReceiveProcess(IAsyncAction action, SingleStreamConnectionData data)
         {
             try
@@ -715,6 +721,7 @@ namespace IrisClientMetro
                 App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Connect to server failed, reason:{0} nErr: ConnectFailed", ex.Message + ": " + ex.StackTrace));
             }
         }
+#endif
 
         protected override void OnStopping()
         {
@@ -750,6 +757,7 @@ namespace IrisClientMetro
             }
             return nErr;
         }
+#if LEFT_OUT
         private async void ConnectCompletedHandler(IAsyncAction asyncInfo, AsyncStatus status, CommonConnectionData data, NetworkingCmdItem item)
         {
             if (status == AsyncStatus.Completed)
@@ -961,6 +969,7 @@ namespace IrisClientMetro
             }
             return result;
         }
+#endif
         private void AddHeadersAuthorization(HttpWebClient client)
         {
             if (string.IsNullOrEmpty(AUTHTOKEN))

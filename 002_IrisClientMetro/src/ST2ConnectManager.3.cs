@@ -1,6 +1,6 @@
 namespace IrisClientMetro
 {
-    using IRIS;
+    using static IrisClientMetro.IRIS;
     using libceltWinRT;
     using MetroHelpers;
     using System;
@@ -39,7 +39,7 @@ namespace IrisClientMetro
                 Array.Copy(array3, o.osDomain, array3.Length);
                 array3 = Encoding.UTF8.GetBytes(objData.osc_user);
                 Array.Copy(array3, o.osAcct, array3.Length);
-                Array.Copy(Encoding.UTF8.GetBytes(objData.osc_pwd), o.osPwd, objData.osc_pwd.Length);
+                Array.Copy(Encoding.UTF8.GetBytes(objData.osc_pwd), o.osPwd, Encoding.UTF8.GetByteCount(objData.osc_pwd));
                 if (!string.IsNullOrEmpty(objData.osc_personalCode))
                 {
                     pwdHashBuf = IRISUtil.ComputeHash(Encoding.UTF8.GetBytes(objData.osc_personalCode));
@@ -535,7 +535,7 @@ namespace IrisClientMetro
 
         private void SocketWriteVideoConnector(NetworkingCmdItem item)
         {
-            this.SocketWriteVideo(item, false);
+            this.SendVideoToken(item, false);
         }
 
         /// <summary>

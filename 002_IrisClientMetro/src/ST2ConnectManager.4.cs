@@ -198,9 +198,9 @@ namespace IrisClientMetro
                     data.cmdItem.CommandData = objData;
                     break;
                 default:
-                    // Tag 0 is passed on only for a connect-video-server command. Any other
-                    // unknown tag reaches the UI with no command type set.
-                    if (tag == 0 && ssData.cmdItem.CommandType == (uint)CommunicatingCommandType.cctConnectVideoServer)
+                    // Tag 0 passes on the command that owns the connection (the auth result).
+                    // Any other unknown tag reaches the UI with no command type set.
+                    if (tag == 0)
                     {
                         data.cmdItem.CommandType = ssData.cmdItem.CommandType;
                         data.cmdItem.CommandData = ssData.ippParam;
@@ -211,6 +211,7 @@ namespace IrisClientMetro
             InvokeUIThreadHandler(data, nErrCode);
         }
 
+#if LEFT_OUT
         /// <summary>
         /// Queries the streamer version over the ping server, then does a reverse lookup on the
         /// reported IPv4 address and falls back to the IPv6 address. It returns null if the ping
@@ -292,6 +293,7 @@ namespace IrisClientMetro
             }
             return strResult;
         }
+#endif
 
         /// <summary>
         /// A port of 0 selects SINGLE_STREAM_PORT. objParam is used as the channel key only when it
@@ -400,6 +402,7 @@ namespace IrisClientMetro
             AddCommand(CommunicatingCommandType.cctSendWriteData, handler, param, CommandPriority.High);
         }
 
+#if LEFT_OUT
         async void DefaultDataHandler(NetworkingCmdItem item, object objData, int nErr)
         {
             if (item != null)
@@ -485,6 +488,7 @@ namespace IrisClientMetro
             // path.
             return (int)(nSize - head.Length - data.cmdItem.CommandID.Length) * (data.socket == null ? 2 : 1);
         }
+#endif
 
         /// <summary>
         /// The result codes are 1 for bad parameters and 16 for a data channel that is not open.
@@ -524,7 +528,7 @@ namespace IrisClientMetro
                         SingleStreamConnectionData ssData = data as SingleStreamConnectionData;
                         if (bGet && ssData != null)
                         {
-                            SocketWriteDataWrite(ssData, item);
+                            PacketDistribute(ssData, item);
                             nResult = 0;
                         }
                         else
@@ -542,6 +546,7 @@ namespace IrisClientMetro
             }
         }
 
+#if LEFT_OUT
         async void SocketWriteDataWrite(SingleStreamConnectionData data, NetworkingCmdItem item)
         {
             IPPortParam<string> param = item.CommandData as IPPortParam<string>;
@@ -602,6 +607,7 @@ namespace IrisClientMetro
             uint nSizeProccssed = (uint)await ProcessData(packet, ssData.cmdItem, ssData);
             return (int)nSizeProccssed;
         }
+#endif
 
         private void ResetMediaSource()
         {

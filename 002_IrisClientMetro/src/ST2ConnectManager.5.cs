@@ -31,7 +31,7 @@ namespace IrisClientMetro
                 });
             // The loop runs on a thread-pool work item at high priority, so the caller returns
             // right away.
-            ThreadPool.RunAsync(receiveTask, WorkItemPriority.High);
+            Windows.System.Threading.ThreadPool.RunAsync(receiveTask, WorkItemPriority.High);
         }
 
         private async void SSReceiveStart(SingleStreamConnectionData data)
@@ -44,6 +44,9 @@ namespace IrisClientMetro
             {
                 m_Audio.Restart(); // clear audio buffer and statistics first
             }
+            // Statistics and the keep-alive ping run for as long as the loop does.
+            data.BenchmarkStatistics.Start();
+            m_tptPingTimer = ThreadPoolTimer.CreatePeriodicTimer(t => SendABWPingCommandChannelMessage(data), TimeSpan.FromSeconds(1));
             // SingleStreamReceive is called repeatedly until m_bSSReceiveIdle turns true again.
             // Teardown starts only after the loop exits.
             do
@@ -75,7 +78,7 @@ namespace IrisClientMetro
             m_bSSReceiveIdle = true;
         }
 
-        private async void DoConnect(NetworkingCmdItem item)
+        protected override async void StandardConnector(NetworkingCmdItem item)
         {
             // The default status 1 is what gets reported when the command data check fails.
             int status = 1;
@@ -104,19 +107,10 @@ namespace IrisClientMetro
             SingleStreamConnectionData connection = null;
             CommonConnectionData data = null;
 
-            // A connection to this address, port and key already exists. Opening control or video
-            // again is rejected with status 17. Every other command tags a channel on the existing
-            // connection and does not create a socket.
+            // A connection to this address, port and key already exists. Every command tags a
+            // channel on the existing connection and does not create a socket.
             if (ContainsConnection(ippParam.address, ippParam.nPort, strKey))
             {
-                if (item.CommandType == (uint)CommunicatingCommandType.cctOpenControl || item.CommandType == (uint)CommunicatingCommandType.cctOpenVideo)
-                {
-                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING,
-                        string.Format("Port has been opened.{0}:{1} command={2}", ippParam.address, ippParam.nPort, ((CommunicatingCommandType)item.CommandType).ToString())
-                        );
-                    status = 17;
-                }
-                else
                 {
                     // Setting pass means this branch reports its own result, so the shared failure
                     // report at the end of the method is skipped.
@@ -143,7 +137,10 @@ namespace IrisClientMetro
                                 connection.RegisterCompletedHandler(item);
                                 // Video also sends its first video write straight away, once the
                                 // completed handler is registered.
-                                SocketWriteVideo(item, true);
+                                SendVideoToken(item, true);
+                                ResetAckCount();
+                                if (m_tptAckTimer != null) m_tptAckTimer.Cancel();
+                                m_tptAckTimer = ThreadPoolTimer.CreatePeriodicTimer(t => OnRequestVidoeAck(t, streamerInfo, connection), TimeSpan.FromMilliseconds(10));
                             }
                             break;
                         case CommunicatingCommandType.cctOpenAudio:
@@ -258,10 +255,10 @@ namespace IrisClientMetro
                         ss.Control.KeepAlive = true;
                         ss.Control.NoDelay = true;
 
-                        // The address is resolved through GetDomainName before the HostName is
+                        // The address is resolved through GetRelayFQDN before the HostName is
                         // built. The log line below shows the resolved name next to the original
                         // address.
-                        string fqdn = await GetDomainName(fqdns);
+                        string fqdn = await GetRelayFQDN(fqdns);
                         string aFQDN = fqdn;
 
                         IAsyncAction asyncAction;
@@ -432,7 +429,7 @@ namespace IrisClientMetro
                             // An auth command goes on to connect to the relay with the streamer
                             // key. Only on success are the first-frame and first-audio timestamps
                             // reset and a relay session logged.
-                            nResult = await connectRelay(streamerInfo.key, streamerInfo.relayAddress, streamerInfo.relayPort);
+                            nResult = await RequestConnectToSRCThroughRelayAsync(streamerInfo.key, streamerInfo.relayAddress, streamerInfo.relayPort);
                             if (nResult == 0)
                             {
                                 m_nFirstAudioStreamerTS = 0;
@@ -444,10 +441,10 @@ namespace IrisClientMetro
                     case CommunicatingCommandType.cctOpenControl:
                         // Opening control is the point where the single-stream receive loop
                         // starts.
-                        StartSingleStreamReceive(ssData);
+                        DoSingleStreamReceive(ssData);
                         break;
                     case CommunicatingCommandType.cctProbe:
-                        await ProbeThroughRelay(ssData, true);
+                        await SendRequestToRelayProbeAsync(ssData, true);
                         break;
                     default:
                         break;
@@ -472,7 +469,7 @@ namespace IrisClientMetro
             // account is verified directly.
             if (ippParam != null && streamerInfo != null  && !string.IsNullOrEmpty(streamerInfo.uuid))
             {
-                StandardConnector(item);
+                VerifyAccountConnector(item);
                 return;
             }
 
@@ -484,7 +481,7 @@ namespace IrisClientMetro
             if (BackendVerifyStatus == 20200)
             {
                 InitSRCDevice(item);
-                getServerList(item);
+                ST2RequestGetServersAPI(item);
             }
             else
             {
@@ -502,7 +499,7 @@ namespace IrisClientMetro
         }
 
 
-        private async void StandardConnector(NetworkingCmdItem item)
+        private async void VerifyAccountConnector(NetworkingCmdItem item)
         {
             BEVerifyResult result = null;
 
@@ -523,7 +520,7 @@ namespace IrisClientMetro
                     }
                 }
 
-                Task<BEVerifyResult> task = VerifyAccountByBackend(item);
+                Task<BEVerifyResult> task = VerifyAccount(item);
                 // Wait(100) returns after at most 100 ms, but the Result read below blocks until
                 // the task finishes. If verification throws, Result raises an AggregateException,
                 // which the catch below turns into status 16.

@@ -363,7 +363,6 @@ namespace IrisClientMetro
             using (HttpWebClient client = new HttpWebClient())
             {
                 client.BaseAddress = IPParam.address;
-                purchaseInfo = new PurchaseInfo();
                 // The receipt is Base64-encoded so it can sit in the GET query string.
                 byte[] byteReceipt = System.Text.Encoding.UTF8.GetBytes(purchaseInfo.m_strReceipt);
                 string strReceipt = Convert.ToBase64String(byteReceipt);

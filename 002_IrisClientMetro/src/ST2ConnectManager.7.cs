@@ -6,13 +6,14 @@ using Windows.Networking.Connectivity;
 using Windows.Networking.Sockets;
 using Windows.Storage.Streams;
 using IrisClientMetro.ServerData;
+using CollectYourDataHelper;
 namespace IrisClientMetro 
 {
 	//-------------------------------------------------------------------
 	// Name        :ST2ConnectManager
 	// Content     :Connecting Server to Server
 	//-------------------------------------------------------------------
-	public class ST2ConnectManager : ConnectManager
+	public partial class ST2ConnectManager : ConnectManager
 	{
 		//-------------------------------------------------------------------
 		// API define
@@ -48,14 +49,14 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atServers,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
 							strMsg == null ? "" : strMsg));
 					// A 500 is handed to the UI as the raw status code; every other non-200
 					// becomes the generic send-request error.
-					if(client.StatusCode == 500) {
+					if((int)client.StatusCode == 500) {
 						nErrorMessageCode = (int)client.StatusCode;
 					}else {
 						nErrorMessageCode = (int)ErrorMessageCode.ERROR_HTTP_SENDREQUEST;
@@ -141,7 +142,7 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atRemoteWakeUp,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
@@ -200,7 +201,7 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atTeams,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
@@ -265,14 +266,14 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atRelaySrc,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("RelaySrc: status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
 							strMsg == null ? "" : strMsg));
 					// Only a 500 skips parsing. Other non-200 replies fall through to the body
 					// check, where an empty body gives the no-relay error.
-					if(client.StatusCode == 500) {
+					if((int)client.StatusCode == 500) {
 						nErrorMessageCode = (int)client.StatusCode;
 						goto do_next;
 					}
@@ -341,14 +342,14 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atServiceGet,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("Service: status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
 							strMsg == null ? "" : strMsg));
 					// The same 500 rule applies here: other error replies still reach the body
 					// check below.
-					if(client.StatusCode == 500) {
+					if((int)client.StatusCode == 500) {
 						nErrorMessageCode = (int)client.StatusCode;
 						goto do_next;
 					}
@@ -414,12 +415,12 @@ namespace IrisClientMetro
 					BackendAPITracking.APIType.atServiceGet,
 					client.StatusCode,
 					(uint)elapsedTime.TotalMilliseconds);
-				if (client.StatusCode != 200) {
+				if ((int)client.StatusCode != 200) {
 					App.logManager.LogHttpMessage(this,
 						LogManager.LogLevel.LOG_LEVEL_WARNING,
 						string.Format("Service: status = {0}, {1}, error={2}", client.StatusCode, client.StatusDescription,
 							strMsg == null ? "" : strMsg));
-					if(client.StatusCode == 500) {
+					if((int)client.StatusCode == 500) {
 						nErrorMessageCode = (int)client.StatusCode;
 						goto do_next;
 					}
@@ -452,6 +453,7 @@ namespace IrisClientMetro
 
 		}// ST2RequestService_RS_API()
 		//-------------------------------------------------------------------
+#if LEFT_OUT
 		private async Task<int> ST2SendStreamThreadProc(NetworkingCmdItem item) {
 
 			string strKey = item.CommandData as string;
@@ -534,6 +536,7 @@ namespace IrisClientMetro
 			
 			return 0;
 		}
+#endif
 	}// End of public class ST2ConnectManager : ConnectManager{
 
 }// End of namespace IrisClientMetro

@@ -40,10 +40,10 @@ namespace IrisClientMetro
 
 			if (bFound == true && ssData != null)
 			{
-                var connectTask = ConnectThroughRelay(ssData, false);
+                var connectTask = SendRequestToRelayConnectAsync(ssData, false);
                 try
                 {
-                    await connectTask.WithTimeout(TimeSpan.FromMilliseconds(CONNECT_TIME_OUT));
+                    await connectTask.WithTimeout(TimeSpan.FromMilliseconds(SOCKET_CONNECT_TIMEOUT));
                 }
                 catch (Exception ex)
                 {
@@ -51,7 +51,7 @@ namespace IrisClientMetro
                     // finished inside the timeout.
                     strInfo = ssData.ippParam.objData as StreamerInfo;
                     App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to relay {0}:{1}, key {2}, timeout({3} milli-seconds)", 
-                                                                                                            strInfo.relayAddress, strInfo.relayPort, strInfo.key, CONNECT_TIME_OUT), ex);
+                                                                                                            strInfo.relayAddress, strInfo.relayPort, strInfo.key, SOCKET_CONNECT_TIMEOUT), ex);
                 }
                 // Result is read even after a timeout; if the connect task has not finished, this
                 // blocks until it does, and if it faulted this throws.
@@ -94,7 +94,7 @@ namespace IrisClientMetro
                                     // tokens such as the heartbeat or "SRS:Ready" but splits
                                     // anything longer across reads.
                                     var task = ReadReply(reader, 10);
-                                    response = await task.WithTimeout(TimeSpan.FromMilliseconds(CONNECT_TIME_OUT));
+                                    response = await task.WithTimeout(TimeSpan.FromMilliseconds(SOCKET_CONNECT_TIMEOUT));
                                 }
                                 catch (Exception ex)
                                 {
@@ -280,8 +280,7 @@ namespace IrisClientMetro
 				}
 				else
 				{
-					// Returning here skips the send, but the exit block still runs with info null,
-					// which reaches info.key there when bHandleResult is true.
+					// Returning here skips the send; the exit block still runs with info null.
 					irisResult = CommonConstant.ERR_INVALID_PARAMETER;
 
 					App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Probe streamer by relay failed. Streamer information was not given."));
@@ -336,7 +335,7 @@ namespace IrisClientMetro
 				try
 				{
 					var task = ReadReply(reader, 1024);
-					response = await task.WithTimeout(TimeSpan.FromMilliseconds(CONNECT_TIME_OUT));
+					response = await task.WithTimeout(TimeSpan.FromMilliseconds(SOCKET_CONNECT_TIMEOUT));
 				}
 				catch (Exception ex)
 				{
@@ -415,9 +414,8 @@ namespace IrisClientMetro
 					goto Label_Complete;
 				}
 
-				// The search lowercases only the received text, so it matches only if
-				// RelayHeartBeat itself is lowercase.
-				if ((remainData != "") && (remainData.ToLower().Contains(RelayHeartBeat)))
+				// Both sides are lowercased, so the heartbeat matches in any case.
+				if ((remainData != "") && (remainData.ToLower().Contains(RelayHeartBeat.ToLower())))
 				{
 					App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, "Got Heartbeat");
 					//7. Relay may respond 'HeartBeat' requeset. If IRIS server received 'HeartBeat', it should response 'HeartBeat'
@@ -446,7 +444,7 @@ namespace IrisClientMetro
 
 				// Rebuilds the same key used at registration from the address, port and streamer
 				// key.
-				ulong key = GenConnectDataKey(ssData.ippParam.address, ssData.ippParam.nPort, info.key);
+				ulong key = GenConnectDataKey(ssData.ippParam.address, ssData.ippParam.nPort, info == null ? "" : info.key);
 				ReleaseConnectionDataDirectly(key, ssData);
             }
 

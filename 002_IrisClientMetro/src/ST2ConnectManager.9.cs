@@ -73,7 +73,7 @@ namespace IrisClientMetro
                         if (hdr.type == 14)
                         {
                             CoreDispatcher dispatcher = BaseConnectManager.coreDispatcher;
-                            await dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(this.OnAuthHeaderReceived));
+                            await dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(this.ResetMediaSource));
                             LITE_AUTH_ACK authAck = new LITE_AUTH_ACK();
                             data.irisMsg = authAck;
                             authAck.Write(buffer, 0, (int)length);
@@ -100,7 +100,7 @@ namespace IrisClientMetro
             this.InvokeHandler(data, TLVTAG.TLV_NONE, result, null);
             if (result == 0)
             {
-                this.StartSingleStreamReceive(data);
+                this.DoSingleStreamReceive(data);
             }
             else
             {
@@ -242,6 +242,7 @@ namespace IrisClientMetro
                         if (ConnectManager.m_MediaSource != null)
                         {
                             ConnectManager.m_MediaSource.PushVideoData(pkt, this.m_nVideoTS, 0UL);
+                            m_videoBridgingBroker.PushData(pkt);
                         }
                         else
                         {
@@ -374,7 +375,7 @@ namespace IrisClientMetro
                 {
                     continue;
                 }
-                await this.ProcessData(peekpkt, item, data);
+                await this.ReadData(peekpkt, data);
             }
         }
     }

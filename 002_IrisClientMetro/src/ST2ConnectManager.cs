@@ -191,7 +191,7 @@ namespace IrisClientMetro
 
             // Each Initialize call adds these handlers with +=, so a second call on the same
             // instance would run every connector twice per command.
-            connectors[(int)CommunicatingCommandType.cctProbe] += ProbeStreamerConnector;
+            connectors[(int)CommunicatingCommandType.cctProbe] += get_ticket_cert_from_backend;
             connectors[(int)CommunicatingCommandType.cctAuth] += StandardConnector;
             connectors[(int)CommunicatingCommandType.cctOpenReadCommand] += StandardConnector;
             connectors[(int)CommunicatingCommandType.cctSendControl] += SendControlConnector;
@@ -205,22 +205,22 @@ namespace IrisClientMetro
             connectors[(int)CommunicatingCommandType.cctOpenControl] += StandardConnector;
             connectors[(int)CommunicatingCommandType.cctSendWriteCommand] += SendCommandWriteConnector;
             connectors[(int)CommunicatingCommandType.cctCloseWriteCommand] += CloseChannelConnector;
-            connectors[(int)CommunicatingCommandType.cctOpenVideo] += SocketWriteVideoConnector;
-            connectors[(int)CommunicatingCommandType.cctCloseVideo] += StandardConnector;
-            connectors[(int)CommunicatingCommandType.cctRequireVideoFrame] += CloseChannelConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenVideo] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseVideo] += CloseChannelConnector;
+            connectors[(int)CommunicatingCommandType.cctRequireVideoFrame] += SocketWriteVideoConnector;
             connectors[(int)CommunicatingCommandType.cctOpenAudio] += StandardConnector;
             connectors[(int)CommunicatingCommandType.cctSendWriteData] += SendDataWriteConnector;
             connectors[(int)CommunicatingCommandType.cctCloseAudio] += CloseChannelConnector;
-            connectors[(int)CommunicatingCommandType.cctGetRelayInfo] += getRelayInfoConnector;
-            connectors[(int)CommunicatingCommandType.cctGetServiceInfo] += getServiceInfoConnector;
-            connectors[(int)CommunicatingCommandType.cctGetSRSServiceToken] += getSRSServiceTokenConnector;
+            connectors[(int)CommunicatingCommandType.cctGetRelayInfo] += ST2RequestRelaySrcAPI;
+            connectors[(int)CommunicatingCommandType.cctGetServiceInfo] += ST2RequestService_AS_API;
+            connectors[(int)CommunicatingCommandType.cctGetSRSServiceToken] += ST2RequestService_RS_API;
             connectors[(int)CommunicatingCommandType.cctVerifySPID] += VerifyAccountConnector;
-            connectors[(int)CommunicatingCommandType.cctResetPassword] += ResetPasswordConnector;
-            connectors[(int)CommunicatingCommandType.cctCreateAccount] += AccountCreateConnector;
-            connectors[(int)CommunicatingCommandType.cctGetFeatureList] += GetFeatureListConnector;
-            connectors[(int)CommunicatingCommandType.cctPurchase] += PurchaseConnector;
-            connectors[(int)CommunicatingCommandType.cctRemoteWakeUP] += remoteWakeUP;
-            connectors[(int)CommunicatingCommandType.cctGetTeamList] += getTeamsList;
+            connectors[(int)CommunicatingCommandType.cctResetPassword] += ResetPassword;
+            connectors[(int)CommunicatingCommandType.cctCreateAccount] += CreateUser;
+            connectors[(int)CommunicatingCommandType.cctGetFeatureList] += BackendLogin;
+            connectors[(int)CommunicatingCommandType.cctPurchase] += Purchase;
+            connectors[(int)CommunicatingCommandType.cctRemoteWakeUP] += ST2RequestRemoteWakeUPAPI;
+            connectors[(int)CommunicatingCommandType.cctGetTeamList] += ST2RequestGetTeamsAPI;
 
             // Candidate relay domains; RELAY_DOMAIN_COUNT is reset from the list so it always
             // matches the number of entries added here, five as listed.
@@ -389,6 +389,15 @@ namespace IrisClientMetro
                     break;
                 case CommunicatingCommandType.cctGetSRSServiceToken:
                     data.cmdItem.completedHandler(data.cmdItem, data.irisMsg, nErrCode);
+                    break;
+                case CommunicatingCommandType.cctVideoData:
+                    data.cmdItem.completedHandler(data.cmdItem, data.objTag, nErrCode);
+                    break;
+                case CommunicatingCommandType.cctCmdData:
+                    data.cmdItem.completedHandler(data.cmdItem, data.irisMsg, nErrCode);
+                    break;
+                case CommunicatingCommandType.cctReadData:
+                    data.cmdItem.completedHandler(data.cmdItem, data.cmdItem.CommandData, nErrCode);
                     break;
                 case CommunicatingCommandType.cctRemoteWakeUP:
                     // The handler was already checked non-null at the top, so this test never

@@ -218,7 +218,7 @@ namespace IrisClientMetro
         {
             int nStartPos = nOffset;
             int nCurrPos = nStartPos + base.Read(buffer, nOffset, nCount);
-            int nEndPos = nCurrPos + nCount;
+            int nEndPos = nStartPos + nCount;
             byte[] dataStream = null;
 
             for (int i = 0; i < 6; i++)
@@ -267,7 +267,7 @@ namespace IrisClientMetro
             base.Write(buffer, nOffset, nCount);
 
             int nCurrPos = nOffset + (int)base.Length;
-            int nEndPos = nCurrPos + nCount;
+            int nEndPos = nOffset + nCount;
             int nSizeOfCurrVar = 0;
             Byte[] data = null;
 

@@ -568,10 +568,9 @@ namespace IrisClientMetro
                 fSRatio = fSRatioH;
             }
 
-            // The cursor region gets the leftover width and height (margins on both sides), not
-            // the content size.
-            double fCRectW = Math.Truncate(App.ScreenResX - fReqW / fSRatio);
-            double fCRectH = Math.Truncate(App.ScreenResY - fReqH / fSRatio);
+            // The cursor region is the content rectangle, inside the margins.
+            double fCRectW = Math.Truncate(fReqW / fSRatio);
+            double fCRectH = Math.Truncate(fReqH / fSRatio);
             fMW = Math.Truncate((App.ScreenResX - fReqW / fSRatio) / 2);
             fMH = Math.Truncate((App.ScreenResY - fReqH / fSRatio) / 2);
 
@@ -590,7 +589,7 @@ namespace IrisClientMetro
                 fMH = 0;
             }
             m_contentMargin = new Thickness( fMW, fMH, fMW, fMH );
-            CursorRegion = new Rect( 0, 0, fCRectW, fCRectH );
+            CursorRegion = new Rect( fMW, fMH, fCRectW, fCRectH );
         }
 
         public void MoveCursorToWindowCenter()

@@ -45,7 +45,7 @@ namespace IrisClientMetro
                         m_connData.dataReader.InputStreamOptions = Windows.Storage.Streams.InputStreamOptions.None;
                         m_connData.dataWriter = new Windows.Storage.Streams.DataWriter(args.Socket.OutputStream);
                         if (m_MFThread == null)
-                            m_MFThread = ThreadPool.RunAsync(MFProcess);
+                            m_MFThread = Windows.System.Threading.ThreadPool.RunAsync(MFProcess);
                         App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("A client connected({0}:{1}).", args.Socket.Information.RemoteAddress.DisplayName, args.Socket.Information.RemotePort));
                     }
                     else
@@ -115,11 +115,11 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Null frames are ignored.
+        /// Null frames are ignored, and so are frames while no helper is connected.
         /// </summary>
         public async void PushData(byte[] btData)
         {
-            if (btData != null)
+            if (btData != null && m_connData != null)
                 m_queueBuffer.Enqueue(btData);
             
         }

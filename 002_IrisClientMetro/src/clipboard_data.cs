@@ -4,6 +4,24 @@ using System.Threading.Tasks;
 
 namespace IrisClientMetro
 {
+    /// <summary>
+    /// FileTransferHdr.wparam of a data-channel file: 253 clipboard text (PageRemote), 255 a
+    /// cursor image; the others in order.
+    /// </summary>
+    public enum WPARAM_FILE
+    {
+        CLIPBOARD_TEXT,
+        CLIPBOARD_IMAGE,
+        CLIPBOARD_RTF,
+        CLIPBOARD_HTML,
+        CLIPBOARD_OTHER,
+        CLIPBOARD_INTERNET_SHORTCUT,
+        CLIPBOARD_PACKAGE,
+        CLIPBOARD_FILES = 253,
+        MOUSE_POINT_ON_CAPTURED_CURSOR,
+        CLIPBOARD_CURSOR_FILES
+    }
+
     public class FileInfo {
         public enum StorageType {
             stInMemory,
@@ -291,6 +309,7 @@ namespace IrisClientMetro
                 // content.
                 if(pkt.indexpkt == 2){
                     nOffset = fileTransferHdr.Read(pkt.data, 0, (int) fileTransferHdr.Length);
+                    int nHeaderSize = nOffset;
                     switch ((WPARAM_FILE) fileTransferHdr.wparam) {
                     case WPARAM_FILE.CLIPBOARD_TEXT:
                     case WPARAM_FILE.CLIPBOARD_IMAGE:
@@ -308,6 +327,7 @@ namespace IrisClientMetro
                             {
                                 clipboardHeader.Read(pkt.data, nOffset, (int)clipboardHeader.Length);
                                 nOffset += (int)clipboardHeader.Length;
+                                nHeaderSize = nOffset;
 
                                 // Clipboard data always comes from file offset 0 and is cut to the
                                 // space left in the packet after both headers.
@@ -338,8 +358,9 @@ namespace IrisClientMetro
                     }
 
                     // Later packets read content starting at this file offset, set here to the
-                    // number of payload bytes packed into packet 2.
-                    m_nOffset = nOffset;
+                    // number of content bytes packed into packet 2 (the headers before them not
+                    // counted).
+                    m_nOffset = nOffset - nHeaderSize;
                 }else{
                     // Reads up to one packet of content. A null read sends an empty payload and
                     // leaves the offset unchanged.

@@ -1020,7 +1020,7 @@ namespace IrisClientMetro.Annotation
             double zoomLevel = 1024;
             if (connectManager != null)
             {
-                zoomLevel = connectManager.VideoWidth / 1024;
+                zoomLevel = connectManager.VideoWidth / 1024.0;
             }
 
             _size = 38 * (0.2 + _size) * zoomLevel;

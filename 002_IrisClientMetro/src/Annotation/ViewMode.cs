@@ -18,7 +18,9 @@ namespace IrisClientMetro.Annotation
         FLIPCHART_LISTVIEW,
         GALLERY,
         GALLERY_MODIFY,
-        MSGBOX
+        MSGBOX,
+        // No annotation mode: the session page's name for NONE.
+        NORMAL = NONE
     }
 
 }

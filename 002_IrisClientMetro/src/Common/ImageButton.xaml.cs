@@ -22,7 +22,7 @@ namespace IrisClientMetro.Common
 
         /// <summary>
         /// Buttons are shared across all instances by group number and stay listed until their
-        /// GroupId changes to another non-negative value.
+        /// GroupId changes.
         /// </summary>
         static private Dictionary<int, List<ImageButton>> m_dicGroupButtons = new Dictionary<int, List<ImageButton>>();
 
@@ -59,11 +59,8 @@ namespace IrisClientMetro.Common
 
             set
             {
-                // Negative values mean "no group" and are not registered anywhere.
-                if (value >= 0)
-                {
-                    saveButtonGroup(m_nGroupId, value);
-                }
+                // Negative values mean "no group": the button leaves its old group and joins none.
+                saveButtonGroup(m_nGroupId, value);
                 
                 m_nGroupId = value;
             }

@@ -172,6 +172,7 @@ namespace IrisClientMetro.Common
             PanelFTWB.RenderTransform = null;
             m_translateTransform = new TranslateTransform();
             PanelFTWB.RenderTransform = m_translateTransform;
+            m_nCurPage = 0;
 
             m_fSlidePos = new double[m_nTotalPage];
 

@@ -146,8 +146,8 @@ namespace IrisClientMetro.ServerData
             set
             {
                 this.SetProperty<string>(ref this._key, value, "Key");
-                // An empty key forces the non-relay online image, whatever IsOnLine is. A
-                // non-numeric _os falls back to 5; a null _os converts to 0.
+                // An empty key gives an online server the non-relay online image; an offline one
+                // keeps its image. A non-numeric _os falls back to 5; a null _os converts to 0.
                 if (string.IsNullOrEmpty(value))
                 {
                     int devtype = 5;
@@ -160,7 +160,7 @@ namespace IrisClientMetro.ServerData
                         devtype = 5;
                     }
                     // _collection must be non-null here, unlike in the IsOnLine setter.
-                    Image = _collection.ImgServerOnLine(false, (DEV_TYPE)devtype, _shared);
+                    if (_isOnLine) Image = _collection.ImgServerOnLine(false, (DEV_TYPE)devtype, _shared);
                     IsRelayType = false;
                 }
             }

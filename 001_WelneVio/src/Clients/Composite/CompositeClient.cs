@@ -499,5 +499,43 @@ namespace WelneVio.Clients.Composite {
             }
 
         }
+
+        /// <summary>
+        ///     <see cref="ILoggingApi.FatalAsync(string,System.Collections.Generic.IDictionary{string,string})" />
+        /// </summary>
+        public async Task FatalAsync(string message, IDictionary<string, string> state) {
+            if (string.IsNullOrEmpty(message)) WelneVioInternals.LogInternalError("message");
+            if (state == null) WelneVioInternals.LogInternalError("state");
+
+            foreach (var reportClient in ReportingStreams) {
+                await reportClient.FatalAsync(message, state);
+            }
+
+        }
+
+        /// <summary>
+        ///     <see cref="ILoggingApi.FatalAsync(string,System.Exception)" />
+        /// </summary>
+        public async Task FatalAsync(string message, Exception exception) {
+            if (string.IsNullOrEmpty(message)) WelneVioInternals.LogInternalError("message");
+
+            foreach (var reportClient in ReportingStreams) {
+                await reportClient.FatalAsync(message, exception);
+            }
+
+        }
+
+        /// <summary>
+        ///     <see cref="ILoggingApi.FatalAsync(string,System.Exception,System.Collections.Generic.IDictionary{string,string})" />
+        /// </summary>
+        public async Task FatalAsync(string message, Exception exception, IDictionary<string, string> state) {
+            if (string.IsNullOrEmpty(message)) WelneVioInternals.LogInternalError("message");
+            if (state == null) WelneVioInternals.LogInternalError("state");
+
+            foreach (var reportClient in ReportingStreams) {
+                await reportClient.FatalAsync(message, exception, state);
+            }
+
+        }
     }
 }

@@ -11,12 +11,10 @@ using Windows.UI.Core;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 using System.Runtime.InteropServices.WindowsRuntime;
-using libceltWinRT;
 using System.Threading;
-using MetroHelpers;
 
 
-namespace DorleRo.ServerData
+namespace IrisClientMetro.ServerData
 {
     public class SortedCollection<T> : ObservableCollection<T> where T : IComparable<T>
     {
@@ -126,8 +124,7 @@ namespace DorleRo.ServerData
             get
             {
                 // ShowAll chooses between the full list and the separate "More" list. Changing
-                // ShowAll raises no change notification, so bound views see the switch only after
-                // FilteredItems is rebuilt.
+                // ShowAll rebuilds FilteredItems, which is what bound views show.
                 return ShowAll ? _itemCollection : _itemMoreCollection;
             }
         }
@@ -341,6 +338,8 @@ namespace DorleRo.ServerData
                 if (this._bShowAll != value)
                 {
                     this._bShowAll = value;
+                    FilteredItems.Clear();
+                    RefreshFilteredData();
                 }
             }
         }
@@ -373,15 +372,47 @@ namespace DorleRo.ServerData
             _itemMoreCollection.Add(newMoreItem);
         }
 
+        /// <summary>
+        /// Rebuilds the "More" list from the full list: its first items up to the threshold, then
+        /// the "More..." entry when there are more. While that list is the view (ShowAll false),
+        /// the filtered list is rebuilt from it.
+        /// </summary>
+        private void RefreshItemMore()
+        {
+            _itemMoreCollection.Clear();
+            for (var i = 0; i < _itemCollection.Count && i < _nShowMoreThreshold; ++i)
+            {
+                _itemMoreCollection.Add(_itemCollection[i]);
+            }
+
+            if (_itemCollection.Count > _nShowMoreThreshold)
+            {
+                AddItemMore();
+            }
+
+            if (!ShowAll)
+            {
+                _filteredItemCollection.Clear();
+                foreach (ServerDataItem sdi in _itemMoreCollection)
+                {
+                    if (IsShowItem(sdi))
+                    {
+                        _filteredItemCollection.Add(sdi);
+                    }
+                }
+            }
+        }
+
         public void Add(ServerDataItem item)
         {
             if (MutexLock.WaitOne())
             {
-                // The item goes only into the full list, not into the "More" list. It enters the
-                // filtered list only if it passes the current filters.
+                // The item goes into the full list and the "More" list is rebuilt from it. With
+                // ShowAll it enters the filtered list only if it passes the current filters.
                 _itemCollection.Add(item);
+                RefreshItemMore();
 
-                if (IsShowItem(item))
+                if (ShowAll && IsShowItem(item))
                 {
                     _filteredItemCollection.Add(item);
                 }
@@ -421,25 +452,26 @@ namespace DorleRo.ServerData
                 }
 
                 _itemCollection.RemoveAt(Index);
+                RefreshItemMore();
                 MutexLock.ReleaseMutex();
             }
         }
 
         public ServerDataItem Get(int Index)
         {
-            // Reads go through Items, so the bound and the element both follow the current ShowAll
-            // view. Past the end, the method returns null instead of throwing.
+            // Reads go through the full list, the one Remove indexes, whatever the ShowAll view.
+            // Past the end, the method returns null instead of throwing.
             if (Index >= Count())
             {
                 return null;
             }
 
-            return Items[Index];
+            return _itemCollection[Index];
         }
 
         public int Count()
         {
-            return Items.Count();
+            return _itemCollection.Count();
         }
 
         public IEnumerator<Object> GetEnumerator()

@@ -1,0 +1,58 @@
+#pragma warning disable 1591
+
+namespace IrisClientMetro
+{
+    partial class AppBarRemoteTop : global::Windows.UI.Xaml.Controls.Page, global::Windows.UI.Xaml.Markup.IComponentConnector
+    {
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::Windows.UI.Xaml.Controls.TextBlock TextServerName;
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        private global::IrisClientMetro.Common.ImageButton BtnWBOn;
+
+        /// <summary>
+        /// Set once content is loaded so InitializeComponent never loads the XAML or looks up the
+        /// named fields a second time.
+        /// </summary>
+        private bool _contentLoaded;
+
+        /// <summary>
+        /// InitializeComponent()
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+
+            _contentLoaded = true;
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///src/AppBarRemoteTop.xaml"), global::Windows.UI.Xaml.Controls.Primitives.ComponentResourceLocation.Application);
+
+            TextServerName = (global::Windows.UI.Xaml.Controls.TextBlock)this.FindName("TextServerName");
+            BtnWBOn = (global::IrisClientMetro.Common.ImageButton)this.FindName("BtnWBOn");
+        }
+
+        /// <summary>
+        /// Connect()
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 4.0.0.0")]
+        public void Connect(int connectionId, object target)
+        {
+            switch(connectionId)
+            {
+            case 1:
+                {
+                    global::Windows.UI.Xaml.Controls.Primitives.ButtonBase element1 = (global::Windows.UI.Xaml.Controls.Primitives.ButtonBase)target;
+                    element1.Click += this.BtnWBOn_Click;
+                }
+                break;
+            default:
+                break;
+            }
+            this._contentLoaded = true;
+        }
+    }
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,529 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Windows.Networking;
+using Windows.Networking.Sockets;
+using Windows.Storage.Streams;
+
+namespace IrisClientMetro
+{
+    /// <summary>
+    /// Connection to a host reached directly on the LAN. Probe and sign-in go through IPPortParam
+    /// (numeric IPv4 address) and the derived class's SocketWriteProbe/SocketWriteAuth. The
+    /// channels of the session are opened by address and port: one socket per address, port and
+    /// key carries them as TLV frames tagged by channel, the same framing the relay path uses.
+    /// </summary>
+    public abstract class DirectConnectManager : ConnectManager
+    {
+        protected const int MAX_BUFFER_SIZE = 2048;
+        protected const int DEFAULT_PORT = 6783;
+
+        protected abstract void SocketWriteProbe(ConnectionData data);
+
+        protected abstract void SocketWriteAuth(ConnectionData data);
+
+        public override void Initialize()
+        {
+            base.Initialize();
+
+            connectors[(int)CommunicatingCommandType.cctProbe] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctAuth] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenControl] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenVideo] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenAudio] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenReadCommand] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenWriteCommand] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenReadData] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctOpenWriteData] += StandardConnector;
+            connectors[(int)CommunicatingCommandType.cctSendControl] += SendConnector;
+            connectors[(int)CommunicatingCommandType.cctSendWriteCommand] += SendConnector;
+            connectors[(int)CommunicatingCommandType.cctSendWriteData] += SendConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseControl] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseVideo] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseAudio] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseReadCommand] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseWriteCommand] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseReadData] += CloseConnector;
+            connectors[(int)CommunicatingCommandType.cctCloseWriteData] += CloseConnector;
+        }
+
+        /// <summary>
+        /// The security code and the server's share data ride in a StreamerInfo; the resolution
+        /// index goes into the IPPortParam, where SocketWriteAuth reads it.
+        /// </summary>
+        public override async void LoginStreamer(StreamerSecurityCode ssc, string strAddress, int nPort = 0, int nResIdx = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            long addr = 0;
+            if (!IRISUtil.IPv4StringToLong(strAddress, out addr))
+            {
+                IRISUtil.IPv4StringToLong(await IRISUtil.DomainNameConvertToIP(strAddress), out addr);
+            }
+            StreamerInfo info = new StreamerInfo();
+            if (ssc != null)
+            {
+                info.force_auth = ssc.force_auth;
+                info.pwdHash = ssc.pwdHash;
+                info.osc_domain = ssc.domain;
+                info.osc_user = ssc.username;
+                info.osc_pwd = ssc.password;
+                info.osc_personalCode = ssc.personalcode;
+            }
+            ServerData.ServerDataItem svitem = objParam as ServerData.ServerDataItem;
+            if (svitem != null)
+            {
+                info.uuid = svitem.UUID;
+                info.key = svitem.Key;
+                info.share = svitem.Shared;
+                info.s_spid = svitem.ShareOwnerID;
+                info.s_key = svitem.ShareKey;
+                info.s_token = svitem.ShareToken;
+            }
+            AddCommand(CommunicatingCommandType.cctAuth, handler, new IPPortParam(addr, nPort == 0 ? DEFAULT_PORT : nPort, info, nResIdx));
+        }
+
+        public override void OpenControlConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenControl, strAddress, nPort, handler, objParam);
+        }
+
+        public override void SendControlMsg(ControlMsg msg, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctSendControl, strAddress, nPort, handler, objParam, CommandPriority.High).ctrlMsg = msg;
+        }
+
+        public override void CloseControlConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseControl, strAddress, nPort, handler, objParam);
+        }
+
+        public override void StartVideoStream(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenVideo, strAddress, nPort, handler, objParam);
+        }
+
+        public override void StopVideoStream(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseVideo, strAddress, nPort, handler, objParam);
+        }
+
+        public override void StartAudioStream(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenAudio, strAddress, nPort, handler, objParam);
+        }
+
+        public override void StopAudioStream(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseAudio, strAddress, nPort, handler, objParam);
+        }
+
+        public override void OpenReadCommandConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenReadCommand, strAddress, nPort, handler, objParam);
+        }
+
+        public override void CloseReadCommandConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseReadCommand, strAddress, nPort, handler, objParam);
+        }
+
+        public override void OpenWriteCommandConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenWriteCommand, strAddress, nPort, handler, objParam);
+        }
+
+        public override void CloseWriteCommandConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseWriteCommand, strAddress, nPort, handler, objParam);
+        }
+
+        public override void OpenReadDataConnection(string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenReadData, strIP, nPort, handler, objParam);
+        }
+
+        public override void CloseReadDataConnection(string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseReadData, strIP, nPort, handler, objParam);
+        }
+
+        public override void OpenWriteDataConnection(string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctOpenWriteData, strIP, nPort, handler, objParam);
+        }
+
+        public override void CloseWriteDataConnection(string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctCloseWriteData, strIP, nPort, handler, objParam);
+        }
+
+        public override void SendDataChannelMessage(FileInfo info, string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            info.StartPackingDataPackets();
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteData, strIP, nPort, handler, objParam, CommandPriority.High).fileInfo = info;
+        }
+
+        protected override void SendCommandChannelMessage(CommandMsg msg, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
+        }
+
+        public override void SendBlendCursorCommandChannelMessage(bool bBlendCursor, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            CommandBMMsg msg = new CommandBMMsg();
+            msg.pluginId = 0;
+            msg.msgType = 3;
+            msg.timestamp = bBlendCursor ? 1u : 0u;   //1: blend always 0: no blend
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
+        }
+
+        public override void SendDisconnectCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = 7;
+            msg.wparam = (uint)CommandMsg.DISCONNECTREASON.DISCONNECT_DISCONNECT;
+            msg.lparam = 0;
+            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
+        }
+
+        public override void SendOSKCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = 23;
+            msg.wparam = 2u;
+            msg.lparam = 1u;
+            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
+        }
+
+        public override void SendRequestingIconCommandChannelMessage(bool bStart, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = (ushort)(bStart ? 13 : 14);
+            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
+        }
+
+        protected override void SendABWPingCommandChannelMessage(uint nPing, uint nFrameReceiveTime, uint nBps, uint nFps, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            CommandMsgPing msg = new CommandMsgPing();
+            msg.pluginId = 0;
+            msg.msgType = 1;
+            msg.wparam = unchecked((UInt32)(DateTime.Now.Ticks / 10));
+            msg.latency = nPing;
+            msg.time = nFrameReceiveTime;
+            msg.size = nBps;
+            msg.fps = nFps;
+            msg.abwSignature = (ushort)(m_bAdaptiveBandwidth ? 19531 : 0);
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
+        }
+
+        /// <summary>
+        /// Accepts sign-in and probe data (IPPortParam) and channel data (IPPortParam&lt;string&gt;).
+        /// </summary>
+        protected int CmdDataCheck(NetworkingCmdItem item)
+        {
+            int nErr = 0;
+            if (item.CommandData == null)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "No IP & port data to connect.");
+                nErr = -1;
+            }
+            else if (!(item.CommandData is IPPortParam) && !(item.CommandData is IPPortParam<string>))
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Data within the command can not be converted to IP & port data.");
+                nErr = -2;
+            }
+            return nErr;
+        }
+
+        /// <summary>
+        /// Sign-in connects and writes the auth message, and the derived class reads the answer.
+        /// A channel open connects the channel socket for its address, port and key when there is
+        /// none yet, then marks the channel open on it.
+        /// </summary>
+        protected override async void StandardConnector(NetworkingCmdItem item)
+        {
+            if (CmdDataCheck(item) < 0)
+            {
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)ErrorCode.CONNECT_ERROR_CONNECTION_DATA);
+                return;
+            }
+            IPPortParam ippParam = item.CommandData as IPPortParam;
+            if (ippParam != null)
+            {
+                StreamSocket socket = await ConnectAsync(IRISUtil.IPv4LongToString(ippParam.nAddress), ippParam.nPort);
+                if (socket == null)
+                {
+                    InvokeUIThreadHandler(new ConnectionData(item, ippParam, null), (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
+                    return;
+                }
+                ConnectionData data = new ConnectionData(item, ippParam, socket);
+                TryAddConnection(data, ippParam.nAddress.ToString(), ippParam.nPort, (long)item.CommandType);
+                SocketWriteAuth(data);
+                return;
+            }
+
+            IPPortParam<string> channel = (IPPortParam<string>)item.CommandData;
+            string strKey = ChannelKey(channel);
+            int nErr = 0;
+            SingleStreamConnectionData ssData = FindChannelSocket(channel);
+            if (ssData == null)
+            {
+                StreamSocket socket = await ConnectAsync(channel.address, channel.nPort);
+                if (socket == null)
+                {
+                    nErr = (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN;
+                }
+                else
+                {
+                    ssData = new SingleStreamConnectionData(item, channel, socket);
+                    if (!TryAddConnection(ssData, channel.address, channel.nPort, strKey))
+                    {
+                        ssData.Dispose();
+                        ssData = null;
+                        nErr = (int)ErrorCode.CONNECT_ERROR_CONNECTION_DATA;
+                    }
+                    else
+                    {
+                        ReceiveChannels(ssData);
+                    }
+                }
+            }
+            if (ssData != null)
+            {
+                ssData.RegisterCompletedHandler(item);
+                ssData.MaskStream(ChannelTag(item.CommandType));
+                if (item.CommandType == (uint)CommunicatingCommandType.cctOpenVideo)
+                {
+                    // The first video token asks the host to start sending frames.
+                    byte[] token = BitConverter.GetBytes(0x12345601u);
+                    await SingleStreamSend(token, token.Length, TLVTAG.TLV_VIDEO1, ssData);
+                }
+            }
+            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+        }
+
+        /// <summary>
+        /// Writes a control message, a command or the packets of a file on the channel socket.
+        /// </summary>
+        async void SendConnector(NetworkingCmdItem item)
+        {
+            int nErr = (int)ErrorCode.CONNECT_ERROR_CONNECTION_DATA;
+            IPPortParam<string> channel = item.CommandData as IPPortParam<string>;
+            StreamerInfo info = channel == null ? null : channel.objData as StreamerInfo;
+            SingleStreamConnectionData ssData = channel == null ? null : FindChannelSocket(channel);
+            byte[] buffer = new byte[MAX_BUFFER_SIZE];
+            if (info == null)
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Streamer information is null");
+            }
+            else if (ssData == null)
+            {
+                nErr = (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN;
+            }
+            else if (info.ctrlMsg != null)
+            {
+                nErr = await SingleStreamSend(buffer, info.ctrlMsg.Read(buffer, 0, 12), TLVTAG.TLV_CONTROL, ssData) > 0 ? 0 : (int)ErrorCode.CONNECT_ERROR_SOCKET_WRITE;
+            }
+            else if (info.cmdMsg != null)
+            {
+                nErr = await SingleStreamSend(buffer, info.cmdMsg.Read(buffer, 0, (int)info.cmdMsg.Length), TLVTAG.TLV_CMD_C2S, ssData) > 0 ? 0 : (int)ErrorCode.CONNECT_ERROR_SOCKET_WRITE;
+            }
+            else if (info.fileInfo != null)
+            {
+                nErr = 0;
+                DataPacket packet = null;
+                do
+                {
+                    packet = await info.fileInfo.PackNext();
+                    packet.Read(buffer, 0, (int)packet.Length);
+                    if (await SingleStreamSend(buffer, (int)packet.Length, TLVTAG.TLV_DATA_C2S, ssData) < 0)
+                    {
+                        nErr = (int)ErrorCode.CONNECT_ERROR_SOCKET_WRITE;
+                    }
+                }
+                while (nErr == 0 && packet.indexpkt < packet.totalpkt);
+            }
+            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+        }
+
+        /// <summary>
+        /// Marks the channel closed; the socket is released with the last channel on it.
+        /// </summary>
+        void CloseConnector(NetworkingCmdItem item)
+        {
+            int nErr = (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN;
+            IPPortParam<string> channel = item.CommandData as IPPortParam<string>;
+            SingleStreamConnectionData ssData = channel == null ? null : FindChannelSocket(channel);
+            if (ssData != null)
+            {
+                nErr = 0;
+                if (ssData.UnmaskStream(ChannelTag(item.CommandType)) == 0)
+                {
+                    ReleaseConnectionDataDirectly(GenConnectDataKey(channel.address, channel.nPort, ChannelKey(channel)), ssData);
+                }
+            }
+            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+        }
+
+        /// <summary>
+        /// Reads TLV frames from a channel socket until it closes: S2C commands go to the handler
+        /// of the read-command channel, whole video frames to the media source. When the socket
+        /// is lost while still registered, the open channels are told so and it is released.
+        /// </summary>
+        async void ReceiveChannels(SingleStreamConnectionData ssData)
+        {
+            DataReader reader = new DataReader(ssData.socket.InputStream);
+            byte[] frame = null;
+            int nFilled = 0;
+            try
+            {
+                TLVHeader hdr;
+                while ((hdr = await TLVHeader.StreamRead(reader)) != null)
+                {
+                    byte[] payload = new byte[hdr.len];
+                    if (hdr.len > 0 && await reader.LoadAsync(hdr.len) != hdr.len)
+                    {
+                        break;
+                    }
+                    reader.ReadBytes(payload);
+                    TLVTAG tag = (TLVTAG)hdr.tag;
+                    if (tag == TLVTAG.TLV_CMD_S2C && ssData.IsStreamOpened(tag))
+                    {
+                        CommandMsg msg = new CommandMsg();
+                        msg.Write(payload, 0, payload.Length);
+                        ReportChannel(ssData, tag, CommunicatingCommandType.cctOpenReadCommand, msg, 0);
+                    }
+                    else if ((tag == TLVTAG.TLV_VIDEO1 || tag == TLVTAG.TLV_VIDEO2) && ssData.IsStreamOpened(TLVTAG.TLV_VIDEO1))
+                    {
+                        // A frame starts with its 4-byte length; the timestamp follows with AV sync.
+                        if (frame == null && payload.Length == 4)
+                        {
+                            frame = new byte[BitConverter.ToUInt32(payload, 0) + 4 + (EnableAVSync ? 4 : 0)];
+                        }
+                        if (frame != null)
+                        {
+                            int nCopy = Math.Min(payload.Length, frame.Length - nFilled);
+                            Array.Copy(payload, 0, frame, nFilled, nCopy);
+                            nFilled += nCopy;
+                            if (nFilled == frame.Length)
+                            {
+                                if (m_MediaSource != null)
+                                {
+                                    m_MediaSource.PushVideoData(frame, EnableAVSync ? BitConverter.ToUInt32(frame, 4) : 0u, 0UL);
+                                }
+                                frame = null;
+                                nFilled = 0;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Channel socket read failed", ex);
+            }
+            ulong nKey = GenConnectDataKey(ssData.ippParam.address, ssData.ippParam.nPort, ChannelKey(ssData.ippParam));
+            CommonConnectionData registered = null;
+            if (RetrieveConnectionDataDirectly(nKey, out registered) && registered == ssData)
+            {
+                ReportChannel(ssData, TLVTAG.TLV_CONTROL, CommunicatingCommandType.cctOpenControl, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
+                ReportChannel(ssData, TLVTAG.TLV_VIDEO1, CommunicatingCommandType.cctOpenVideo, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
+                ReleaseConnectionDataDirectly(nKey, ssData);
+            }
+        }
+
+        void ReportChannel(SingleStreamConnectionData ssData, TLVTAG tag, CommunicatingCommandType type, object objData, int nErr)
+        {
+            CommunicatingCompletedHandler[] handlers = ssData.ComplatedHandlers;
+            if (handlers != null && ssData.IsStreamOpened(tag) && handlers[ssData.TLVTagToIndex(tag)] != null)
+            {
+                CommonConnectionData data = new CommonConnectionData(new NetworkingCmdItem((uint)type, handlers[ssData.TLVTagToIndex(tag)], ssData.ippParam), null);
+                data.irisMsg = objData;
+                InvokeUIThreadHandler(data, nErr);
+            }
+        }
+
+        /// <summary>
+        /// Hands the result to the handler with the message read back (the auth or probe answer,
+        /// a received command), or the command data when there is none.
+        /// </summary>
+        protected override void UICallback(CommonConnectionData data, int nErrCode)
+        {
+            if (data == null || data.cmdItem == null || data.cmdItem.completedHandler == null)
+            {
+                return;
+            }
+            data.cmdItem.completedHandler(data.cmdItem, data.irisMsg != null ? data.irisMsg : data.cmdItem.CommandData, nErrCode);
+        }
+
+        StreamerInfo AddChannelCommand(CommunicatingCommandType type, string strAddress, int nPort, CommunicatingCompletedHandler handler, object objParam, CommandPriority priority = CommandPriority.Normal)
+        {
+            StreamerInfo info = new StreamerInfo();
+            info.key = objParam as string;
+            info.relayAddress = strAddress;
+            info.relayPort = (nPort == 0 ? DEFAULT_PORT : nPort).ToString();
+            AddCommand(type, handler, new IPPortParam<string>(strAddress, nPort == 0 ? DEFAULT_PORT : nPort, info), priority);
+            return info;
+        }
+
+        SingleStreamConnectionData FindChannelSocket(IPPortParam<string> channel)
+        {
+            CommonConnectionData data = null;
+            RetrieveConnectionDataDirectly(GenConnectDataKey(channel.address, channel.nPort, ChannelKey(channel)), out data);
+            return data as SingleStreamConnectionData;
+        }
+
+        static string ChannelKey(IPPortParam<string> channel)
+        {
+            StreamerInfo info = channel.objData as StreamerInfo;
+            return (info == null || info.key == null) ? "" : info.key;
+        }
+
+        static TLVTAG ChannelTag(uint nCommandType)
+        {
+            switch ((CommunicatingCommandType)nCommandType)
+            {
+                case CommunicatingCommandType.cctOpenControl:
+                case CommunicatingCommandType.cctCloseControl: return TLVTAG.TLV_CONTROL;
+                case CommunicatingCommandType.cctOpenVideo:
+                case CommunicatingCommandType.cctCloseVideo: return TLVTAG.TLV_VIDEO1;
+                case CommunicatingCommandType.cctOpenAudio:
+                case CommunicatingCommandType.cctCloseAudio: return TLVTAG.TLV_AUDIO;
+                case CommunicatingCommandType.cctOpenReadCommand:
+                case CommunicatingCommandType.cctCloseReadCommand: return TLVTAG.TLV_CMD_S2C;
+                case CommunicatingCommandType.cctOpenWriteCommand:
+                case CommunicatingCommandType.cctCloseWriteCommand: return TLVTAG.TLV_CMD_C2S;
+                case CommunicatingCommandType.cctOpenReadData:
+                case CommunicatingCommandType.cctCloseReadData: return TLVTAG.TLV_DATA_S2C;
+                case CommunicatingCommandType.cctOpenWriteData:
+                case CommunicatingCommandType.cctCloseWriteData: return TLVTAG.TLV_DATA_C2S;
+            }
+            return TLVTAG.TLV_NONE;
+        }
+
+        /// <summary>
+        /// Connects a plain socket, giving up after SOCKET_CONNECT_TIMEOUT; null when it fails.
+        /// </summary>
+        async Task<StreamSocket> ConnectAsync(string strAddress, int nPort)
+        {
+            StreamSocket socket = new StreamSocket();
+            socket.Control.KeepAlive = true;
+            socket.Control.NoDelay = true;
+            CancellationTokenSource cts = new CancellationTokenSource();
+            cts.CancelAfter(SOCKET_CONNECT_TIMEOUT);
+            try
+            {
+                await socket.ConnectAsync(new HostName(strAddress), nPort.ToString(), SocketProtectionLevel.PlainSocket).AsTask(cts.Token);
+                return socket;
+            }
+            catch (Exception ex)
+            {
+                App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to {0}:{1} failed", strAddress, nPort), ex);
+                socket.Dispose();
+                return null;
+            }
+        }
+    }
+}

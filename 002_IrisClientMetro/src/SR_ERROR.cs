@@ -1,0 +1,20 @@
+namespace IrisClientMetro
+{
+    /// <summary>
+    /// Streamer login results that App.ConnectCallback sorts by. The refusals take the numbers
+    /// ConnectManager.ParseAuthAck gives them: 7 rejected (wrong password), 8 busy; 9 is the
+    /// code the remote page reports a dropped control connection with.
+    /// </summary>
+    public enum SR_ERROR
+    {
+        SrErr_Failure = 1,
+        SrErr_Incorrect_Password = 7,
+        SrErr_Streamer_Is_Busy = 8,
+        SrErr_Communication_Disconnect = 9,
+        SrErr_Communication_Timeout,
+        SrErr_Incompatible_Version,
+        SrErr_Relay_Has_Not_Connected,
+        SrErr_Server_Offline,
+        SrErr_Service_Auth_Failed,
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using Windows.Storage.Streams;
+
+namespace IrisClientMetro
+{
+    public partial class ST2ConnectManager : ConnectManager
+    {
+        /// <summary>
+        /// Reads one TLV frame from the shared socket and hands its payload to the channel its tag
+        /// names: video and audio through their stream queues, S2C commands by plugin, S2C data
+        /// through its queue. Blocks until a frame arrives; a failed read stops the receive loop.
+        /// </summary>
+        private void SingleStreamReceive(SingleStreamConnectionData data)
+        {
+            try
+            {
+                if (data.dataReader == null)
+                {
+                    data.dataReader = new DataReader(data.socket.InputStream);
+                }
+                data.dataReader.InputStreamOptions = InputStreamOptions.None;
+
+                TLVHeader hdr = TLVHeader.StreamRead(data.dataReader).Result;
+                if (hdr == null)
+                {
+                    throw new Exception("connection closed");
+                }
+                byte[] payload = new byte[hdr.len];
+                if (hdr.len > 0)
+                {
+                    if (data.dataReader.LoadAsync(hdr.len).AsTask().Result != hdr.len)
+                    {
+                        throw new Exception("connection closed");
+                    }
+                    data.dataReader.ReadBytes(payload);
+                }
+                data.AddBytes(hdr.len);
+
+                TLVTAG tag = (TLVTAG)hdr.tag;
+                switch (tag)
+                {
+                    case TLVTAG.TLV_VIDEO1:
+                    case TLVTAG.TLV_VIDEO2:
+                        if (data.IsStreamOpened(TLVTAG.TLV_VIDEO1))
+                        {
+                            // A frame starts with a 4-byte length and ends when that many bytes
+                            // (and the timestamp with AV sync) have been queued.
+                            if (payload.Length == 4 && VideoBufferCurrentLentgh == 0)
+                            {
+                                VideoFrameLength = BitConverter.ToUInt32(payload, 0) + 4 + (EnableAVSync ? 4u : 0u);
+                            }
+                            data.GetStreamBuffer(TLVTAG.TLV_VIDEO1).Enqueue(payload);
+                            VideoBufferCurrentLentgh += payload.Length;
+                            if (VideoBufferCurrentLentgh >= VideoFrameLength)
+                            {
+                                VideoBufferCurrentLentgh = 0;
+                                data.AddFrames();
+                                data.UpdateFrameReceiveTime();
+                                ProcessVideoStream(data);
+                            }
+                        }
+                        break;
+                    case TLVTAG.TLV_AUDIO:
+                        if (data.IsStreamOpened(TLVTAG.TLV_AUDIO))
+                        {
+                            data.GetStreamBuffer(TLVTAG.TLV_AUDIO).Enqueue(payload);
+                            DefaultAudioHandler(data.cmdItem, data, 0);
+                        }
+                        break;
+                    case TLVTAG.TLV_CMD_S2C:
+                        {
+                            CommandMsgHdr cmdHdr = new CommandMsgHdr();
+                            cmdHdr.Write(payload, 0, payload.Length);
+                            if (cmdHdr.pluginId == 0)
+                            {
+                                RemoteDesktopCommandHandler(data, payload);
+                            }
+                            else if (cmdHdr.pluginId == 16)
+                            {
+                                AnnotationCommandHandler(data, payload);
+                            }
+                        }
+                        break;
+                    case TLVTAG.TLV_DATA_S2C:
+                        data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C).Enqueue(payload);
+                        ProcessDataStream(data.cmdItem, data);
+                        break;
+                    default:
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SingleStreamReceive: tag {0}, {1} bytes not handled", hdr.tag, hdr.len));
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                // A read that fails while the loop is still wanted means the connection was lost;
+                // a close that stopped the loop first is not reported.
+                if (!m_bSSReceiveIdle)
+                {
+                    App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "SingleStreamReceive: connection lost", ex);
+                    StopSingleStreamReceive(data);
+                    InvokeVideoConnectionLostHandler(data);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the native libceltWinRT component (the CELT audio codec that decodes the
+// streamer's audio packets). No package provides a CELT decoder, so this one checks its
+// arguments and yields silence of the requested frame size.
+using System;
+
+namespace libceltWinRT
+{
+    public sealed class Decoder
+    {
+        private int m_Channels;
+        private bool m_Created;
+
+        public bool Create(int sampleRate, int frameSize, int channels)
+        {
+            if (sampleRate <= 0 || frameSize <= 0 || channels <= 0)
+                return false;
+            m_Channels = channels;
+            m_Created = true;
+            return true;
+        }
+
+        // 16-bit samples: frame_size x channels x 2 bytes.
+        public bool Decode(byte[] data, byte[] pcm, int frame_size)
+        {
+            return Silence(data, pcm, frame_size * m_Channels * 2);
+        }
+
+        // 32-bit float samples: frame_size x channels x 4 bytes.
+        public bool DecodeFloat(byte[] data, byte[] pcm, int frame_size)
+        {
+            return Silence(data, pcm, frame_size * m_Channels * 4);
+        }
+
+        public void Destroy()
+        {
+            m_Created = false;
+        }
+
+        private bool Silence(byte[] data, byte[] pcm, int nBytes)
+        {
+            if (!m_Created || data == null || pcm == null || nBytes > pcm.Length)
+                return false;
+            Array.Clear(pcm, 0, nBytes);
+            return true;
+        }
+    }
+}
