@@ -428,21 +428,28 @@ namespace IrisClientMetro
             CommonConnectionData registered = null;
             if (RetrieveConnectionDataDirectly(nKey, out registered) && registered == ssData)
             {
-                ReportChannel(ssData, TLVTAG.TLV_CONTROL, CommunicatingCommandType.cctOpenControl, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
-                ReportChannel(ssData, TLVTAG.TLV_VIDEO1, CommunicatingCommandType.cctOpenVideo, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
+                if (!ReportChannel(ssData, TLVTAG.TLV_VIDEO1, CommunicatingCommandType.cctOpenVideo, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN))
+                {
+                    ReportChannel(ssData, TLVTAG.TLV_CONTROL, CommunicatingCommandType.cctOpenControl, null, (int)ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN);
+                }
                 ReleaseConnectionDataDirectly(nKey, ssData);
             }
         }
 
-        void ReportChannel(SingleStreamConnectionData ssData, TLVTAG tag, CommunicatingCommandType type, object objData, int nErr)
+        /// <summary>
+        /// Hands objData to the handler that opened the channel; false when it is not open.
+        /// </summary>
+        bool ReportChannel(SingleStreamConnectionData ssData, TLVTAG tag, CommunicatingCommandType type, object objData, int nErr)
         {
             CommunicatingCompletedHandler[] handlers = ssData.ComplatedHandlers;
-            if (handlers != null && ssData.IsStreamOpened(tag) && handlers[ssData.TLVTagToIndex(tag)] != null)
+            if (handlers == null || !ssData.IsStreamOpened(tag) || handlers[ssData.TLVTagToIndex(tag)] == null)
             {
-                CommonConnectionData data = new CommonConnectionData(new NetworkingCmdItem((uint)type, handlers[ssData.TLVTagToIndex(tag)], ssData.ippParam), null);
-                data.irisMsg = objData;
-                InvokeUIThreadHandler(data, nErr);
+                return false;
             }
+            CommonConnectionData data = new CommonConnectionData(new NetworkingCmdItem((uint)type, handlers[ssData.TLVTagToIndex(tag)], ssData.ippParam), null);
+            data.irisMsg = objData;
+            InvokeUIThreadHandler(data, nErr);
+            return true;
         }
 
         /// <summary>

@@ -20,7 +20,10 @@ namespace IrisClientMetro
             LOG_LEVEL_NORMAL,
             LOG_LEVEL_WARNING,
             LOG_LEVEL_ERROR,
-            LOG_LEVEL_CRITICAL_ERROR
+            LOG_LEVEL_CRITICAL_ERROR,
+            // Pointer down/up/move transitions of the input log; above the other levels, so kept
+            // at any LevelOfLog.
+            LOG_LEVEL_TRANSITION
         }
 
         private String m_strModuleName = "Log";
@@ -283,13 +286,12 @@ namespace IrisClientMetro
 
                 if (EnabelTimeCriticalLog)
                 {
-                    // The hh format is a 12-hour clock with no AM/PM marker, so morning and
-                    // evening times look the same.
-                    strClass = String.Format("{0}.{1:000}", now.ToString("MMM dd hh:mm:ss"), now.Millisecond);
+                    // 24-hour clock, so morning and evening times differ.
+                    strClass = String.Format("{0}.{1:000}", now.ToString("MMM dd HH:mm:ss"), now.Millisecond);
                 }
                 else
                 {
-                    strClass = String.Format("{0}", now.ToString("MMM dd hh:mm:ss"));
+                    strClass = String.Format("{0}", now.ToString("MMM dd HH:mm:ss"));
                 }
 
                 // Remove(0, 10) strips the "LOG_LEVEL_" prefix, so a level name must keep that

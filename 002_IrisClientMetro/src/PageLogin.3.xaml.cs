@@ -123,7 +123,7 @@ namespace IrisClientMetro
                     BtnLogin_Click(null, null);
                 }
             }
-            // This subscribes on every arrival at the page, so each visit adds another handler.
+            // Removed again in OnNavigatingFrom, so only the page on screen adds its commands.
             SettingsPane.GetForCurrentView().CommandsRequested += onCommandsRequested;
             SettingItem itemImprovementShown = _app.RootSettingItem.Find("ImprovementShown");
             // The splash closes after three seconds; half a second later the improvement prompt
@@ -158,6 +158,19 @@ namespace IrisClientMetro
             m_InputPane = Windows.UI.ViewManagement.InputPane.GetForCurrentView();
             m_InputPane.Showing += OnKeyboardShowing;
             m_InputPane.Hiding += OnKeyboardHiding;
+        }
+
+        protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
+        {
+            SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
+
+            if (m_InputPane != null)
+            {
+                m_InputPane.Showing -= OnKeyboardShowing;
+                m_InputPane.Hiding -= OnKeyboardHiding;
+                m_InputPane = null;
+            }
+            base.OnNavigatingFrom(e);
         }
 
         private void ShowAboutSettingsPopup(Windows.UI.Popups.IUICommand x)

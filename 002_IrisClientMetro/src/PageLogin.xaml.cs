@@ -107,7 +107,7 @@ namespace IrisClientMetro
             m_bForceManipulationsToEnd = false;
             MyFlipView.ManipulationStarting += ScrollView_ManipulationStarting;
             MyFlipView.ManipulationStarted += ScrollView_ManipulationStarted;
-            MyFlipView.ManipulationDelta += ScrollView_ManipulationDelta;
+            MyFlipView.ManipulationDelta += OnManipulationDelta;
             MyFlipView.ManipulationCompleted += ScrollView_ManipulationCompleted;
             MyFlipView.ManipulationInertiaStarting += ScrollView_ManipulationInertiaStarting;
 
@@ -685,6 +685,37 @@ namespace IrisClientMetro
                         e.Handled = true;
                 }
             }
+        }
+        private async void OnManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
+        {
+            // Once forced to end, every delta completes the gesture at once, so no further
+            // movement reaches the transform.
+            if (this.m_bForceManipulationsToEnd)
+            {
+                e.Complete();
+                return;
+            }
+
+            // Panning is blocked while snapped or while a popup has disabled scrolling; the event
+            // is still marked handled.
+            if (this.m_bDisablePageScroll || this.IsSnapped) { e.Handled = true; return; }
+
+            this.m_fAccumTransitionX += e.Delta.Translation.X;
+            // The transform follows the finger before the boundary checks, so the panel still
+            // shows the drag at either end even though no flip is started.
+            this.m_CompositeTransform.TranslateX = (this.m_fAccumTransitionX);
+
+            //we are at the left boundary
+            if (this.m_CurIndex <= 1 && this.m_fAccumTransitionX > 0) { e.Handled = true; return; }
+
+            //we are at the right boundary
+            if (this.m_CurIndex >= this.PAGE_IDX_FORGOT_PWD && this.m_fAccumTransitionX < 0) { e.Handled = true; return; }
+
+            // Nudges the flip view by this delta only; the move to a page is decided in
+            // ScrollView_ManipulationCompleted.
+            await TransitionFlipViewManipulationDelta(this.MyFlipView, TimeSpan.FromSeconds(0.05), e.Delta.Translation.X);
+
+            e.Handled = true;
         }
 #if LEFT_OUT
         private async void ScrollView_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)

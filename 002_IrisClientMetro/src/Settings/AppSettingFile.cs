@@ -203,9 +203,8 @@ namespace IrisClientMetro.Settings
                     strLine = strLine.Substring(0, nCommentIndex);
                 }
 
-                // String.Trim returns a new string and the result is not kept, so a line of only
-                // spaces still counts as non-empty here and is passed on as a parameter line.
-                strLine.Trim();
+                // Trimming drops the '\r' of CRLF lines and makes a line of only spaces empty.
+                strLine = strLine.Trim();
                 if (strLine.Length == 0)
                 {
                     // no parmeter line.

@@ -1,0 +1,79 @@
+using IrisClientMetro;
+using IrisClientMetro.Settings;
+using Xunit;
+
+namespace IrisClientMetro.Tests
+{
+    public class SignInTests
+    {
+        // The detail text of a failed backend request: the text right after an ERROR start tag,
+        // in any case; the last one wins, and an ERROR holding an element gives nothing.
+        [Theory]
+        [InlineData("<response><error>The account does not exist.</error></response>", "The account does not exist.")]
+        [InlineData("<Response><Error>Wrong password.</Error></Response>", "Wrong password.")]
+        [InlineData("<r><error>first</error><error>second</error></r>", "second")]
+        [InlineData("<r><error><b>nested</b></error></r>", "")]
+        [InlineData("<r><message>no error here</message></r>", "")]
+        public void ParseErrorCodeMessage_ReturnsTheErrorText(string strXml, string strExpected)
+        {
+            Assert.Equal(strExpected, BackendMessageExtractor.ParseErrorCodeMessage(strXml));
+        }
+
+        // The backend status read on HTTP 500: the INFO attributes, the notice text and its link.
+        [Fact]
+        public void ParseBEStatus_ReadsInfoAttributesTextAndLink()
+        {
+            const string strStatus =
+                "<status>\n" +
+                "  <info kind=\"maintenance\" NO=\"12\" severity=\"high\" until=\"2026-12-15T06:00:00Z\">\n" +
+                "    <text>The service is under maintenance.</text>\n" +
+                "    <link>https://status.example/</link>\n" +
+                "  </info>\n" +
+                "</status>";
+            BEStatusResult status = new BEStatusResult();
+
+            BackendMessageExtractor.parseBEStatus(strStatus, ref status);
+
+            Assert.Equal("maintenance", status.Kind);
+            Assert.Equal("12", status.Number);
+            Assert.Equal("high", status.Severity);
+            Assert.Equal("2026-12-15T06:00:00Z", status.Until);
+            Assert.Equal("The service is under maintenance.", status.NotificationText);
+            Assert.Equal("https://status.example/", status.URL);
+        }
+
+        [Fact]
+        public void ParseBEStatus_TextDirectlyInInfoIsTheNotice()
+        {
+            BEStatusResult status = new BEStatusResult();
+
+            BackendMessageExtractor.parseBEStatus("<status><info kind=\"notice\">Back at noon.</info></status>", ref status);
+
+            Assert.Equal("notice", status.Kind);
+            Assert.Equal("Back at noon.", status.NotificationText);
+        }
+
+        [Theory]
+        [InlineData((string)null)]
+        [InlineData("")]
+        public void ParseBEStatus_NoInputLeavesTheResultUntouched(string strStatus)
+        {
+            BEStatusResult status = new BEStatusResult();
+
+            Assert.False(BackendMessageExtractor.parseBEStatus(strStatus, ref status));
+            Assert.Equal("", status.NotificationText);
+            Assert.Equal("", status.Kind);
+        }
+
+        // A new settings file asks the improvement question once (ImprovementShown "False") and
+        // holds both items SaveImprovementChoice writes, ProductImprove starting opted in.
+        [Fact]
+        public void DefaultSettings_HoldTheImprovementChoice()
+        {
+            SettingItem root = new AppSettingFile().ConstructDefaultSettings();
+
+            Assert.Equal("False", root.Find("ImprovementShown").Value);
+            Assert.Equal("True", root.Find(AppSettingFile.PARAM_PRODUCT_IMPROVE).Value);
+        }
+    }
+}
