@@ -52,6 +52,8 @@ namespace IrisAudioWinRT
                 throw new InvalidOperationException("The player is not set up.");
             if (buffer == null)
                 throw new ArgumentNullException("buffer");
+            if (m_Suspended)
+                return;
         }
 
         public void Suspend()

@@ -43,6 +43,12 @@ namespace IrisClientMetro
 
         }
 
+        // A result with no socket, such as a backend request's.
+        public CommonConnectionData(NetworkingCmdItem item)
+            : this(item, null)
+        {
+        }
+
         public CommonConnectionData(NetworkingCmdItem item, StreamSocket s)
         {
             cmdItem = item;

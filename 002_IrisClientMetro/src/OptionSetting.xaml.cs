@@ -190,7 +190,7 @@ namespace IrisClientMetro
 
 			Dictionary<string, string> dicLog = new Dictionary<string, string>();
 			dicLog.Add("BackgroundMode", System.Convert.ToString(nBackgroundMode));
-			Analytics.LogEvent(Analytics.TYPE.OPTION_BACKGROUND_MODE, dicLog);
+			Analytics.LogEvent(Analytics.EVENT_OPTION_BACKGROUND_MODE, dicLog);
 			await app.SaveSettingFile(app.RootSettingItem);
 		}
 
@@ -210,7 +210,7 @@ namespace IrisClientMetro
 
 				Dictionary<string, string> dicLog = new Dictionary<string, string>();
 				dicLog.Add("ShowOffline", _toggleSwitch.IsOn.ToString());
-				Analytics.LogEvent(Analytics.TYPE.OPTION_SHOW_OFFLINE, dicLog);
+				Analytics.LogEvent(Analytics.EVENT_OPTION_SHOW_OFFLINE, dicLog);
 				await app.SaveSettingFile(app.RootSettingItem);
 			}
         }
@@ -231,7 +231,7 @@ namespace IrisClientMetro
 
 				Dictionary<string, string> dicLog = new Dictionary<string, string>();
 				dicLog.Add("NetworkOptimization", _toggleSwitch.IsOn.ToString());
-				Analytics.LogEvent(Analytics.TYPE.OPTION_NETWORK_OPTIMIZATION, dicLog);
+				Analytics.LogEvent(Analytics.EVENT_OPTION_NETWORK_OPTIMIZATION, dicLog);
 				await app.SaveSettingFile(app.RootSettingItem);
 			}
 

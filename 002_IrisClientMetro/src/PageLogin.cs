@@ -102,7 +102,10 @@ namespace IrisClientMetro
 
         private void BtnQuickLogin_Click(object sender, RoutedEventArgs e)
         {
+            // Signs in with the account just created, then leaves the popup for the login panel,
+            // where the result shows.
             LoginClick(sender, e);
+            RemovePopup();
         }
 
         private void BtnGo_Click(object sender, RoutedEventArgs e)

@@ -640,7 +640,7 @@ namespace IrisClientMetro
                 if (m_CompositeTransform.TranslateX <= 0)
                 {
                     m_CompositeTransform.TranslateX = 0.0f;
-                    m_irisInputEventHandler.ShowDynControlBar();
+                    AppBar(true);
                     if (ScrollHelp.Visibility == Visibility.Collapsed && 0 == m_bShowHelp2)
                     {
                         ScrollHelp.Visibility = Visibility.Visible;

@@ -65,6 +65,18 @@ namespace IrisClientMetro.Tests
             Assert.Equal("", status.Kind);
         }
 
+        // Stay signed in: the password saved encrypted with the page's key comes back at the next
+        // start; nothing saved decrypts to null, so no automatic sign-in follows.
+        [Fact]
+        public void SavedPassword_ComesBackFromItsEncryptedForm()
+        {
+            string strSaved = AESCrypt.AES_Encrypt("secret-pw", "<aes-key>");
+
+            Assert.NotEqual("secret-pw", strSaved);
+            Assert.Equal("secret-pw", AESCrypt.AES_Decrypt(strSaved, "<aes-key>"));
+            Assert.Null(AESCrypt.AES_Decrypt("", "<aes-key>"));
+        }
+
         // A new settings file asks the improvement question once (ImprovementShown "False") and
         // holds both items SaveImprovementChoice writes, ProductImprove starting opted in.
         [Fact]
