@@ -50,6 +50,8 @@ namespace IrisClientMetro
 		public AppBarServerConfig()
 		{
 			m_PopupCtrl = new Popup();
+			// A tap outside closes the popup, which saves the settings (PopupClosed).
+			m_PopupCtrl.IsLightDismissEnabled = true;
             AppBarBtnClick = new BtnClickEventHandler(BtnClickProcessor);
 
             this.InitializeComponent();

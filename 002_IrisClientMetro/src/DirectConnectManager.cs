@@ -4,14 +4,17 @@ using System.Threading.Tasks;
 using Windows.Networking;
 using Windows.Networking.Sockets;
 using Windows.Storage.Streams;
+using Windows.System.Threading;
 
 namespace IrisClientMetro
 {
     /// <summary>
     /// Connection to a host reached directly on the LAN. Probe and sign-in go through IPPortParam
-    /// (numeric IPv4 address) and the derived class's SocketWriteProbe/SocketWriteAuth. The
-    /// channels of the session are opened by address and port: one socket per address, port and
-    /// key carries them as TLV frames tagged by channel, the same framing the relay path uses.
+    /// (numeric IPv4 address) and the derived class's SocketWriteProbe/SocketWriteAuth; the
+    /// sign-in socket is closed once answered. The channels of the session are opened by address
+    /// and port (the remote page gives audio the control port + 1): one socket per address, port
+    /// and key carries them as TLV frames tagged by channel, with the payloads the relay path
+    /// reads and writes on its one socket.
     /// </summary>
     public abstract class DirectConnectManager : ConnectManager
     {
@@ -294,11 +297,19 @@ namespace IrisClientMetro
             {
                 ssData.RegisterCompletedHandler(item);
                 ssData.MaskStream(ChannelTag(item.CommandType));
-                if (item.CommandType == (uint)CommunicatingCommandType.cctOpenVideo)
+                switch ((CommunicatingCommandType)item.CommandType)
                 {
-                    // The first video token asks the host to start sending frames.
-                    byte[] token = BitConverter.GetBytes(0x12345601u);
-                    await SingleStreamSend(token, token.Length, TLVTAG.TLV_VIDEO1, ssData);
+                    case CommunicatingCommandType.cctOpenVideo:
+                        // The first video token asks the host to start sending frames.
+                        m_nVideoFrameCount = 0;
+                        await SendVideoToken(ssData, true);
+                        break;
+                    case CommunicatingCommandType.cctOpenAudio:
+                        m_Audio.Restart();
+                        break;
+                    case CommunicatingCommandType.cctOpenWriteCommand:
+                        StartPing(ssData);
+                        break;
                 }
             }
             InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
@@ -359,6 +370,10 @@ namespace IrisClientMetro
             if (ssData != null)
             {
                 nErr = 0;
+                if (item.CommandType == (uint)CommunicatingCommandType.cctCloseAudio)
+                {
+                    m_Audio.Stop();
+                }
                 if (ssData.UnmaskStream(ChannelTag(item.CommandType)) == 0)
                 {
                     ReleaseConnectionDataDirectly(GenConnectDataKey(channel.address, channel.nPort, ChannelKey(channel)), ssData);
@@ -369,14 +384,16 @@ namespace IrisClientMetro
 
         /// <summary>
         /// Reads TLV frames from a channel socket until it closes: S2C commands go to the handler
-        /// of the read-command channel, whole video frames to the media source. When the socket
-        /// is lost while still registered, the open channels are told so and it is released.
+        /// of the read-command channel, audio to the player, whole video frames to the media
+        /// source, each answered with the next video token. When the socket is lost while still
+        /// registered, the open channels are told so and it is released.
         /// </summary>
         async void ReceiveChannels(SingleStreamConnectionData ssData)
         {
             DataReader reader = new DataReader(ssData.socket.InputStream);
             byte[] frame = null;
             int nFilled = 0;
+            ssData.BenchmarkStatistics.Start();
             try
             {
                 TLVHeader hdr;
@@ -388,12 +405,15 @@ namespace IrisClientMetro
                         break;
                     }
                     reader.ReadBytes(payload);
+                    ssData.AddBytes(hdr.len);
                     TLVTAG tag = (TLVTAG)hdr.tag;
                     if (tag == TLVTAG.TLV_CMD_S2C && ssData.IsStreamOpened(tag))
                     {
-                        CommandMsg msg = new CommandMsg();
-                        msg.Write(payload, 0, payload.Length);
-                        ReportChannel(ssData, tag, CommunicatingCommandType.cctOpenReadCommand, msg, 0);
+                        ReadCommand(ssData, payload);
+                    }
+                    else if (tag == TLVTAG.TLV_AUDIO && ssData.IsStreamOpened(tag))
+                    {
+                        PlayAudio(ssData, payload);
                     }
                     else if ((tag == TLVTAG.TLV_VIDEO1 || tag == TLVTAG.TLV_VIDEO2) && ssData.IsStreamOpened(TLVTAG.TLV_VIDEO1))
                     {
@@ -409,12 +429,15 @@ namespace IrisClientMetro
                             nFilled += nCopy;
                             if (nFilled == frame.Length)
                             {
+                                ssData.AddFrames();
+                                ssData.UpdateFrameReceiveTime();
                                 if (m_MediaSource != null)
                                 {
                                     m_MediaSource.PushVideoData(frame, EnableAVSync ? BitConverter.ToUInt32(frame, 4) : 0u, 0UL);
                                 }
                                 frame = null;
                                 nFilled = 0;
+                                await SendVideoToken(ssData, false);
                             }
                         }
                     }
@@ -434,6 +457,111 @@ namespace IrisClientMetro
                 }
                 ReleaseConnectionDataDirectly(nKey, ssData);
             }
+        }
+
+        /// <summary>
+        /// An S2C command goes to the read-command handler as the relay path hands it (code 21); a
+        /// ping counts as the host's answer and reaches the handler only when it reports a
+        /// bandwidth under LOW_BANDWIDTH_THRESHOLD (code 22).
+        /// </summary>
+        void ReadCommand(SingleStreamConnectionData ssData, byte[] payload)
+        {
+            CommandMsgHdr msg = new CommandMsg();
+            int nErr = (int)IRIS_ERROR_CODE.IRIS_ERROR_UNEXPECTED_MESSAGE;
+            msg.Write(payload, 0, payload.Length);
+            if (msg.pluginId == 0 && msg.msgType == (ushort)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING)
+            {
+                ssData.BenchmarkStatistics.AddPing();
+                CommandMsgPing ping = new CommandMsgPing();
+                ping.Write(payload, 0, payload.Length);
+                if (ping.bandwidth == 0 || ping.bandwidth >= LOW_BANDWIDTH_THRESHOLD)
+                {
+                    return;
+                }
+                msg = ping;
+                nErr = (int)IRIS_ERROR_CODE.IRIS_ERROR_POOR_NETWORK;
+            }
+            ReportChannel(ssData, TLVTAG.TLV_CMD_S2C, CommunicatingCommandType.cctOpenReadCommand, msg, nErr);
+        }
+
+        /// <summary>
+        /// The audio channel carries the 8-byte format block first, then each frame as an 8-byte
+        /// header (size, timestamp) followed by its payload.
+        /// </summary>
+        void PlayAudio(SingleStreamConnectionData ssData, byte[] payload)
+        {
+            AudioParamWrapper audio = ssData.irisMsg as AudioParamWrapper;
+            if (audio == null)
+            {
+                if (payload.Length == 8 && m_MediaSource != null)
+                {
+                    audio = new AudioParamWrapper();
+                    audio.format.Write(payload, 0, payload.Length);
+                    m_MediaSource.SetAudioFormat(audio.format);
+                    ssData.irisMsg = audio;
+                }
+            }
+            else if (audio.package.size == 0 && payload.Length == 8)
+            {
+                audio.package.size = BitConverter.ToUInt32(payload, 0);
+                audio.package.timestamp = BitConverter.ToUInt32(payload, 4);
+            }
+            else
+            {
+                // A payload of another size than its header announced is dropped.
+                if (payload.Length == audio.package.size)
+                {
+                    audio.package.data = payload;
+                    m_Audio.OnStream(ssData.cmdItem, audio, 0);
+                }
+                audio.package.size = 0;
+                audio.package.timestamp = 0;
+                audio.package.data = null;
+            }
+        }
+
+        /// <summary>
+        /// Writes the video token: a change of sharp/smooth mode or of the display when one is
+        /// pending, else the first request or the ack of a frame.
+        /// </summary>
+        async Task SendVideoToken(SingleStreamConnectionData ssData, bool bIsInitial)
+        {
+            // The mode is sent again once 20 tokens have gone out.
+            if (++m_nVideoFrameCount == 20)
+            {
+                m_eventChangeSharpSmoothMode.Set();
+            }
+            uint token = bIsInitial ? 0x12345601u : 0x12345600u;
+            if (m_eventChangeSharpSmoothMode.WaitOne(1))
+            {
+                token = smoothMode ? 0x12345612u : 0x12345611u;
+            }
+            else if (m_eventChangeDisplay.WaitOne(1))
+            {
+                token = 0x12345622u;
+            }
+            byte[] buffer = BitConverter.GetBytes(token);
+            await SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_VIDEO1, ssData);
+        }
+
+        /// <summary>
+        /// Once the write-command channel is open a ping with the socket's statistics goes out
+        /// every second; the timer ends with the channel or the socket.
+        /// </summary>
+        void StartPing(SingleStreamConnectionData ssData)
+        {
+            ThreadPoolTimer.CreatePeriodicTimer(timer =>
+            {
+                if (FindChannelSocket(ssData.ippParam) != ssData || !ssData.IsStreamOpened(TLVTAG.TLV_CMD_C2S))
+                {
+                    timer.Cancel();
+                    return;
+                }
+                SRBenchmarkStatistics bench = ssData.BenchmarkStatistics;
+                bench.ResetPingTime();
+                SendABWPingCommandChannelMessage(bench.pingAvg, bench.framesReceiveTime, bench.bpsLastAvg, bench.fpsLastAvg,
+                    ssData.ippParam.address, ssData.ippParam.nPort, null, ChannelKey(ssData.ippParam));
+            }, TimeSpan.FromSeconds(1));
         }
 
         /// <summary>

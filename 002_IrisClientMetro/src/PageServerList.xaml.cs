@@ -51,11 +51,15 @@ namespace IrisClientMetro
             if (app.IsFavoriteBgShown()) ShowFavoriteBg(); else HideFavoriteBg();
             if (app.IsDiscoveredBgShown()) ShowDiscoveredBg(); else HideDiscoveredBg();
             ShowQueryControls(App.ShowQuery, -1);
-            ShowEmptyStreamersWarning(app.GetServerCount(0) == 0);
 
+            // While the list is being fetched the warning waits for the result.
             if (CheckNetwork())
             {
                 RefreshServerList();
+            }
+            else
+            {
+                ShowEmptyStreamersWarning(app.GetServerCount(0) == 0);
             }
         }
 
@@ -79,6 +83,9 @@ namespace IrisClientMetro
             }
 
             await app.PrepareUserInfoFile(cm.SPID);
+            // Offline computers are listed while the Options setting is on (it is unless set to "False").
+            Settings.SettingItem itemShowOffline = app.RootSettingItem.Find("ShowOffline");
+            app.EnableShowOffline = itemShowOffline == null || !"False".Equals(itemShowOffline.Value as string);
             ProgressFetch.IsActive = true;
             cm.ProbeStreamer("", 0, new CommunicatingCompletedHandler(ServerListHandler));
         }

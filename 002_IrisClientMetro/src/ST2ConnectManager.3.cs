@@ -91,9 +91,10 @@ namespace IrisClientMetro
             o.cli_feat_opt = 0x200336;
             o.dev_id = 10;
             o.signature = 0x243e7a5b;
-            // At most 0x20 (32) units of the device name are copied into the name field.
-            int count = (networkBroker.DeviceName.Length > 0x20)? 0x20 : networkBroker.DeviceName.Length;
-            Array.Copy(Encoding.UTF8.GetBytes(networkBroker.DeviceName), o.name, count);
+            // At most 0x20 (32) bytes of the UTF-8 device name are copied into the name field.
+            byte[] nameBytes = Encoding.UTF8.GetBytes(networkBroker.DeviceName);
+            int count = (nameBytes.Length > 0x20)? 0x20 : nameBytes.Length;
+            Array.Copy(nameBytes, o.name, count);
             byte[] sendbuf = new byte[0x800];
             // The message is serialized into a 2048-byte buffer, and only o.Length bytes are sent.
             o.Read(sendbuf, 0, (int) o.Length);

@@ -78,17 +78,6 @@ namespace IrisClientMetro
                             data.irisMsg = authAck;
                             authAck.Write(buffer, 0, (int)length);
                             result = this.ParseAuthAck(authAck);
-                            if ((result == 0x24) || (result == 0x25))
-                            {
-                                StreamerInfo objData = data.ippParam.objData as StreamerInfo;
-                                if (objData != null)
-                                {
-                                    string address = data.ippParam.address;
-                                    long nPort = data.ippParam.nPort;
-                                    ulong streamId = this.GenConnectDataKey(address, nPort, objData.key);
-                                    this.ReleaseConnectionDataDirectly(streamId, null);
-                                }
-                            }
                         }
                         else
                         {
@@ -108,6 +97,16 @@ namespace IrisClientMetro
                 {
                     ConnectManager.m_MediaSource.Dispose();
                     ConnectManager.m_MediaSource = null;
+                }
+                // A refused or unanswered sign-in ends this connection, so the next login opens a
+                // new one instead of finding this one and taking it as signed in.
+                StreamerInfo objData = data.ippParam.objData as StreamerInfo;
+                if (objData != null)
+                {
+                    string address = data.ippParam.address;
+                    long nPort = data.ippParam.nPort;
+                    ulong streamId = this.GenConnectDataKey(address, nPort, objData.key);
+                    this.ReleaseConnectionDataDirectly(streamId, null);
                 }
             }
         }

@@ -7,8 +7,8 @@ namespace IrisClientMetro
     {
         /// <summary>
         /// Reads one TLV frame from the shared socket and hands its payload to the channel its tag
-        /// names: video and audio through their stream queues, S2C commands by plugin, S2C data
-        /// through its queue. Blocks until a frame arrives; a failed read stops the receive loop.
+        /// names: video, audio and S2C data through their stream queues once opened, S2C commands
+        /// by plugin. Blocks until a frame arrives; a failed read stops the receive loop.
         /// </summary>
         private void SingleStreamReceive(SingleStreamConnectionData data)
         {
@@ -82,8 +82,13 @@ namespace IrisClientMetro
                         }
                         break;
                     case TLVTAG.TLV_DATA_S2C:
-                        data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C).Enqueue(payload);
-                        ProcessDataStream(data.cmdItem, data);
+                        // A file has no reader before the read-data channel opens; its result
+                        // would otherwise go to the sign-in handler.
+                        if (data.IsStreamOpened(TLVTAG.TLV_DATA_S2C))
+                        {
+                            data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C).Enqueue(payload);
+                            ProcessDataStream(data.cmdItem, data);
+                        }
                         break;
                     default:
                         App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SingleStreamReceive: tag {0}, {1} bytes not handled", hdr.tag, hdr.len));

@@ -593,10 +593,11 @@ namespace IrisClientMetro
             lite_auth.cli_feat_opt = 2097974u;
             lite_auth.dev_id = 10;
             lite_auth.signature = 608074331u;
-            // The length is capped at 31 characters. UTF-8 never yields fewer bytes than UTF-16
-            // chars, so the encoded array holds at least sz bytes.
-            var sz = networkBroker.DeviceName.Length > 31 ? 31 : networkBroker.DeviceName.Length;
-            Array.Copy(System.Text.Encoding.UTF8.GetBytes(networkBroker.DeviceName), lite_auth.name, sz);
+            // At most 31 bytes of the UTF-8 device name are copied, so the name stays
+            // NUL-terminated.
+            var _name = System.Text.Encoding.UTF8.GetBytes(networkBroker.DeviceName);
+            var sz = _name.Length > 31 ? 31 : _name.Length;
+            Array.Copy(_name, lite_auth.name, sz);
 
             byte[] byteArray = new byte[MAX_BUFFER_SIZE];
             lite_auth.Read(byteArray, 0, (int)lite_auth.Length);

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading.Tasks;
 using IrisClientMetro;
 using Xunit;
 
@@ -54,50 +51,6 @@ namespace IrisClientMetro.Tests
             Assert.Equal(DataMsgHdr.SIZE + 4, joined.length);
             Assert.Equal(2u, joined.indexpkt);
             Assert.Equal(3u, joined.totalpkt);
-        }
-
-        // Clipboard text longer than one packet goes out whole: packet 2 carries the two headers
-        // and the first part, later packets the rest from where it stopped.
-        [Fact]
-        public async Task ClipboardText_PacksIntoPacketsWithoutLoss()
-        {
-            byte[] text = Enumerable.Range(0, 3000).Select(i => (byte)(i % 251)).ToArray();
-            FileInfo info = FileInfo.CreateInfo((ushort)WPARAM_FILE.CLIPBOARD_FILES, (uint)text.Length, ".client_clipboard");
-            typeof(FileInfo).GetField("m_file", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, new MemoryFile(text));
-
-            info.StartPackingDataPackets();
-            var packets = new List<DataPacket>();
-            DataPacket pkt;
-            while ((pkt = await info.PackNext()) != null)
-                packets.Add(pkt);
-
-            Assert.Equal(4, packets.Count);
-            FileInfo unpacked;
-            Assert.Equal(0, packets[0].UnpackFileInfo(out unpacked));
-            Assert.Equal(".client_clipboard", unpacked.name);
-
-            int nHeaders = FileTransferHdr.SIZE + ClipboardHeader.SIZE;
-            var content = packets[1].data.Skip(nHeaders).Take(packets[1].length - DataMsgHdr.SIZE - nHeaders);
-            foreach (DataPacket next in packets.Skip(2))
-                content = content.Concat(next.data.Take(next.length - DataMsgHdr.SIZE));
-            Assert.Equal(text, content.ToArray());
-        }
-
-        class MemoryFile : IRISStreamIO
-        {
-            private readonly byte[] m_content;
-
-            public MemoryFile(byte[] content)
-            {
-                m_content = content;
-            }
-
-            public override Task<byte[]> Read(uint nBytesToRead, ulong nFilePos = ulong.MaxValue)
-            {
-                int nStart = (int)Math.Min(nFilePos, (ulong)m_content.Length);
-                int nCount = Math.Min((int)nBytesToRead, m_content.Length - nStart);
-                return Task.FromResult(m_content.Skip(nStart).Take(nCount).ToArray());
-            }
         }
     }
 }

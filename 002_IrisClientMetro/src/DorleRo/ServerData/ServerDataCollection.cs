@@ -184,8 +184,9 @@ namespace IrisClientMetro.ServerData
         private bool IsShowItem(ServerDataItem sdi)
         {
             // When the source is not in query mode, every item counts as shown and the name and
-            // group filters are ignored.
-            if (!m_Source.QueryShow)
+            // group filters are ignored. The "More..." entry always shows, so the servers past the
+            // first ones can still be reached while filtering.
+            if (!m_Source.QueryShow || sdi.Title == ServerDataItemReal.MoreTitle)
             {
                 return true;
             }
