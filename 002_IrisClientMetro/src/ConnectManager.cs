@@ -835,11 +835,12 @@ namespace IrisClientMetro
             }
             else
             {
-                // Maps the host's refusal code to an ErrorCode value by number:
-                // 1→AUTH_REJECTED(7), 2→AUTH_BUSY(8), 9→UNSUPPORTED_RESOLUTION(33),
-                // 10→REMOTEWAKEUP_FORBIDDEN(34), 12→USER_TIMEOUT(36), 13→SHARE_SRS_NOT_READY(37).
-                // Any other nonzero code is a refusal too and gives AUTH_REJECTED(7). The numbers
-                // depend on the enum order, so reordering ErrorCode changes this mapping.
+                // Maps the host's refusal code (IRIS.ACK_AUTH_*) to an ErrorCode value by number:
+                // 1→AUTH_REJECTED(7), 2, 11 (max joiners) and 14 (max clients)→AUTH_BUSY(8),
+                // 9→USER_CANCEL(33), 10→USER_TIMEOUT(34), 12→AUTH_WRONG_OSC(36),
+                // 13→AUTH_WRONG_PSC(37). Any other nonzero code is a refusal too and gives
+                // AUTH_REJECTED(7). The numbers depend on the enum order, so reordering ErrorCode
+                // changes this mapping.
                 switch (msg.accept)
                 {
                     case 1:
@@ -855,6 +856,8 @@ namespace IrisClientMetro
                         ret = 37;
                         break;
                     case 2:
+                    case 11:
+                    case 14:
                         ret = 8;
                         break;
                     case 9:

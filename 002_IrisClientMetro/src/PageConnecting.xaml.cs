@@ -88,6 +88,25 @@ namespace IrisClientMetro
                 case (int)SR_ERROR.SrErr_Communication_Disconnect:
                     strMsg = "The connection was lost.";
                     break;
+                // the connect managers' own codes
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN:
+                    strMsg = "The computer could not be reached, or the connection to it was lost.";
+                    break;
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_SOCKET_READ:
+                    strMsg = "The computer did not answer.";
+                    break;
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_USER_CANCEL:
+                    strMsg = "The connection was declined on the computer.";
+                    break;
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_USER_TIMEOUT:
+                    strMsg = "The connection was not accepted on the computer in time.";
+                    break;
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_AUTH_WRONG_OSC:
+                    strMsg = "The user name or password for the computer is not correct.";
+                    break;
+                case (int)ConnectManager.ErrorCode.CONNECT_ERROR_AUTH_WRONG_PSC:
+                    strMsg = "The personal code is not correct.";
+                    break;
                 default:
                     strMsg = string.Format("Could not connect (error {0}).", nErrCode);
                     break;
