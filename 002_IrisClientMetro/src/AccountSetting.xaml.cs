@@ -276,7 +276,7 @@ namespace IrisClientMetro
         /// receipts are present, the last one wins for each field. Malformed XML makes XmlReader
         /// throw.
         /// </summary>
-        private ReceiptInfo ParseFeatureListInfo(string InputXml)
+        internal static ReceiptInfo ParseFeatureListInfo(string InputXml)
         {
             ReceiptInfo receiptInfo = new ReceiptInfo();
 

@@ -46,6 +46,11 @@ namespace IrisClientMetro
         /// </summary>
         static private bool _IsEnabled = true;
 
+        /// <summary>
+        /// The key App started the session with; StartSession(ApiKey) applies a changed opt-in at once.
+        /// </summary>
+        public static String ApiKey { get; private set; }
+
         #region Handling of analytic event
 
         /// <summary>
@@ -55,6 +60,7 @@ namespace IrisClientMetro
         public static void StartSession(String apiKey)
         {
             App app = App.GetAppInstance();
+            ApiKey = apiKey;
             if (app.GetSettingValue("ProductImprove") == 1)
             {
                 Analytics._IsEnabled = true;

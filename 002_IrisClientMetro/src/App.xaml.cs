@@ -45,8 +45,7 @@ namespace IrisClientMetro
         public static InputPaneHelper inputHelper = null;
 
         /// <summary>
-        /// Never assigned in this file, so GetConnectManager returns null for ctDirect unless other
-        /// code sets it, and StopConnectManager skips it.
+        /// Plain direct servers go through the ST2 direct manager, set in StartConnectManager.
         /// </summary>
         static DirectConnectManager m_directConnectManager = null;
         static ST2ConnectManager m_st2ConnectManager = null;
@@ -1029,7 +1028,14 @@ namespace IrisClientMetro
                 if (sdi.ConnectType == CONNECT_TYPE.ctST2Direct)
                 {
                     ConnectManager connectManager = GetConnectManager(CONNECT_TYPE.ctST2Direct);
-                    connectManager.LoginStreamer(ssc, sdi.IP, sdi.Port, sdi.ResolutionIndex, new CommunicatingCompletedHandler(ConnectCallback), sdi);
+                    // The host is probed first; its answer must carry the streamer's uuid.
+                    connectManager.ProbeStreamer(sdi.IP, sdi.Port, delegate (NetworkingCmdItem item, object objData, int nErrCode)
+                    {
+                        if (nErrCode == 0)
+                            connectManager.LoginStreamer(ssc, sdi.IP, sdi.Port, sdi.ResolutionIndex, new CommunicatingCompletedHandler(ConnectCallback), sdi);
+                        else
+                            ConnectCallback(item, objData, nErrCode);
+                    }, sdi.UUID);
                 }
                 else
                 {
@@ -1389,6 +1395,7 @@ namespace IrisClientMetro
             {
                 m_st2DirectConnectManager = new ST2DirectConnectManager();
                 m_st2DirectConnectManager.Initialize();
+                m_directConnectManager = m_st2DirectConnectManager;
             }
 
             m_st2DirectConnectManager.Start();

@@ -244,7 +244,7 @@ namespace IrisClientMetro
 
     public enum STMR_COMMAND
     {
-        STMR_COMMAND_BANDWIDTH = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_ABW_SEND_BANDWIDTH
+        STMR_COMMAND_BANDWIDTH = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING
     }
 
     // wparam 1 (IRIS.STREAMER_REQ_TYPE_MULTITOUCH) or 0 (user session switch).

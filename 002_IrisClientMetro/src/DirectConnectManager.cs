@@ -249,7 +249,7 @@ namespace IrisClientMetro
         {
             if (CmdDataCheck(item) < 0)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)ErrorCode.CONNECT_ERROR_CONNECTION_DATA);
+                InvokeUIThreadHandler(new ConnectionData(item, item.CommandData as IPPortParam, null), (int)ErrorCode.CONNECT_ERROR_CONNECTION_DATA);
                 return;
             }
             IPPortParam ippParam = item.CommandData as IPPortParam;
@@ -312,7 +312,7 @@ namespace IrisClientMetro
                         break;
                 }
             }
-            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+            InvokeUIThreadHandler(new ConnectionData(item, item.CommandData as IPPortParam, null), nErr);
         }
 
         /// <summary>
@@ -356,7 +356,7 @@ namespace IrisClientMetro
                 }
                 while (nErr == 0 && packet.indexpkt < packet.totalpkt);
             }
-            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+            InvokeUIThreadHandler(new ConnectionData(item, item.CommandData as IPPortParam, null), nErr);
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace IrisClientMetro
                     ReleaseConnectionDataDirectly(GenConnectDataKey(channel.address, channel.nPort, ChannelKey(channel)), ssData);
                 }
             }
-            InvokeUIThreadHandler(new CommonConnectionData(item, null), nErr);
+            InvokeUIThreadHandler(new ConnectionData(item, item.CommandData as IPPortParam, null), nErr);
         }
 
         /// <summary>
@@ -574,7 +574,7 @@ namespace IrisClientMetro
             {
                 return false;
             }
-            CommonConnectionData data = new CommonConnectionData(new NetworkingCmdItem((uint)type, handlers[ssData.TLVTagToIndex(tag)], ssData.ippParam), null);
+            ConnectionData data = new ConnectionData(new NetworkingCmdItem((uint)type, handlers[ssData.TLVTagToIndex(tag)], ssData.ippParam), null, null);
             data.irisMsg = objData;
             InvokeUIThreadHandler(data, nErr);
             return true;
@@ -582,7 +582,8 @@ namespace IrisClientMetro
 
         /// <summary>
         /// Hands the result to the handler with the message read back (the auth or probe answer,
-        /// a received command), or the command data when there is none.
+        /// a received command), or the command data when there is none. Every result is handed
+        /// over as a ConnectionData, the only kind ST2DirectConnectManager.UICallback passes on.
         /// </summary>
         protected override void UICallback(CommonConnectionData data, int nErrCode)
         {

@@ -207,6 +207,7 @@ namespace IrisClientMetro
 					settingItem.Value = "True";
 				else
 					settingItem.Value = "False";
+				app.EnableShowOffline = _toggleSwitch.IsOn;
 
 				Dictionary<string, string> dicLog = new Dictionary<string, string>();
 				dicLog.Add("ShowOffline", _toggleSwitch.IsOn.ToString());
@@ -264,6 +265,7 @@ namespace IrisClientMetro
 					settingItem.Value = "False";
 					await app.SaveSettingFile(app.RootSettingItem);
 				}
+				Analytics.StartSession(Analytics.ApiKey);
 			}
 		}
     }

@@ -125,6 +125,8 @@ namespace IrisClientMetro
             }
             // Removed again in OnNavigatingFrom, so only the page on screen adds its commands.
             SettingsPane.GetForCurrentView().CommandsRequested += onCommandsRequested;
+            // The share charm sends the log files while this page is shown.
+            App.logManager.SendLogFileInit();
             SettingItem itemImprovementShown = _app.RootSettingItem.Find("ImprovementShown");
             // The splash closes after three seconds; half a second later the improvement prompt
             // shows unless the saved setting holds something other than "False". A missing setting
@@ -163,6 +165,7 @@ namespace IrisClientMetro
         protected override void OnNavigatingFrom(NavigatingCancelEventArgs e)
         {
             SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
+            App.logManager.SendLogFileEnd();
 
             if (m_InputPane != null)
             {

@@ -33,6 +33,7 @@ namespace IrisClientMetro
             }
             // Set on both branches, so answering either way counts as having shown the prompt.
             ImprovementShown.Value = "True";
+            Analytics.StartSession(Analytics.ApiKey);
             await app.SaveSettingFile(app.RootSettingItem);
         }
     }

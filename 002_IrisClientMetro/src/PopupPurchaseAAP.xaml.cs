@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Windows.ApplicationModel.Store;
 using Windows.Foundation;
 using Windows.Storage;
 using Windows.UI.Popups;
@@ -302,6 +303,50 @@ namespace IrisClientMetro
             {
                 m_parentPopup.IsOpen = false;
             }
+            BuyFromStore();
+        }
+
+        /// <summary>
+        /// Buys the first in-app product of the app's Store listing whose licence is not active yet,
+        /// then reports the purchase with its receipt to the backend, which adds it to the signed-in
+        /// account.
+        /// </summary>
+        async private void BuyFromStore()
+        {
+            try
+            {
+                LicenseInformation license = CurrentApp.LicenseInformation;
+                ListingInformation listing = await CurrentApp.LoadListingInformationAsync();
+                ProductListing product = listing.ProductListings.Values.FirstOrDefault(p => !license.ProductLicenses[p.ProductId].IsActive);
+                if (product == null)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "No product to buy in the Store listing.");
+                    return;
+                }
+
+                PurchaseResults result = await CurrentApp.RequestProductPurchaseAsync(product.ProductId);
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Purchase of {0}: {1}", product.ProductId, result.Status));
+                if (result.Status != ProductPurchaseStatus.Succeeded)
+                {
+                    return;
+                }
+
+                PurchaseInfo info = new PurchaseInfo();
+                info.m_strSKU = product.ProductId;
+                info.m_strTimestamp = AccountSetting.ParseFeatureListInfo(result.ReceiptXml).m_strPurchaseDate;
+                info.m_strTransaction = result.TransactionId.ToString();
+                info.m_strReceipt = result.ReceiptXml;
+                (App.GetConnectManager(CONNECT_TYPE.ctRelay) as ST2ConnectManager).Purchase("", 0, PurchaseHandler, info);
+            }
+            catch (Exception ex)
+            {
+                App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Store purchase failed", ex);
+            }
+        }
+
+        private void PurchaseHandler(NetworkingCmdItem item, object objData, int nErrCode)
+        {
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Purchase sent to the backend: result {0}", nErrCode));
         }
 
         private void BtnBuyAAP_PointerEntered(object sender, RoutedEventArgs args)

@@ -3,17 +3,18 @@ namespace IrisClientMetro
     /// <summary>
     /// Streamer login results that App.ConnectCallback sorts by. The refusals take the numbers
     /// ConnectManager.ParseAuthAck gives them: 7 rejected (wrong password), 8 busy; 9 is the
-    /// code the remote page reports a dropped control connection with.
+    /// code the remote page reports a dropped control connection with; 2 is the code the relay
+    /// path gives while its relay connection is not open (CommonConstant.ERR_CONNECTION_REFUSED).
     /// </summary>
     public enum SR_ERROR
     {
         SrErr_Failure = 1,
+        SrErr_Relay_Has_Not_Connected = CommonConstant.ERR_CONNECTION_REFUSED,
         SrErr_Incorrect_Password = 7,
         SrErr_Streamer_Is_Busy = 8,
         SrErr_Communication_Disconnect = 9,
         SrErr_Communication_Timeout,
         SrErr_Incompatible_Version,
-        SrErr_Relay_Has_Not_Connected,
         SrErr_Server_Offline,
         SrErr_Service_Auth_Failed,
     }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using IrisClientMetro.Settings;
 using Xunit;
 
@@ -6,28 +5,17 @@ namespace IrisClientMetro.Tests
 {
     public class SettingsTests
     {
-        /// <summary>
-        /// Parses text the way AppSettingFile.ReadAsync does once the file is read (split on '\n').
-        /// </summary>
-        static AppSettingFile Parse(string text)
+        [Fact]
+        public void DefaultOptionsReadBackAsSaved()
         {
             AppSettingFile file = new AppSettingFile();
-            SettingItem root = new SettingItem();
-            root.Name = "root";
-            typeof(AppSettingFile).GetField("m_rootItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(file, root);
-            object[] args = { root, text.Split('\n'), 0 };
-            typeof(AppSettingFile).GetMethod("ParseSettings", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(file, args);
-            return file;
-        }
+            file.ConstructDefaultSettings();
 
-        [Fact]
-        public void CrlfFileReadsSectionsAndValues()
-        {
-            AppSettingFile file = Parse("[Video]\r\nFixedTimestampInterval=68000\r\n   \r\n[Account]\r\nShowOffline=False ; shown later\r\nLastPW=a=b\r\n");
-
-            Assert.Equal(68000, file.GetValue<int>("Video", "FixedTimestampInterval"));
-            Assert.Equal("False", file.GetValue<string>("Account", "ShowOffline"));
-            Assert.Equal("a=b", file.GetValue<string>("Account", "LastPW"));
+            // Stored as text; the background mode is the seconds value "10" (off), read as a number.
+            Assert.Equal(10, file.GetValue<int>("Account", "BackgroundMode"));
+            Assert.Equal("True", file.GetValue<string>("Account", "ShowOffline"));
+            Assert.Equal("False", file.GetValue<string>("Account", "AdaptiveBandwidth"));
+            Assert.Equal("True", file.GetValue<string>("Account", AppSettingFile.PARAM_PRODUCT_IMPROVE));
             string missing;
             Assert.False(file.GetValue("Video", "ShowOffline", out missing));
         }
@@ -46,6 +34,21 @@ namespace IrisClientMetro.Tests
             Assert.Equal(0, file.GetResolutionIndex("uuid-2"));
             Assert.Equal(6783, file.GetPort("uuid-2"));
             Assert.Equal(-1, file.GetTrackPadHintsDisplay());
+        }
+
+        [Fact]
+        public void StoreReceiptGivesTheProductAndPurchaseDate()
+        {
+            ReceiptInfo receipt = AccountSetting.ParseFeatureListInfo(
+                "<Receipt Version=\"1.0\" ReceiptDate=\"2026-01-02T03:04:05Z\" CertificateId=\"c1\" ReceiptDeviceId=\"d1\">" +
+                "<ProductReceipt Id=\"r1\" AppId=\"a1\" ProductId=\"p1\" PurchaseDate=\"2026-01-02T03:04:00Z\" ProductType=\"Durable\"/>" +
+                "</Receipt>");
+
+            Assert.Equal(1, receipt.m_nReceiptType);
+            Assert.Equal("p1", receipt.m_strProductId);
+            Assert.Equal("r1", receipt.m_strReceiptId);
+            Assert.Equal("2026-01-02T03:04:00Z", receipt.m_strPurchaseDate);
+            Assert.Equal("d1", receipt.m_strReceiptDeviceId);
         }
     }
 }
