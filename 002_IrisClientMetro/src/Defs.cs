@@ -237,9 +237,11 @@ namespace IrisClientMetro
         ANO_COMMAND_PID_ANNO = IRIS.PLUGIN_ID_ANNOTATION_IAP
     }
 
+    // The hot-swap feature number of annotation: the lparam of the feature-run request and of
+    // its hot-swap reply.
     public enum Plugin
     {
-        PLUGIN_ANNOTATION = IRIS.PLUGIN_ID_ANNOTATION_IAP
+        PLUGIN_ANNOTATION = 1
     }
 
     public enum STMR_COMMAND

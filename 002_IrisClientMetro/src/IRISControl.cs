@@ -88,7 +88,8 @@ namespace IrisClientMetro
     /// Pointer messages emitted by PointerEventHandler and sent on by IRISInputEventHandler; the
     /// values are IRISControl's codes. A touch contact is sent as MULTITOUCHDOWN both when it
     /// lands and while it moves (there is no multitouch move code), so MSG_POINTER_MOVE shares
-    /// that value; the trackpad cursor moves as a mouse move.
+    /// that value: PointerEventHandler reports moves with it, and the simulated edge swipes of
+    /// IRISInputEventHandler send only moves and an up. The trackpad cursor moves as a mouse move.
     /// </summary>
     public static class IRISPointerConstants
     {

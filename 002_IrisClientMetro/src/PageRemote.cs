@@ -452,14 +452,13 @@ namespace IrisClientMetro
                 (forceauth & OTP_KEY) == 0 &&
                 (forceauth & RSAPUB_KEY) == 0)
             {
-                // Direct connections log in to the streamer from here, while relay and reversal
-                // connections hand the flow to the connecting page. Any other connect type starts
-                // nothing.
+                // Direct connections log in to the streamer from here, while relay, reversal and
+                // ST2 direct connections hand the flow to the connecting page.
                 if (ConnectType == CONNECT_TYPE.ctDirect)
                 {
                     app.LogingStreamer(currentServer);
                 }
-                else if ((ConnectType == CONNECT_TYPE.ctRelay || ConnectType == CONNECT_TYPE.ctReversal))
+                else if ((ConnectType == CONNECT_TYPE.ctRelay || ConnectType == CONNECT_TYPE.ctReversal || ConnectType == CONNECT_TYPE.ctST2Direct))
                 {
                     //This is for PageConnecting 
                     m_PageConnectingPage.FlowStart();
@@ -482,8 +481,9 @@ namespace IrisClientMetro
         protected override void OnNavigatingFrom(Windows.UI.Xaml.Navigation.NavigatingCancelEventArgs e)
         {
             base.OnNavigatingFrom(e);
-            // The connections are closed first, and then every handler attached in OnNavigatedTo
-            // is detached, so a page left behind gets no more window, suspend or network events.
+            // The connections are closed first, and then every handler attached in Initialize and
+            // OnNavigatedTo is detached, so a page left behind gets no more window, suspend or
+            // network events.
             CloseConnections(false, false);
             m_bExit = true;
             m_PopupConnecting.Opened -= PageConnectingOpened;
@@ -517,6 +517,8 @@ namespace IrisClientMetro
                 NetworkBroker bkNetwork = connectManager.networkBroker;
                 bkNetwork.OnNetworkStatusChangedHandler -= new Windows.Networking.Connectivity.NetworkStatusChangedEventHandler(this.OnNetworkStatusChanged);
             }
+            Window.Current.SizeChanged -= OnWindowSizeChanged;
+            Window.Current.Activated -= OnWindowActivated;
             Window.Current.VisibilityChanged -= OnWindowVisibilityChanged;
             Application.Current.Suspending -= this.OnSuspending;
             Application.Current.Resuming -= this.OnResuming;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Windows.Networking.Connectivity;
+using Windows.UI.ApplicationSettings;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -51,6 +52,8 @@ namespace IrisClientMetro
             if (app.IsFavoriteBgShown()) ShowFavoriteBg(); else HideFavoriteBg();
             if (app.IsDiscoveredBgShown()) ShowDiscoveredBg(); else HideDiscoveredBg();
             ShowQueryControls(App.ShowQuery, -1);
+            // Removed again in OnNavigatedFrom, so only the page on screen adds its commands.
+            SettingsPane.GetForCurrentView().CommandsRequested += onCommandsRequested;
 
             // While the list is being fetched the warning waits for the result.
             if (CheckNetwork())
@@ -65,6 +68,7 @@ namespace IrisClientMetro
 
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
+            SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
             App.SaveSearchAndGroupSettings();
             base.OnNavigatedFrom(e);
         }
@@ -142,6 +146,60 @@ namespace IrisClientMetro
             }
 
             ShowEmptyStreamersWarning(app.GetServerCount(0) == 0);
+        }
+
+        /// <summary>
+        /// SettingsCharm subitem
+        /// </summary>
+        void onCommandsRequested(SettingsPane settingsPane, SettingsPaneCommandsRequestedEventArgs eventArgs)
+        {
+            eventArgs.Request.ApplicationCommands.Add(new SettingsCommand("Account", App.GetResString("SETTINGS_ACCOUNT"), x => ShowSettingsPopup(NewAccountSetting())));
+            eventArgs.Request.ApplicationCommands.Add(new SettingsCommand("Options", App.GetResString("SETTINGS_OPTIONS"), x => ShowSettingsPopup(new OptionSetting())));
+            eventArgs.Request.ApplicationCommands.Add(new SettingsCommand("Help", App.GetResString("SETTINGS_HELP"), x => ShowSettingsPopup(new helpSetting())));
+            eventArgs.Request.ApplicationCommands.Add(new SettingsCommand("About", App.GetResString("SETTINGS_ABOUT"), x =>
+            {
+                AboutSetting aboutSetting = new AboutSetting();
+                aboutSetting.SetAllowCommercialUse(App.GetAppInstance().AllowCommercialUse);
+                ShowSettingsPopup(aboutSetting);
+            }));
+            eventArgs.Request.ApplicationCommands.Add(new SettingsCommand("Privacy Policy", App.GetResString("SETTINGS_PRIVACY_POLICY"), x =>
+            {
+                Windows.System.Launcher.LaunchUriAsync(new Uri("http://www.vendor.example/privacy"));
+            }));
+        }
+
+        /// <summary>
+        /// The account flyout shows the access pack ("xpad") and team ("tp") features the backend
+        /// gave at sign-in; without an access pack it offers one.
+        /// </summary>
+        private AccountSetting NewAccountSetting()
+        {
+            AccountSetting accountSetting = new AccountSetting();
+            accountSetting.loadAAPInfo(0, 0);
+            ST2ConnectManager cm = App.GetConnectManager(CONNECT_TYPE.ctRelay) as ST2ConnectManager;
+            foreach (FeatureInfo feature in cm != null ? cm.getFeatureListInfo() : new List<FeatureInfo>())
+            {
+                if (feature.m_strCode == "xpad")
+                    accountSetting.loadAAPInfo(1, feature.m_nTimeLeft);
+                else if (feature.m_strCode == "tp")
+                    accountSetting.loadTeamInfo(feature.m_nTimeLeft);
+            }
+            return accountSetting;
+        }
+
+        /// <summary>
+        /// Shows a settings flyout in a light-dismiss popup flush with the right edge of the
+        /// window, as tall as the app.
+        /// </summary>
+        private void ShowSettingsPopup(UserControl flyout)
+        {
+            Popup settingsPanePopup = new Popup();
+            settingsPanePopup.IsLightDismissEnabled = true;
+            settingsPanePopup.Width = flyout.Width = 346;
+            settingsPanePopup.Height = flyout.Height = App.m_WindowHeight;
+            settingsPanePopup.Child = flyout;
+            settingsPanePopup.SetValue(Canvas.LeftProperty, Window.Current.Bounds.Width - 346);
+            settingsPanePopup.IsOpen = true;
         }
 
         private void AppBarBtnClick(Object sender, int BtnID, RoutedEventArgs e)

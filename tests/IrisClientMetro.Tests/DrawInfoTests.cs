@@ -38,6 +38,47 @@ namespace IrisClientMetro.Tests
             Assert.Equal(expected, info.CurrentTool);
         }
 
+        static ST_RESANN2_MODE Mode(byte state, byte subMode, byte toolBar)
+        {
+            ST_RESANN2_MODE body = new ST_RESANN2_MODE();
+            body.State = state;
+            body.SubMode = subMode;
+            body.ToolBar = toolBar;
+            return body;
+        }
+
+        [Theory]
+        [InlineData(1u, 0, ViewMode.FLIPCHART)]
+        [InlineData(1u, 1, ViewMode.FLIPCHART_LISTVIEW)]
+        [InlineData(2u, 1, ViewMode.GALLERY_MODIFY)]
+        public void ModeReplySetsModeAndToolbarAndLeavingTheMessageBoxRestoresIt(uint lparam, byte subMode, ViewMode expected)
+        {
+            DrawInfo info = new DrawInfo();
+
+            info.commandHandler(Reply(0x8000, lparam, Mode(1, subMode, 3)));
+            Assert.Equal(expected, info.Mode);
+            Assert.Equal(ToolbarType.GALLERYOTHERUSERS, info.Toolbar);
+
+            info.commandHandler(Reply(0x8000, 5, Mode(1, 0, 1)));
+            info.commandHandler(Reply(0x8000, 5, Mode(0, 0, 1)));
+            Assert.Equal(expected, info.Mode);
+        }
+
+        [Fact]
+        public void LeavingSpotlightRestoresTheToolBeforeIt()
+        {
+            DrawInfo info = new DrawInfo();
+            ST_RESANN2_DRAWTYPE highlighter = new ST_RESANN2_DRAWTYPE();
+            highlighter.Ext[0] = 1;
+            info.commandHandler(Reply(0x8001, 1, highlighter));
+
+            info.commandHandler(Reply(0x8000, 3, Mode(1, 0, 1)));
+            Assert.Equal(ToolType.SPOTLIGHT, info.CurrentTool);
+
+            info.commandHandler(Reply(0x8000, 3, Mode(0, 0, 1)));
+            Assert.Equal(ToolType.HIGHLIGHTER, info.CurrentTool);
+        }
+
         [Theory]
         [InlineData(1u, 3u, 0u)]
         [InlineData(2u, 0u, 4u)]
