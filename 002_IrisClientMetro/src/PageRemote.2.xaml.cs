@@ -729,6 +729,7 @@ namespace IrisClientMetro
             if (bEnable)
             {
                 m_irisInputEventHandler.Enable2FingerSwipe = true;
+                m_irisInputEventHandler.On2FingerSwipe -= On2FingerSwipe;
                 m_irisInputEventHandler.On2FingerSwipe += On2FingerSwipe;
             }
             else

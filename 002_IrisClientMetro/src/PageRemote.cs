@@ -258,7 +258,7 @@ namespace IrisClientMetro
             App appCurrent = App.GetAppInstance();
             if (appCurrent.RemotePage != null)
             {
-                appCurrent.RemotePage.CloseConnections(true, false);
+                appCurrent.RemotePage.CloseConnections(false, false);
             }
 
             GotoServerListPage();

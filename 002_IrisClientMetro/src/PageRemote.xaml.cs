@@ -40,7 +40,8 @@ namespace IrisClientMetro
 			m_MediaSource.SetMediaPlayer(meVideo, meAudio);
 			EnableOnScreenLog(CurrentConnectManager.EnableDebugVideo);
 
-			//setup settings menu in remote session page
+			//setup settings menu in remote session page (once, though a retried login comes here again)
+			SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
 			SettingsPane.GetForCurrentView().CommandsRequested += onCommandsRequested;
 
 			var fixTime = new Windows.UI.Xaml.DispatcherTimer();
