@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using IrisClientMetro;
 using Xunit;
 
@@ -61,14 +62,14 @@ namespace IrisClientMetro.Tests
             yield return new object[] { new ControlMsg() };
             yield return new object[] { new DataMsgHdr() };
             yield return new object[] { new FileTransferHdr() };
-            yield return new object[] { new ST_RES_AUTH() };
+            yield return new object[] { new ST_RES_AUTH(), 42 };  // Read leaves the 42 Ext bytes out
             yield return new object[] { new ST_RESANN2_MODE() };
         }
 
         // Write parses every field that Read puts out, at any offset.
         [Theory]
         [MemberData(nameof(ParsedPackets))]
-        public void WriteThenRead_GivesBackTheWireBytes(Stream packet)
+        public void WriteThenRead_GivesBackTheWireBytes(Stream packet, int nLeftOut = 0)
         {
             int nLength = (int)packet.Length;
             byte[] wire = new byte[nLength + 5];
@@ -79,7 +80,7 @@ namespace IrisClientMetro.Tests
             byte[] back = new byte[nLength];
             int nRead = packet.Read(back, 0, nLength);
 
-            Assert.True(nRead > 0);
+            Assert.Equal(nLength - nLeftOut, nRead);
             Assert.Equal(wire.Skip(5).Take(nRead), back.Take(nRead));
         }
 
@@ -92,19 +93,25 @@ namespace IrisClientMetro.Tests
             yield return new object[] { new EXTENDED_PAYLOAD() };
         }
 
-        // A reply shorter than the message (as read from the socket) parses the fields it holds.
+        // A reply shorter than the message (as read from the socket) parses the fields it holds;
+        // the field cut off keeps its prior value.
         [Theory]
         [MemberData(nameof(RepliesParsedFromTheSocket))]
         public void Write_OfAShortReply_ParsesOnlyWhatItHolds(HDR reply)
         {
             int nLength = (int)reply.Length;
+            reply.Write(Enumerable.Repeat(Unwritten, nLength).ToArray(), 0, nLength);
             byte[] wire = new byte[nLength - 1];
             wire[1] = 12;
+            wire[4] = 0x55;
 
-            var ex = Record.Exception(() => reply.Write(wire, 0, wire.Length));
+            reply.Write(wire, 0, wire.Length);
 
-            Assert.Null(ex);
+            byte[] back = new byte[nLength];
+            Assert.Equal(nLength, reply.Read(back, 0, nLength));
             Assert.Equal(12, reply.type);
+            Assert.Equal(0x55, back[4]);
+            Assert.Equal(Unwritten, back[nLength - 1]);
         }
 
         [Fact]
@@ -117,6 +124,27 @@ namespace IrisClientMetro.Tests
             // header 4 + sha1 20 + two resolutions 8 + three words 12
             Assert.Equal(new byte[] { 0, 13, 0, 76 }, buffer.Take(4));
             Assert.Equal(new byte[] { 1, 2 }, buffer.Skip(44).Take(2));
+        }
+
+        [Fact]
+        public void LiteOscAuth_OsCredentialsFollowTheLiteLayout()
+        {
+            var auth = new LITE_OSC_AUTH { type = 17, dev_id = 0x0102, using_srv_res = 2, passcode = 0x01020304 };
+            Array.Copy(Encoding.UTF8.GetBytes("CORP"), auth.osDomain, 4);
+            Array.Copy(Encoding.UTF8.GetBytes("user"), auth.osAcct, 4);
+            Array.Copy(Encoding.UTF8.GetBytes("pw"), auth.osPwd, 2);
+            auth.personalCode[0] = 0x42;
+            byte[] buffer = new byte[auth.Length + 4];
+
+            Assert.Equal(683, auth.Read(buffer, 0, (int)auth.Length));
+            // the lite layout, then passcode 4, domain 257, account 257, password 65, personal code 20
+            Assert.Equal(new byte[] { 0, 17 }, buffer.Take(2));
+            Assert.Equal(new byte[] { 1, 2, 2, 0 }, buffer.Skip(44).Take(4));
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, buffer.Skip(80).Take(4));
+            Assert.Equal(Encoding.UTF8.GetBytes("CORP\0"), buffer.Skip(84).Take(5));
+            Assert.Equal(Encoding.UTF8.GetBytes("user\0"), buffer.Skip(341).Take(5));
+            Assert.Equal(Encoding.UTF8.GetBytes("pw\0"), buffer.Skip(598).Take(3));
+            Assert.Equal(0x42, buffer[663]);
         }
 
         [Fact]

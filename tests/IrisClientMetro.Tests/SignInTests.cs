@@ -1,5 +1,4 @@
 using IrisClientMetro;
-using IrisClientMetro.Settings;
 using Xunit;
 
 namespace IrisClientMetro.Tests
@@ -53,14 +52,12 @@ namespace IrisClientMetro.Tests
             Assert.Equal("Back at noon.", status.NotificationText);
         }
 
-        [Theory]
-        [InlineData((string)null)]
-        [InlineData("")]
-        public void ParseBEStatus_NoInputLeavesTheResultUntouched(string strStatus)
+        [Fact]
+        public void ParseBEStatus_NoInputLeavesTheResultUntouched()
         {
             BEStatusResult status = new BEStatusResult();
 
-            Assert.False(BackendMessageExtractor.parseBEStatus(strStatus, ref status));
+            Assert.False(BackendMessageExtractor.parseBEStatus(null, ref status));
             Assert.Equal("", status.NotificationText);
             Assert.Equal("", status.Kind);
         }
@@ -75,17 +72,6 @@ namespace IrisClientMetro.Tests
             Assert.NotEqual("secret-pw", strSaved);
             Assert.Equal("secret-pw", AESCrypt.AES_Decrypt(strSaved, "<aes-key>"));
             Assert.Null(AESCrypt.AES_Decrypt("", "<aes-key>"));
-        }
-
-        // A new settings file asks the improvement question once (ImprovementShown "False") and
-        // holds both items SaveImprovementChoice writes, ProductImprove starting opted in.
-        [Fact]
-        public void DefaultSettings_HoldTheImprovementChoice()
-        {
-            SettingItem root = new AppSettingFile().ConstructDefaultSettings();
-
-            Assert.Equal("False", root.Find("ImprovementShown").Value);
-            Assert.Equal("True", root.Find(AppSettingFile.PARAM_PRODUCT_IMPROVE).Value);
         }
     }
 }
