@@ -307,8 +307,9 @@ namespace IrisClientMetro
                 // PrepareUserInfoFile must have run first or UserSettingFile is null.
                 nVideoRes = appCurrent.UserSettingFile.GetResolutionIndex(uuid);
                 _serverData.AddServer(nGroup, strComputerName, strIP, null, nPort, nVideoRes, forceAuth, true, true, key, uuid, macAddr, os, bSupportIntelWakeUp, bSupportWoL, bShared, s_spid, s_token, tag_id, tag_name);
+                // The new entry takes its connect type (and the rest) below, as a listed one does.
+                idxItem = _serverData.GetIndex(uuid);
             }
-            else
             {
                 ServerData.ServerDataItem sdi = _serverData.GetServer(idxItem);
                 if (sdi != null)
@@ -404,8 +405,8 @@ namespace IrisClientMetro
                     // The eighth argument is false here and true in ServerIsOnline, which marks
                     // the new entry offline.
                     _serverData.AddServer(nGroup, strComputerName, strIP, null, nPort, nVideoRes, forceAuth, false, true, key, uuid, macAddress, os, bSupportIntelWakeUp, bSupportWoL, bShared, s_spid, s_token, tag_id,tag_name);
+                    idxItem = _serverData.GetIndex(uuid);
                 }
-                else
                 {
                     ServerData.ServerDataItem sdi = _serverData.GetServer(idxItem);
                     if (sdi != null)

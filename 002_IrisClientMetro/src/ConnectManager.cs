@@ -148,6 +148,9 @@ namespace IrisClientMetro
         protected uint m_nVideoTS = 0;
         protected uint m_nAudioTS = 0;
         protected uint m_nVideoFrameCount = 0;
+        public const int SINGLE_STREAM_PORT = 443;
+        public int VideoBufferCurrentLentgh = 0;
+        public UInt32 VideoFrameLength = 0;
         protected static AVMediaStreamSource m_MediaSource = null;
 
         //
@@ -183,14 +186,6 @@ namespace IrisClientMetro
 
         public abstract void CloseWriteCommandConnection(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
 
-        public abstract void SendBlendCursorCommandChannelMessage(bool bBlendCursor, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
-
-        public abstract void SendDisconnectCommandChannelMessage(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
-
-        public abstract void SendOSKCommandChannelMessage(String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
-
-        public abstract void SendRequestingIconCommandChannelMessage(bool bStart, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
-
         public abstract void OpenReadDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
 
         public abstract void CloseReadDataConnection(String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
@@ -201,11 +196,103 @@ namespace IrisClientMetro
 
         public abstract void SendDataChannelMessage(FileInfo info, String strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
 
-        protected abstract void SendABWPingCommandChannelMessage(UInt32 nPing, UInt32 nFrameReceiveTime, UInt32 nBps, UInt32 nFps, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
-
         protected abstract void SendCommandChannelMessage(CommandMsg msg, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
 
         protected abstract void StandardConnector(NetworkingCmdItem item);
+
+        public void SendBlendCursorCommandChannelMessage(bool bBlendCursor, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+            CommandBMMsg msg = new CommandBMMsg();
+            msg.pluginId = 0;
+            msg.msgType = 3;
+            msg.timestamp = bBlendCursor ? 1u : 0u;   //1: blend always 0: no blend
+            StreamerInfo objData = new StreamerInfo();
+            if (objParam != null) objData.key = objParam as string;
+            objData.relayAddress = strAddress;
+            objData.relayPort = nPort.ToString();
+            objData.cmdMsg = msg;
+            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
+        public void SendDisconnectCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = 7;
+            msg.wparam = (uint)CommandMsg.DISCONNECTREASON.DISCONNECT_DISCONNECT;
+            msg.lparam = 0;
+            StreamerInfo objData = new StreamerInfo();
+            if (objParam != null) objData.key = objParam as string;
+            objData.relayAddress = strAddress;
+            objData.relayPort = nPort.ToString();
+            objData.cmdMsg = msg;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send disconnect command: ({0}:{1} key {2})", strAddress, nPort, objData.key));
+            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
+        public void SendOSKCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = 23;
+            msg.wparam = 2u;
+            msg.lparam = 1u;
+            StreamerInfo objData = new StreamerInfo();
+            if (objParam != null) objData.key = objParam as string;
+            objData.relayAddress = strAddress;
+            objData.relayPort = nPort.ToString();
+            objData.cmdMsg = msg;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send OSK command: ({0}:{1} key {2})", strAddress, nPort, objData.key));
+            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
+		public void SendRequestingIconCommandChannelMessage(bool bStart, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+		{
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+			CommandMsg msg = new CommandMsg();
+			msg.pluginId = 0;
+			if (bStart) msg.msgType = 13;
+			else msg.msgType = 14;
+			msg.wparam = 0;
+			msg.lparam = 0;
+			StreamerInfo objData = new StreamerInfo();
+			if (objParam != null) objData.key = objParam as string;
+			objData.relayAddress = strAddress;
+			objData.relayPort = nPort.ToString();
+			objData.cmdMsg = msg;
+			App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send icon {2} command: ({0}:{1} key {3})", strAddress, nPort, bStart ? "start" : "stop", objData.key));
+			IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+			AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+		}
+        protected void SendABWPingCommandChannelMessage(UInt32 nPing, UInt32 nFrameReceiveTime, UInt32 nBps, UInt32 nFps, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+            CommandMsgPing msg = new CommandMsgPing();
+            msg.pluginId = 0;
+            msg.msgType = 1;
+            msg.wparam = unchecked((UInt32)(DateTime.Now.Ticks / 10));
+            msg.latency = nPing;
+            msg.time = nFrameReceiveTime;
+            msg.size = nBps;
+            msg.fps = nFps;
+            if (m_bAdaptiveBandwidth)
+                msg.abwSignature = 19531;
+            else
+                msg.abwSignature = 0;
+
+            StreamerInfo objData = new StreamerInfo();
+            if (objParam != null)
+                objData.key = objParam as string;
+
+            objData.relayAddress = strAddress;
+            objData.relayPort = nPort.ToString();
+            objData.cmdMsg = msg;
+            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
 
         public void SendFeatureDoAuthCommandChannelMessage(UInt32 nFeature, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
         {
@@ -946,6 +1033,129 @@ namespace IrisClientMetro
             hdr.Read(frame, 0, TLVHeader.SIZE);
             Array.Copy(btBuffer, 0, frame, TLVHeader.SIZE, nSize);
             return frame;
+        }
+
+        /// <summary>
+        /// Reads the next TLV frame from the shared socket: its tag and payload, or null once the
+        /// connection is closed. The bytes count toward the socket's statistics.
+        /// </summary>
+        protected static async System.Threading.Tasks.Task<Tuple<TLVTAG, byte[]>> SingleStreamRead(SingleStreamConnectionData data)
+        {
+            if (data.dataReader == null)
+            {
+                data.dataReader = new DataReader(data.socket.InputStream);
+            }
+            data.dataReader.InputStreamOptions = InputStreamOptions.None;
+
+            TLVHeader hdr = await TLVHeader.StreamRead(data.dataReader);
+            if (hdr == null)
+            {
+                return null;
+            }
+            byte[] payload = new byte[hdr.len];
+            if (hdr.len > 0)
+            {
+                if (await data.dataReader.LoadAsync(hdr.len) != hdr.len)
+                {
+                    return null;
+                }
+                data.dataReader.ReadBytes(payload);
+            }
+            data.AddBytes(hdr.len);
+            return Tuple.Create((TLVTAG)hdr.tag, payload);
+        }
+
+        /// <summary>
+        /// Counts a video payload toward the frame being received. A frame starts with a 4-byte
+        /// length and ends when that many bytes (and the timestamp with AV sync) have arrived; true
+        /// for the payload that ends it, once the socket's statistics count the frame.
+        /// </summary>
+        protected bool VideoFrameReceived(SingleStreamConnectionData data, byte[] payload)
+        {
+            if (payload.Length == 4 && VideoBufferCurrentLentgh == 0)
+            {
+                VideoFrameLength = BitConverter.ToUInt32(payload, 0) + 4 + (EnableAVSync ? 4u : 0u);
+            }
+            VideoBufferCurrentLentgh += payload.Length;
+            if (VideoBufferCurrentLentgh < VideoFrameLength)
+            {
+                return false;
+            }
+            VideoBufferCurrentLentgh = 0;
+            data.AddFrames();
+            data.UpdateFrameReceiveTime();
+            return true;
+        }
+
+        protected async void SendVideoToken(NetworkingCmdItem item, bool bIsInitial)
+        {
+            int num;
+            IPPortParam<string> commandData = item.CommandData as IPPortParam<string>;
+            if (commandData != null)
+            {
+                StreamerInfo objData = commandData.objData as StreamerInfo;
+                if (objData != null)
+                {
+                    ulong streamId = this.GenConnectDataKey(commandData.address, (long) commandData.nPort, objData.key);
+                    CommonConnectionData obj2 = null;
+                    this.m_nVideoFrameCount++;
+                    if (this.m_nVideoFrameCount == 20)
+                    {
+                        this.m_eventChangeSharpSmoothMode.Set();
+                    }
+                    if (this.RetrieveConnectionDataDirectly(streamId, out obj2))
+                    {
+                        uint token;
+                        byte[] buffer;
+                        SingleStreamConnectionData data = obj2 as SingleStreamConnectionData;
+                        token = 0;
+                        if (this.m_eventChangeSharpSmoothMode.WaitOne(1))
+                        {
+                            if (this.smoothMode)
+                            {
+                                token = 0x12345612;
+                            }
+                            else
+                            {
+                                token = 0x12345611;
+                            }
+                        }
+                        else if (this.m_eventChangeDisplay.WaitOne(1))
+                        {
+                            token = 0x12345622;
+                        }
+                        else if (bIsInitial)
+                        {
+                            token = 0x12345601;
+                        }
+                        else
+                        {
+                            token = 0x12345600;
+                        }
+                        buffer = BitConverter.GetBytes(token);
+                        this.SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_VIDEO1, data);
+                        num = 0;
+                        this.LogVideo(LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Video token sent, ip:port={0}:{1}, token={2:x}", commandData.address, commandData.nPort, token));
+                    }
+                    else
+                    {
+                        num = 1;
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("write video token failed, ip:port={0}:{1},", commandData.address, commandData.nPort));
+                    }
+                }
+                else
+                {
+                    num = 1;
+                }
+            }
+            else
+            {
+                num = 1;
+            }
+            if (num != 0)
+            {
+                this.InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket) null), num);
+            }
         }
 
         protected void LogVideo(LogManager.LogLevel level, String strMsg)

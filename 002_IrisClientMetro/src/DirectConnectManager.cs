@@ -1,9 +1,9 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Windows.Networking;
 using Windows.Networking.Sockets;
-using Windows.Storage.Streams;
 using Windows.System.Threading;
 
 namespace IrisClientMetro
@@ -57,9 +57,12 @@ namespace IrisClientMetro
         public override async void LoginStreamer(StreamerSecurityCode ssc, string strAddress, int nPort = 0, int nResIdx = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
             long addr = 0;
-            if (!IRISUtil.IPv4StringToLong(strAddress, out addr))
+            if (!IRISUtil.IPv4StringToLong(strAddress, out addr) && !IRISUtil.IPv4StringToLong(await IRISUtil.DomainNameConvertToIP(strAddress), out addr))
             {
-                IRISUtil.IPv4StringToLong(await IRISUtil.DomainNameConvertToIP(strAddress), out addr);
+                // An unresolvable name is reported at once as IERR_FAIL and never queued.
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Address {0} cannot be recognized.", strAddress));
+                InvokeUIThreadHandler(new ConnectionData(new NetworkingCmdItem((uint)CommunicatingCommandType.cctAuth, handler, strAddress), null, null), (int)LibErrorCode.IERR_FAIL);
+                return;
             }
             StreamerInfo info = new StreamerInfo();
             if (ssc != null)
@@ -170,57 +173,6 @@ namespace IrisClientMetro
             AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
         }
 
-        public override void SendBlendCursorCommandChannelMessage(bool bBlendCursor, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            CommandBMMsg msg = new CommandBMMsg();
-            msg.pluginId = 0;
-            msg.msgType = 3;
-            msg.timestamp = bBlendCursor ? 1u : 0u;   //1: blend always 0: no blend
-            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
-        }
-
-        public override void SendDisconnectCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = 7;
-            msg.wparam = (uint)CommandMsg.DISCONNECTREASON.DISCONNECT_DISCONNECT;
-            msg.lparam = 0;
-            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
-        }
-
-        public override void SendOSKCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = 23;
-            msg.wparam = 2u;
-            msg.lparam = 1u;
-            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
-        }
-
-        public override void SendRequestingIconCommandChannelMessage(bool bStart, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = (ushort)(bStart ? 13 : 14);
-            SendCommandChannelMessage(msg, strAddress, nPort, handler, objParam);
-        }
-
-        protected override void SendABWPingCommandChannelMessage(uint nPing, uint nFrameReceiveTime, uint nBps, uint nFps, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            CommandMsgPing msg = new CommandMsgPing();
-            msg.pluginId = 0;
-            msg.msgType = 1;
-            msg.wparam = unchecked((UInt32)(DateTime.Now.Ticks / 10));
-            msg.latency = nPing;
-            msg.time = nFrameReceiveTime;
-            msg.size = nBps;
-            msg.fps = nFps;
-            msg.abwSignature = (ushort)(m_bAdaptiveBandwidth ? 19531 : 0);
-            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
-        }
-
         /// <summary>
         /// Accepts sign-in and probe data (IPPortParam) and channel data (IPPortParam&lt;string&gt;).
         /// </summary>
@@ -296,13 +248,14 @@ namespace IrisClientMetro
             if (ssData != null)
             {
                 ssData.RegisterCompletedHandler(item);
-                ssData.MaskStream(ChannelTag(item.CommandType));
+                ssData.MaskStream(SingleStreamConnectionData.ChannelTag(item.CommandType));
                 switch ((CommunicatingCommandType)item.CommandType)
                 {
                     case CommunicatingCommandType.cctOpenVideo:
                         // The first video token asks the host to start sending frames.
                         m_nVideoFrameCount = 0;
-                        await SendVideoToken(ssData, true);
+                        VideoBufferCurrentLentgh = 0;
+                        SendVideoToken(item, true);
                         break;
                     case CommunicatingCommandType.cctOpenAudio:
                         m_Audio.Restart();
@@ -374,7 +327,7 @@ namespace IrisClientMetro
                 {
                     m_Audio.Stop();
                 }
-                if (ssData.UnmaskStream(ChannelTag(item.CommandType)) == 0)
+                if (ssData.UnmaskStream(SingleStreamConnectionData.ChannelTag(item.CommandType)) == 0)
                 {
                     ReleaseConnectionDataDirectly(GenConnectDataKey(channel.address, channel.nPort, ChannelKey(channel)), ssData);
                 }
@@ -390,23 +343,15 @@ namespace IrisClientMetro
         /// </summary>
         async void ReceiveChannels(SingleStreamConnectionData ssData)
         {
-            DataReader reader = new DataReader(ssData.socket.InputStream);
-            byte[] frame = null;
-            int nFilled = 0;
+            MemoryStream frame = new MemoryStream();
             ssData.BenchmarkStatistics.Start();
             try
             {
-                TLVHeader hdr;
-                while ((hdr = await TLVHeader.StreamRead(reader)) != null)
+                Tuple<TLVTAG, byte[]> tlv;
+                while ((tlv = await SingleStreamRead(ssData)) != null)
                 {
-                    byte[] payload = new byte[hdr.len];
-                    if (hdr.len > 0 && await reader.LoadAsync(hdr.len) != hdr.len)
-                    {
-                        break;
-                    }
-                    reader.ReadBytes(payload);
-                    ssData.AddBytes(hdr.len);
-                    TLVTAG tag = (TLVTAG)hdr.tag;
+                    TLVTAG tag = tlv.Item1;
+                    byte[] payload = tlv.Item2;
                     if (tag == TLVTAG.TLV_CMD_S2C && ssData.IsStreamOpened(tag))
                     {
                         ReadCommand(ssData, payload);
@@ -417,28 +362,16 @@ namespace IrisClientMetro
                     }
                     else if ((tag == TLVTAG.TLV_VIDEO1 || tag == TLVTAG.TLV_VIDEO2) && ssData.IsStreamOpened(TLVTAG.TLV_VIDEO1))
                     {
-                        // A frame starts with its 4-byte length; the timestamp follows with AV sync.
-                        if (frame == null && payload.Length == 4)
+                        frame.Write(payload, 0, payload.Length);
+                        if (VideoFrameReceived(ssData, payload))
                         {
-                            frame = new byte[BitConverter.ToUInt32(payload, 0) + 4 + (EnableAVSync ? 4 : 0)];
-                        }
-                        if (frame != null)
-                        {
-                            int nCopy = Math.Min(payload.Length, frame.Length - nFilled);
-                            Array.Copy(payload, 0, frame, nFilled, nCopy);
-                            nFilled += nCopy;
-                            if (nFilled == frame.Length)
+                            byte[] pkt = frame.ToArray();
+                            frame.SetLength(0);
+                            if (m_MediaSource != null)
                             {
-                                ssData.AddFrames();
-                                ssData.UpdateFrameReceiveTime();
-                                if (m_MediaSource != null)
-                                {
-                                    m_MediaSource.PushVideoData(frame, EnableAVSync ? BitConverter.ToUInt32(frame, 4) : 0u, 0UL);
-                                }
-                                frame = null;
-                                nFilled = 0;
-                                await SendVideoToken(ssData, false);
+                                m_MediaSource.PushVideoData(pkt, EnableAVSync ? BitConverter.ToUInt32(pkt, 4) : 0u, 0UL);
                             }
+                            SendVideoToken(ssData.cmdItem, false);
                         }
                     }
                 }
@@ -521,30 +454,6 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Writes the video token: a change of sharp/smooth mode or of the display when one is
-        /// pending, else the first request or the ack of a frame.
-        /// </summary>
-        async Task SendVideoToken(SingleStreamConnectionData ssData, bool bIsInitial)
-        {
-            // The mode is sent again once 20 tokens have gone out.
-            if (++m_nVideoFrameCount == 20)
-            {
-                m_eventChangeSharpSmoothMode.Set();
-            }
-            uint token = bIsInitial ? 0x12345601u : 0x12345600u;
-            if (m_eventChangeSharpSmoothMode.WaitOne(1))
-            {
-                token = smoothMode ? 0x12345612u : 0x12345611u;
-            }
-            else if (m_eventChangeDisplay.WaitOne(1))
-            {
-                token = 0x12345622u;
-            }
-            byte[] buffer = BitConverter.GetBytes(token);
-            await SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_VIDEO1, ssData);
-        }
-
-        /// <summary>
         /// Once the write-command channel is open a ping with the socket's statistics goes out
         /// every second; the timer ends with the channel or the socket.
         /// </summary>
@@ -614,29 +523,7 @@ namespace IrisClientMetro
         static string ChannelKey(IPPortParam<string> channel)
         {
             StreamerInfo info = channel.objData as StreamerInfo;
-            return (info == null || info.key == null) ? "" : info.key;
-        }
-
-        static TLVTAG ChannelTag(uint nCommandType)
-        {
-            switch ((CommunicatingCommandType)nCommandType)
-            {
-                case CommunicatingCommandType.cctOpenControl:
-                case CommunicatingCommandType.cctCloseControl: return TLVTAG.TLV_CONTROL;
-                case CommunicatingCommandType.cctOpenVideo:
-                case CommunicatingCommandType.cctCloseVideo: return TLVTAG.TLV_VIDEO1;
-                case CommunicatingCommandType.cctOpenAudio:
-                case CommunicatingCommandType.cctCloseAudio: return TLVTAG.TLV_AUDIO;
-                case CommunicatingCommandType.cctOpenReadCommand:
-                case CommunicatingCommandType.cctCloseReadCommand: return TLVTAG.TLV_CMD_S2C;
-                case CommunicatingCommandType.cctOpenWriteCommand:
-                case CommunicatingCommandType.cctCloseWriteCommand: return TLVTAG.TLV_CMD_C2S;
-                case CommunicatingCommandType.cctOpenReadData:
-                case CommunicatingCommandType.cctCloseReadData: return TLVTAG.TLV_DATA_S2C;
-                case CommunicatingCommandType.cctOpenWriteData:
-                case CommunicatingCommandType.cctCloseWriteData: return TLVTAG.TLV_DATA_C2S;
-            }
-            return TLVTAG.TLV_NONE;
+            return info == null ? null : info.key;
         }
 
         /// <summary>

@@ -404,12 +404,9 @@ namespace IrisClientMetro
             EnterPage(m_CurIndex);
         }
 
-        private async void BtnBackCreateAccount_Click(object sender, RoutedEventArgs e)
+        private void BtnBackCreateAccount_Click(object sender, RoutedEventArgs e)
         {
-            this.LeavePage(this.m_CurIndex);
-            this.m_CurIndex = PAGE_IDX_LOGIN;
-            await TransitionFlipView(this.MyFlipView, TimeSpan.FromSeconds(0.5), this.m_CurIndex, this.DIRECTION_INDEX);
-            this.EnterPage(this.m_CurIndex);
+            BackToLoginClick(sender, e);
         }
         #endregion
 

@@ -74,10 +74,11 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Prepares the signed-in user's settings file (it gives each server's resolution), then
-        /// asks the backend for the feature list, registers this client and fetches the servers.
+        /// Asks the backend for the feature list, registers this client and fetches the servers.
+        /// The signed-in user's settings file (it gives each server's resolution) is read by
+        /// App.Goto before this page is shown.
         /// </summary>
-        private async void RefreshServerList()
+        private void RefreshServerList()
         {
             App app = App.GetAppInstance();
             ST2ConnectManager cm = App.GetConnectManager(CONNECT_TYPE.ctRelay) as ST2ConnectManager;
@@ -86,10 +87,8 @@ namespace IrisClientMetro
                 return;
             }
 
-            await app.PrepareUserInfoFile(cm.SPID);
-            // Offline computers are listed while the Options setting is on (it is unless set to "False").
-            Settings.SettingItem itemShowOffline = app.RootSettingItem.Find("ShowOffline");
-            app.EnableShowOffline = itemShowOffline == null || !"False".Equals(itemShowOffline.Value as string);
+            // Offline computers are listed while the saved Options setting is on.
+            app.EnableShowOffline = app.GetSettingValue("ShowOffline") == 1;
             ProgressFetch.IsActive = true;
             cm.ProbeStreamer("", 0, new CommunicatingCompletedHandler(ServerListHandler));
         }

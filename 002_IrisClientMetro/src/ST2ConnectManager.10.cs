@@ -70,18 +70,32 @@ namespace IrisClientMetro
         /// </summary>
         public void RegisterCompletedHandler(NetworkingCmdItem item)
         {
-            TLVTAG tag = TLVTAG.TLV_NONE;
-            switch ((CommunicatingCommandType)item.CommandType)
+            m_cchCompletedHandler[TLVTagToIndex(ChannelTag(item.CommandType))] = item.completedHandler;
+        }
+
+        /// <summary>
+        /// The channel an open or close command acts on; TLV_NONE for any other command.
+        /// </summary>
+        public static TLVTAG ChannelTag(uint nCommandType)
+        {
+            switch ((CommunicatingCommandType)nCommandType)
             {
-                case CommunicatingCommandType.cctOpenControl: tag = TLVTAG.TLV_CONTROL; break;
-                case CommunicatingCommandType.cctOpenVideo: tag = TLVTAG.TLV_VIDEO1; break;
-                case CommunicatingCommandType.cctOpenAudio: tag = TLVTAG.TLV_AUDIO; break;
-                case CommunicatingCommandType.cctOpenReadCommand: tag = TLVTAG.TLV_CMD_S2C; break;
-                case CommunicatingCommandType.cctOpenWriteCommand: tag = TLVTAG.TLV_CMD_C2S; break;
-                case CommunicatingCommandType.cctOpenReadData: tag = TLVTAG.TLV_DATA_S2C; break;
-                case CommunicatingCommandType.cctOpenWriteData: tag = TLVTAG.TLV_DATA_C2S; break;
+                case CommunicatingCommandType.cctOpenControl:
+                case CommunicatingCommandType.cctCloseControl: return TLVTAG.TLV_CONTROL;
+                case CommunicatingCommandType.cctOpenVideo:
+                case CommunicatingCommandType.cctCloseVideo: return TLVTAG.TLV_VIDEO1;
+                case CommunicatingCommandType.cctOpenAudio:
+                case CommunicatingCommandType.cctCloseAudio: return TLVTAG.TLV_AUDIO;
+                case CommunicatingCommandType.cctOpenReadCommand:
+                case CommunicatingCommandType.cctCloseReadCommand: return TLVTAG.TLV_CMD_S2C;
+                case CommunicatingCommandType.cctOpenWriteCommand:
+                case CommunicatingCommandType.cctCloseWriteCommand: return TLVTAG.TLV_CMD_C2S;
+                case CommunicatingCommandType.cctOpenReadData:
+                case CommunicatingCommandType.cctCloseReadData: return TLVTAG.TLV_DATA_S2C;
+                case CommunicatingCommandType.cctOpenWriteData:
+                case CommunicatingCommandType.cctCloseWriteData: return TLVTAG.TLV_DATA_C2S;
             }
-            m_cchCompletedHandler[TLVTagToIndex(tag)] = item.completedHandler;
+            return TLVTAG.TLV_NONE;
         }
 
         public override void Dispose()

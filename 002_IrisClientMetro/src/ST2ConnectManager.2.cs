@@ -85,73 +85,6 @@ namespace IrisClientMetro
             IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
             AddCommand(CommunicatingCommandType.cctCloseWriteCommand, handler, ippdata);
         }
-        public override void SendBlendCursorCommandChannelMessage(bool bBlendCursor, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-            CommandBMMsg msg = new CommandBMMsg();
-            msg.pluginId = 0;
-            msg.msgType = 3;
-            msg.timestamp = bBlendCursor ? 1u : 0u;   //1: blend always 0: no blend
-            StreamerInfo objData = new StreamerInfo();
-            if (objParam != null) objData.key = objParam as string;
-            objData.relayAddress = strAddress;
-            objData.relayPort = nPort.ToString();
-            objData.cmdMsg = msg;
-            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-        }
-        public override void SendDisconnectCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = 7;
-            msg.wparam = (uint)CommandMsg.DISCONNECTREASON.DISCONNECT_DISCONNECT;
-            msg.lparam = 0;
-            StreamerInfo objData = new StreamerInfo();
-            if (objParam != null) objData.key = objParam as string;
-            objData.relayAddress = strAddress;
-            objData.relayPort = nPort.ToString();
-            objData.cmdMsg = msg;
-            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send disconnect command: ({0}:{1} key {2})", strAddress, nPort, objData.key));
-            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-        }
-        public override void SendOSKCommandChannelMessage(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = 23;
-            msg.wparam = 2u;
-            msg.lparam = 1u;
-            StreamerInfo objData = new StreamerInfo();
-            if (objParam != null) objData.key = objParam as string;
-            objData.relayAddress = strAddress;
-            objData.relayPort = nPort.ToString();
-            objData.cmdMsg = msg;
-            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send OSK command: ({0}:{1} key {2})", strAddress, nPort, objData.key));
-            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-        }
-		public override void SendRequestingIconCommandChannelMessage(bool bStart, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-		{
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-			CommandMsg msg = new CommandMsg();
-			msg.pluginId = 0;
-			if (bStart) msg.msgType = 13;
-			else msg.msgType = 14;
-			msg.wparam = 0;
-			msg.lparam = 0;
-			StreamerInfo objData = new StreamerInfo();
-			if (objParam != null) objData.key = objParam as string;
-			objData.relayAddress = strAddress;
-			objData.relayPort = nPort.ToString();
-			objData.cmdMsg = msg;
-			App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Send icon {2} command: ({0}:{1} key {3})", strAddress, nPort, bStart ? "start" : "stop", objData.key));
-			IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-			AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-		}
         public override void Dump()
         {
             const LogManager.LogLevel level = LogManager.LogLevel.LOG_LEVEL_DEBUG;
@@ -173,32 +106,6 @@ namespace IrisClientMetro
             }
         }
 #region ABW & Ping
-        protected override void SendABWPingCommandChannelMessage(UInt32 nPing, UInt32 nFrameReceiveTime, UInt32 nBps, UInt32 nFps, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-            CommandMsgPing msg = new CommandMsgPing();
-            msg.pluginId = 0;
-            msg.msgType = 1;
-            msg.wparam = unchecked((UInt32)(DateTime.Now.Ticks / 10));
-            msg.latency = nPing;
-            msg.time = nFrameReceiveTime;
-            msg.size = nBps;
-            msg.fps = nFps;
-            if (m_bAdaptiveBandwidth)
-                msg.abwSignature = 19531;
-            else
-                msg.abwSignature = 0;
-
-            StreamerInfo objData = new StreamerInfo();
-            if (objParam != null)
-                objData.key = objParam as string;
-
-            objData.relayAddress = strAddress;
-            objData.relayPort = nPort.ToString();
-            objData.cmdMsg = msg;
-            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-        }
 
         void SendABWPingCommandChannelMessage(SingleStreamConnectionData data)
         {

@@ -1,5 +1,4 @@
 using System;
-using Windows.Storage.Streams;
 
 namespace IrisClientMetro
 {
@@ -14,48 +13,22 @@ namespace IrisClientMetro
         {
             try
             {
-                if (data.dataReader == null)
-                {
-                    data.dataReader = new DataReader(data.socket.InputStream);
-                }
-                data.dataReader.InputStreamOptions = InputStreamOptions.None;
-
-                TLVHeader hdr = TLVHeader.StreamRead(data.dataReader).Result;
-                if (hdr == null)
+                Tuple<TLVTAG, byte[]> frame = SingleStreamRead(data).Result;
+                if (frame == null)
                 {
                     throw new Exception("connection closed");
                 }
-                byte[] payload = new byte[hdr.len];
-                if (hdr.len > 0)
-                {
-                    if (data.dataReader.LoadAsync(hdr.len).AsTask().Result != hdr.len)
-                    {
-                        throw new Exception("connection closed");
-                    }
-                    data.dataReader.ReadBytes(payload);
-                }
-                data.AddBytes(hdr.len);
-
-                TLVTAG tag = (TLVTAG)hdr.tag;
+                TLVTAG tag = frame.Item1;
+                byte[] payload = frame.Item2;
                 switch (tag)
                 {
                     case TLVTAG.TLV_VIDEO1:
                     case TLVTAG.TLV_VIDEO2:
                         if (data.IsStreamOpened(TLVTAG.TLV_VIDEO1))
                         {
-                            // A frame starts with a 4-byte length and ends when that many bytes
-                            // (and the timestamp with AV sync) have been queued.
-                            if (payload.Length == 4 && VideoBufferCurrentLentgh == 0)
-                            {
-                                VideoFrameLength = BitConverter.ToUInt32(payload, 0) + 4 + (EnableAVSync ? 4u : 0u);
-                            }
                             data.GetStreamBuffer(TLVTAG.TLV_VIDEO1).Enqueue(payload);
-                            VideoBufferCurrentLentgh += payload.Length;
-                            if (VideoBufferCurrentLentgh >= VideoFrameLength)
+                            if (VideoFrameReceived(data, payload))
                             {
-                                VideoBufferCurrentLentgh = 0;
-                                data.AddFrames();
-                                data.UpdateFrameReceiveTime();
                                 ProcessVideoStream(data);
                             }
                         }
@@ -91,7 +64,7 @@ namespace IrisClientMetro
                         }
                         break;
                     default:
-                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SingleStreamReceive: tag {0}, {1} bytes not handled", hdr.tag, hdr.len));
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SingleStreamReceive: tag {0}, {1} bytes not handled", tag, payload.Length));
                         break;
                 }
             }

@@ -134,7 +134,6 @@ namespace IrisClientMetro
         /// </summary>
         AutoResetEvent m_eventSSReceiveIdle = new AutoResetEvent(true);
 
-        public const int SINGLE_STREAM_PORT = 443;
         public const int MAX_BUFFER_SIZE = 2048;
 
         public const string LocalHostIP = "127.0.0.1";
@@ -168,8 +167,6 @@ namespace IrisClientMetro
         /// 1460 bytes matches a typical TCP payload per Ethernet frame.
         /// </summary>
         private byte[] m_buffer = new byte[1460];
-        public int VideoBufferCurrentLentgh = 0;
-        public UInt32 VideoFrameLength = 0;
 
         private List<String> m_DomainStrList = null;
         private ThreadPoolTimer m_tptAckTimer = null;

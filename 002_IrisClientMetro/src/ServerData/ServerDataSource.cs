@@ -182,7 +182,7 @@ namespace IrisClientMetro.ServerData
 
         /// <summary>
         /// Adds a server to group nGroup, where it takes its place by name. bShowDetail false makes
-        /// an item that hides its address and platform.
+        /// an item that hides its address and platform. The caller sets its connect type.
         /// </summary>
         public void AddServer(int nGroup, string strComputerName, string strIP, byte[] password, int nPort, int nResolutionIndex, int forceAuth, bool bOnLine, bool bShowDetail, string key, string uuid, string macAddr, string os, bool bSupportIntelWakeUp, bool bSupportWoL, bool bShared, string s_spid, string s_token, int tag_id, string tag_name)
         {
@@ -203,18 +203,6 @@ namespace IrisClientMetro.ServerData
             sdi.UUID = uuid;
             sdi.MacAddress = macAddr;
             sdi.PlatformOS = os;
-            if (!string.IsNullOrEmpty(key))
-            {
-                sdi.ConnectType = CONNECT_TYPE.ctRelay;
-            }
-            else if (!string.IsNullOrEmpty(uuid))
-            {
-                sdi.ConnectType = CONNECT_TYPE.ctST2Direct;
-            }
-            else
-            {
-                sdi.ConnectType = CONNECT_TYPE.ctDirect;
-            }
             sdi.Key = key;
             sdi.SupportIntelWakeup = bSupportIntelWakeUp;
             sdi.SupportWoL = bSupportWoL;

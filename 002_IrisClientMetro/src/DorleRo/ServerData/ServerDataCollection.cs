@@ -394,13 +394,7 @@ namespace IrisClientMetro.ServerData
             if (!ShowAll)
             {
                 _filteredItemCollection.Clear();
-                foreach (ServerDataItem sdi in _itemMoreCollection)
-                {
-                    if (IsShowItem(sdi))
-                    {
-                        _filteredItemCollection.Add(sdi);
-                    }
-                }
+                RefreshFilteredData();
             }
         }
 
