@@ -1,6 +1,6 @@
 // Stand-in for the native IrisAudioWinRT component (the XAudio2 audio output device that
-// plays the decoded audio). It keeps the player's state and format and accepts the buffers
-// it is given; no sound is produced.
+// plays the decoded audio). It keeps the player's state and accepts the buffers it is given
+// once a format is set; no sound is produced.
 using System;
 
 namespace IrisAudioWinRT
@@ -11,19 +11,11 @@ namespace IrisAudioWinRT
         IRIS_AUDIO_FORMAT_FLOAT = 3,
     }
 
+    // Nothing is played, so nothing of the format is read back; the player only needs one set.
     public sealed class WaveFormat
     {
-        public FORMAT_TAG FormatTag { get; private set; }
-        public int Channels { get; private set; }
-        public uint SamplesPerSec { get; private set; }
-        public int BitsPerSample { get; private set; }
-
         public WaveFormat(FORMAT_TAG tag, int channels, uint samplesPerSec, int bitsPerSample)
         {
-            FormatTag = tag;
-            Channels = channels;
-            SamplesPerSec = samplesPerSec;
-            BitsPerSample = bitsPerSample;
         }
     }
 

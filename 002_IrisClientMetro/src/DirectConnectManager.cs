@@ -94,7 +94,9 @@ namespace IrisClientMetro
 
         public override void SendControlMsg(ControlMsg msg, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
-            AddChannelCommand(CommunicatingCommandType.cctSendControl, strAddress, nPort, handler, objParam, CommandPriority.High).ctrlMsg = msg;
+            StreamerInfo info = new StreamerInfo();
+            info.ctrlMsg = msg;
+            AddChannelCommand(CommunicatingCommandType.cctSendControl, strAddress, nPort, handler, objParam, CommandPriority.High, info);
         }
 
         public override void CloseControlConnection(string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
@@ -165,12 +167,16 @@ namespace IrisClientMetro
         public override void SendDataChannelMessage(FileInfo info, string strIP, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
             info.StartPackingDataPackets();
-            AddChannelCommand(CommunicatingCommandType.cctSendWriteData, strIP, nPort, handler, objParam, CommandPriority.High).fileInfo = info;
+            StreamerInfo data = new StreamerInfo();
+            data.fileInfo = info;
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteData, strIP, nPort, handler, objParam, CommandPriority.High, data);
         }
 
         protected override void SendCommandChannelMessage(CommandMsg msg, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
-            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam).cmdMsg = msg;
+            StreamerInfo info = new StreamerInfo();
+            info.cmdMsg = msg;
+            AddChannelCommand(CommunicatingCommandType.cctSendWriteCommand, strAddress, nPort, handler, objParam, CommandPriority.Normal, info);
         }
 
         /// <summary>
@@ -309,7 +315,10 @@ namespace IrisClientMetro
                 }
                 while (nErr == 0 && packet.indexpkt < packet.totalpkt);
             }
-            InvokeUIThreadHandler(new ConnectionData(item, item.CommandData as IPPortParam, null), nErr);
+            ConnectionData result = new ConnectionData(item, item.CommandData as IPPortParam, null);
+            // A sent file goes back to the handler itself, as the remote page takes it on a direct session.
+            result.irisMsg = info == null ? null : info.fileInfo;
+            InvokeUIThreadHandler(result, nErr);
         }
 
         /// <summary>
@@ -414,6 +423,12 @@ namespace IrisClientMetro
                 msg = ping;
                 nErr = (int)IRIS_ERROR_CODE.IRIS_ERROR_POOR_NETWORK;
             }
+            else if (msg.pluginId == 0 && msg.msgType == (ushort)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST)
+            {
+                // As on the relay: wparam 1 tells the host takes Windows gestures, 0 a smooth login.
+                SupportWin8Gesture |= ((CommandMsg)msg).wparam == 1;
+                SmoothLogin |= ((CommandMsg)msg).wparam == 0;
+            }
             ReportChannel(ssData, TLVTAG.TLV_CMD_S2C, CommunicatingCommandType.cctOpenReadCommand, msg, nErr);
         }
 
@@ -503,9 +518,13 @@ namespace IrisClientMetro
             data.cmdItem.completedHandler(data.cmdItem, data.irisMsg != null ? data.irisMsg : data.cmdItem.CommandData, nErrCode);
         }
 
-        StreamerInfo AddChannelCommand(CommunicatingCommandType type, string strAddress, int nPort, CommunicatingCompletedHandler handler, object objParam, CommandPriority priority = CommandPriority.Normal)
+        /// <summary>
+        /// A message to send comes in info, filled before the command is queued: the worker may take
+        /// the command at once.
+        /// </summary>
+        StreamerInfo AddChannelCommand(CommunicatingCommandType type, string strAddress, int nPort, CommunicatingCompletedHandler handler, object objParam, CommandPriority priority = CommandPriority.Normal, StreamerInfo info = null)
         {
-            StreamerInfo info = new StreamerInfo();
+            info = info ?? new StreamerInfo();
             info.key = objParam as string;
             info.relayAddress = strAddress;
             info.relayPort = (nPort == 0 ? DEFAULT_PORT : nPort).ToString();

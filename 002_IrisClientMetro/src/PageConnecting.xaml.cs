@@ -34,6 +34,10 @@ namespace IrisClientMetro
         public PageConnecting(string name, long forceAuth, string spidpw)
         {
             this.InitializeComponent();
+            // A popup lays its child out at the child's own size: the page covers the window so
+            // its content sits in the middle.
+            Width = Window.Current.Bounds.Width;
+            Height = Window.Current.Bounds.Height;
             TextServerName.Text = name;
             m_nForceAuth = forceAuth;
             m_bAskCode = (forceAuth & ((long)PAIRING_FLAG.SMK_KEY | (long)PAIRING_FLAG.OTP_KEY | (long)PAIRING_FLAG.RSAPUB_KEY)) != 0;

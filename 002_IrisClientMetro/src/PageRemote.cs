@@ -490,6 +490,7 @@ namespace IrisClientMetro
             m_PopupConnecting.Closed -= PageConnectingPageClosed;
             //Unregister onCommandsRequested event from settingsPane
             Windows.UI.ApplicationSettings.SettingsPane.GetForCurrentView().CommandsRequested -= onCommandsRequested;
+            if (m_dataTransferManager != null) m_dataTransferManager.DataRequested -= OnDataRequested;
 
             // The IME timer is stopped, and gestures are turned off before the input handler is
             // disposed; the flag is reset so this runs only once.

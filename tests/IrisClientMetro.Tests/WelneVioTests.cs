@@ -46,9 +46,11 @@ namespace IrisClientMetro.Tests
         [Theory]
         [InlineData(null)]
         [InlineData("refused")]
+        [InlineData("not an address")]
+        [InlineData("ftp://localhost/")]
         public async Task MessagesStayQueuedWhileTheyCantBeSent(string address)
         {
-            if (address != null) address = "http://127.0.0.1:" + FreePort() + "/";
+            if (address == "refused") address = "http://127.0.0.1:" + FreePort() + "/";
             var queue = new FixedSizeCircularBuffer<OutboundMessage>(4);
             var message = new OutboundMessage { Message = "E" };
             queue.Enqueue(message);

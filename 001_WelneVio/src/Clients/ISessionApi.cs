@@ -3,11 +3,10 @@ using System.Threading.Tasks;
 
 namespace WelneVio.Clients {
     /// <summary>
-    /// Named events of the running session, with optional name/value pairs.
+    /// Named events of the running session, with optional name/value pairs. They have no
+    /// fire-and-forget form here: AnalyticClient.SessionEvent is that form.
     /// </summary>
     internal interface ISessionApi {
-        void SessionEvent(string name);
-        void SessionEvent(string name, IDictionary<string, string> state);
     }
 
     internal interface IAsyncSessionApi {

@@ -5,20 +5,6 @@ using WelneVio.Internals;
 namespace WelneVio.Clients.Composite {
     internal sealed partial class CompositeClient {
         /// <summary>
-        ///     <see cref="ISessionApi.SessionEvent(string)" />
-        /// </summary>
-        public async void SessionEvent(string name) {
-            await SessionEventAsync(name);
-        }
-
-        /// <summary>
-        ///     <see cref="ISessionApi.SessionEvent(string,System.Collections.Generic.IDictionary{string,string})" />
-        /// </summary>
-        public async void SessionEvent(string name, IDictionary<string, string> state) {
-            await SessionEventAsync(name, state);
-        }
-
-        /// <summary>
         /// Like the logging methods: the checks only log, and the streams get the event one after
         /// another in key order until one throws.
         /// </summary>
@@ -31,7 +17,7 @@ namespace WelneVio.Clients.Composite {
         }
 
         /// <summary>
-        ///     <see cref="ISessionApi.SessionEvent(string,System.Collections.Generic.IDictionary{string,string})" />
+        ///     <see cref="IAsyncSessionApi.SessionEventAsync(string,System.Collections.Generic.IDictionary{string,string})" />
         /// </summary>
         public async Task SessionEventAsync(string name, IDictionary<string, string> state) {
             if (string.IsNullOrEmpty(name)) WelneVioInternals.LogInternalError("name");

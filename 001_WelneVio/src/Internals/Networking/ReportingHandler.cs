@@ -19,11 +19,11 @@ namespace WelneVio.Internals.Networking {
         private readonly SemaphoreSlim Sending = new SemaphoreSlim(1, 1);
 
         /// <summary>
-        /// Without a service address nothing is sent, and the messages stay queued.
+        /// Without a service address (or with one that is not an absolute address) nothing is sent, and the messages stay queued.
         /// </summary>
         public ReportingHandler(ICircularBuffer<OutboundMessage> messageQueue, string serviceAddress) {
             MessageQueue = messageQueue;
-            if (!string.IsNullOrEmpty(serviceAddress)) ServiceAddress = new Uri(serviceAddress);
+            Uri.TryCreate(serviceAddress, UriKind.Absolute, out ServiceAddress);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace WelneVio.Internals.Networking {
                         using (var response = await Http.PostAsync(ServiceAddress, new StringContent(json, Encoding.UTF8, "application/json"))) {
                             response.EnsureSuccessStatusCode();
                         }
-                    } catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException) {
+                    } catch (Exception ex) {
                         MessageQueue.Enqueue(message);
                         LoggingManager.Instance.LogError("Sending to " + ServiceAddress + " failed.", ex);
                         return;
