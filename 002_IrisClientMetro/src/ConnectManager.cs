@@ -1,9 +1,11 @@
 using MetroHelpers;
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Windows.Foundation;
 using Windows.Networking;
 using Windows.Networking.Sockets;
@@ -153,6 +155,15 @@ namespace IrisClientMetro
         public UInt32 VideoFrameLength = 0;
         protected static AVMediaStreamSource m_MediaSource = null;
 
+        private DataPacket m_peekPacket = new DataPacket();
+
+        /// <summary>
+        /// 1460 bytes matches a typical TCP payload per Ethernet frame.
+        /// </summary>
+        private byte[] m_buffer = new byte[1460];
+        int m_offset = 0;
+        FileInfo m_dataFileInfo = null;
+
         //
         // Network Brocker
         //
@@ -199,6 +210,8 @@ namespace IrisClientMetro
         protected abstract void SendCommandChannelMessage(CommandMsg msg, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null);
 
         protected abstract void StandardConnector(NetworkingCmdItem item);
+
+        protected abstract void InvokeHandler(SingleStreamConnectionData ssData, TLVTAG tag, int nErrCode, object objData);
 
         public void SendBlendCursorCommandChannelMessage(bool bBlendCursor, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
@@ -290,6 +303,24 @@ namespace IrisClientMetro
             objData.relayAddress = strAddress;
             objData.relayPort = nPort.ToString();
             objData.cmdMsg = msg;
+            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
+            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
+
+        protected void SendSetFPSCommandChannelMessage(UInt32 nFPS, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
+        {
+            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
+            CommandMsg msg = new CommandMsg();
+            msg.pluginId = 0;
+            msg.msgType = 2;
+            msg.wparam = nFPS;
+            msg.lparam = nFPS;
+            StreamerInfo objData = new StreamerInfo();
+            if (objParam != null) objData.key = objParam as string;
+            objData.relayAddress = strAddress;
+            objData.relayPort = nPort.ToString();
+            objData.cmdMsg = msg;
+            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Set FPS to {0}({1}:{2} key {3})", nFPS, strAddress, nPort, objData.key));
             IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
             AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
         }
@@ -1165,6 +1196,316 @@ namespace IrisClientMetro
                 // Logs only when the debug-video option was given in the SPID.
                 App.logManager.Log(this, level, strMsg);
             }
+        }
+
+        protected void RemoteDesktopCommandHandler(SingleStreamConnectionData data, byte[] buf)
+        {
+            CommandMsg cmdMsg = null;
+            CommandMsgHdr cmdMsghdr = new CommandMsgHdr();
+            // Only the common header is parsed first. The message type decides which full message
+            // class the buffer is then parsed into.
+            cmdMsghdr.Write(buf, 0, buf.Length);
+            switch ((IRIS.CommandMsgType)(cmdMsghdr.msgType))
+            {
+                case IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING:
+                    {
+                        data.BenchmarkStatistics.AddPing();
+                        LogManager.LogLevel level = LogManager.LogLevel.LOG_LEVEL_DEBUG;
+                        if (EnableDebugVideo)
+                        {
+                            level = LogManager.LogLevel.LOG_LEVEL_NORMAL;
+                        }
+                        CommandMsgPing cmdMsgPing = new CommandMsgPing();
+                        cmdMsgPing.Write(buf, 0, buf.Length);
+                        // A bandwidth of zero is treated as "not reported" and does not raise the
+                        // low-bandwidth warning. The UI is notified with code 22 only when
+                        // bandwidth is non-zero and below the threshold.
+                        if (cmdMsgPing.bandwidth != 0 && cmdMsgPing.bandwidth < LOW_BANDWIDTH_THRESHOLD)
+                        {
+                            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Low bandwidth={0},fps={1},latency={2},size={3},time={4}",
+                                cmdMsgPing.bandwidth, cmdMsgPing.fps, cmdMsgPing.latency, cmdMsgPing.size, cmdMsgPing.time));
+                            InvokeHandler(data, TLVTAG.TLV_CMD_S2C, 22, cmdMsgPing);
+                        }
+                    }
+                    break;
+                case IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST:
+                    cmdMsg = new CommandMsg();
+                    cmdMsg.Write(buf, 0, buf.Length);
+                    // A wparam of 1 turns on gesture support and a wparam of 0 marks a smooth
+                    // login. Any other value is ignored without a log entry.
+                    if (cmdMsg.wparam == 1)
+                    {
+                        SupportWin8Gesture = true;
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("{0} Win8 gesture.", SupportWin8Gesture ? "Support" : "Not support"));
+                    }
+                    else if (cmdMsg.wparam == 0)
+                    {
+                        SmoothLogin = true;
+                        InvokeHandler(data, TLVTAG.TLV_CMD_S2C, 21, cmdMsg);
+                    }
+                    break;
+                case IRIS.CommandMsgType.CMD_DESKTOP_TYPE_CLIENT_INFO:
+                    {
+                        LogManager.LogLevel level = LogManager.LogLevel.LOG_LEVEL_NORMAL;
+                        cmdMsg = new CommandMsg();
+                        cmdMsg.Write(buf, 0, buf.Length);
+                        byte[] bytes = null;
+                        switch (cmdMsg.wparam)
+                        {
+                            case (uint)IrisCore.c2sClientInfo.irisCC2Suuid:
+                                App.logManager.Log(this, level, string.Format("Reply client info(UDID): {0}", SystemInfo.UUID));
+                                bytes = Encoding.UTF8.GetBytes(SystemInfo.UUID);
+                                break;
+                            case (uint)IrisCore.c2sClientInfo.irisCC2SVersion:
+                                App.logManager.Log(this, level, string.Format("Reply client info(APPVERSION): {0}", SystemInfo.m_strVersion));
+                                bytes = Encoding.UTF8.GetBytes(SystemInfo.m_strVersion);
+                                break;
+                            case (uint)IrisCore.c2sClientInfo.irisCC2SDevid:
+                                App.logManager.Log(this, level, string.Format("Reply client info(DEVICEID): {0}", (uint)MetroPlatform.ePlatform.Metro_WIN8));
+                                bytes = Encoding.UTF8.GetBytes(((uint)MetroPlatform.ePlatform.Metro_WIN8).ToString());
+                                break;
+
+                            case (uint)IrisCore.c2sClientInfo.irisCC2Suseraccount2:
+                            case (uint)IrisCore.c2sClientInfo.irisCC2Suseraccount:
+                                // An empty or null SPID sends no reply at all, because bytes stays
+                                // null.
+                                if (!string.IsNullOrEmpty(SPID))
+                                {
+                                    App.logManager.Log(this, level, string.Format("Reply client info ({1})(USERACCOUNT): {0}", SPID, cmdMsg.wparam));
+                                    bytes = Encoding.UTF8.GetBytes(SPID);
+                                }
+                                break;
+
+                            default:
+                                break;
+                        }
+                        if (bytes != null)
+                        {
+                            // The reply is truncated to the size of res. A longer UUID or account
+                            // string is cut off without any error.
+                            Array.Copy(bytes, cmdMsg.res, bytes.Length > cmdMsg.res.Length ? cmdMsg.res.Length : bytes.Length);
+
+                            // The reply goes out only when the connection parameter carries a
+                            // StreamerInfo, because its key is needed to address the command
+                            // channel.
+                            StreamerInfo info = data.ippParam.objData as StreamerInfo;
+                            if (info != null)
+                                SendCommandChannelMessage(cmdMsg, data.ippParam.address, data.ippParam.nPort, null, info.key);
+                        }
+                    }
+                    break;
+                case IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PLUGIN_HOTSWAP:
+                    cmdMsg = new CommandMsg();
+                    cmdMsg.Write(buf, 0, buf.Length);
+                    // Only lparam 1 with wparam 0, 1 or 2 reaches the UI. Every other combination
+                    // falls through to the warning log.
+                    if (cmdMsg.lparam == 1)
+                    {
+                        if (cmdMsg.wparam == 0 ||
+                             cmdMsg.wparam == 1 ||
+                            cmdMsg.wparam == 2)
+                        {
+                            InvokeHandler(data, TLVTAG.TLV_CMD_S2C, 21, cmdMsg);
+                            // The method returns here so the "not handled" warning below is
+                            // skipped.
+                            return;
+                        }
+                    }
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("S2C command plugin={1},type={0},wparam={2},lparam={3} has not been handled", cmdMsg.msgType, cmdMsg.pluginId, cmdMsg.wparam, cmdMsg.lparam));
+                    break;
+                default:
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("S2C command plugin={1},type={0} not been handled", cmdMsghdr.msgType, cmdMsghdr.pluginId));
+                    break;
+            }
+        }
+
+        protected void AnnotationCommandHandler(SingleStreamConnectionData data, byte[] buf)
+        {
+            CommandMsg cmdMsg = null;
+            CommandMsgHdr cmdMsghdr = new CommandMsgHdr();
+            cmdMsghdr.Write(buf, 0, buf.Length);
+            if (cmdMsghdr.msgType == (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_ANO_ENDABLE)
+            {
+                cmdMsg = new CommandMsg();
+                cmdMsg.Write(buf, 0, buf.Length);
+                InvokeHandler(data, TLVTAG.TLV_CMD_S2C, 21, cmdMsg);
+            }
+            else
+            {
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("S2C command plugin={1},type={0} has not been handled", cmdMsghdr.msgType, cmdMsghdr.pluginId));
+            }
+        }
+
+        protected async void ProcessDataStream(NetworkingCmdItem item, object objData)
+        {
+            SingleStreamConnectionData data = objData as SingleStreamConnectionData;
+            if (data == null)
+            {
+                return;
+            }
+            ConcurrentQueue<byte[]> dataBuffer = data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C);
+            if ((dataBuffer == null) || (dataBuffer.Count == 0))
+            {
+                return;
+            }
+            byte[] peekA = null;
+            IPPortParam<string> ippParam = item.CommandData as IPPortParam<string>;
+            while (dataBuffer.TryDequeue(out peekA))
+            {
+                if ((this.m_offset + peekA.Length) > this.m_buffer.Length)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Data msg exceeds buffer size {0}, dropped, offset {1}, chunk {2}", this.m_buffer.Length, this.m_offset, peekA.Length));
+                    this.m_offset = 0;
+                    continue;
+                }
+                if (this.m_offset == 0)
+                {
+                    this.m_peekPacket.Write(peekA, 0, peekA.Length);
+                }
+                Array.Copy(peekA, 0, this.m_buffer, this.m_offset, peekA.Length);
+                this.m_offset += peekA.Length;
+                if (this.m_offset < this.m_peekPacket.length)
+                {
+                    continue;
+                }
+                DataPacket peekpkt = new DataPacket();
+                peekpkt.Write(this.m_buffer, 0, (int) this.m_peekPacket.length);
+                this.m_offset = 0;
+                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Read data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, from {0}:{1}", new object[] { (ippParam == null) ? "x.x.x.x" : ippParam.address, (ippParam == null) ? 0 : ippParam.nPort, peekpkt.pluginId, peekpkt.indexpkt, peekpkt.totalpkt, peekpkt.length, peekpkt.trans, peekpkt.fmt, peekpkt.timestamp }));
+                if (peekpkt.length == 0)
+                {
+                    continue;
+                }
+                await this.ReadData(peekpkt, data);
+            }
+        }
+
+        async Task<int> ReadData(DataPacket packet, SingleStreamConnectionData data)
+        {
+            bool bChange = false;
+            int nChanged = 0;
+            if (packet.fmt != 129)
+            {
+                // Packet 1 carries only the file info; every later packet needs that info, so
+                // pieces arriving before it are dropped.
+                if (packet.indexpkt == 1)
+                {
+                    if (packet.UnpackFileInfo(out m_dataFileInfo) == 0)
+                    {
+                        App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("FileInfo: {0}, size {1} ", m_dataFileInfo.name, m_dataFileInfo.size));
+                    }
+                }
+                else if (packet.indexpkt <= packet.totalpkt && m_dataFileInfo != null)
+                {
+                    if (packet.indexpkt == 2)
+                    {
+                        // The payload after the 24-byte header starts with a 64-byte file-transfer
+                        // header, so this is the content length; e.g. length 1000 gives 1000 - 24
+                        // - 64 = 912 bytes of content.
+                        int length = packet.length - 24 - 64;
+
+                        // The buffer must hold the 64-byte header plus the content, otherwise the
+                        // copy below would run past the end of packet.data.
+                        if (packet.data != null && length >= 0 && packet.data.Length - 64 >= length)
+                        {
+                            m_dataFileInfo.fileTransferHdr.Write(packet.data, 0, 64);
+                            byte[] buf = new byte[length];
+
+                            Array.Copy(packet.data, 64, buf, 0, buf.Length);
+
+                            // These two wparam values keep the received file in memory instead of
+                            // storage; the header must be written first so wparam is read from
+                            // this packet.
+                            if (m_dataFileInfo.fileTransferHdr.wparam == 255 || m_dataFileInfo.fileTransferHdr.wparam == 253)
+                            {
+                                m_dataFileInfo.FileType = FileInfo.StorageType.stInMemory;
+                            }
+
+                            // A minutes, seconds and milliseconds suffix keeps repeated transfers
+                            // of the same name from landing on one file.
+                            m_dataFileInfo.name += DateTime.Now.ToString(".mmssfff");
+                            m_dataFileInfo.CreateFile("data");
+                            // Bytes taken by the extra info at the start of the content are
+                            // skipped when writing, so only the file body is stored.
+                            int skip = m_dataFileInfo.ExtractExtraInfo(buf);
+
+                            await m_dataFileInfo.WriteContent(buf, skip);
+                        }
+                    }
+                    else
+                    {
+                        if (packet.indexpkt <= packet.totalpkt)
+                        {
+                            // Later packets hold no 64-byte header, so only the 24-byte packet
+                            // header is subtracted.
+                            int length = packet.length - 24;
+
+                            if (length > 0 && packet.data != null && length <= packet.data.Length)
+                            {
+                                byte[] buf = new byte[length];
+
+                                Array.Copy(packet.data, 0, buf, 0, buf.Length);
+                                await m_dataFileInfo.AppendContent(buf);
+                            }
+                        }
+                    }
+
+                    // The last piece marks the file complete; a file of a single packet never
+                    // reaches this check because packet 1 takes the branch above.
+                    if (packet.indexpkt == packet.totalpkt)
+                    {
+                        bChange = true;
+                    }
+                }
+
+                if (bChange)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Data Channel: '{0}' ready. {1} bytes.", m_dataFileInfo.name, m_dataFileInfo.size));
+
+                    // The received packet object itself is reused as the confirmation, so its
+                    // fields are overwritten here and the original values are lost.
+                    DataPacket outPacket = packet;
+                    outPacket.fmt = 128;
+                    outPacket.trans = 65535;
+                    outPacket.length = 24;
+                    outPacket.totalpkt = 1;
+                    outPacket.indexpkt = 1;
+                    outPacket.checksum = outPacket.CheckSum();
+
+                    int writeResult = await SendDataPacket(data, outPacket);
+
+                    InvokeHandler(data, TLVTAG.TLV_DATA_S2C, 0, m_dataFileInfo);
+                }
+            }
+
+            return nChanged;
+        }
+
+        /// <summary>
+        /// Returns 0 when either argument is null; otherwise the result of SingleStreamSend.
+        /// </summary>
+        protected async Task<int> SendDataPacket(SingleStreamConnectionData ssData, DataPacket packet)
+        {
+            int result = 0;
+
+            if (ssData != null && packet != null)
+            {
+                // Every data packet is sent as a fixed 1460-byte buffer, whatever the packet
+                // length.
+                byte[] buffer = new byte[1460];
+
+                packet.Read(buffer, 0, buffer.Length);
+                result = await SingleStreamSend(buffer, buffer.Length, TLVTAG.TLV_DATA_C2S, ssData);
+
+                LogManager.LogLevel level = LogManager.LogLevel.LOG_LEVEL_NORMAL;
+                App.logManager.Log(this, level,
+                    string.Format("Write data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, to {0}:{1}",
+                    ssData.ippParam.address, ssData.ippParam.nPort,
+                    packet.pluginId, packet.indexpkt, packet.totalpkt, packet.length,
+                    packet.trans, packet.fmt, packet.timestamp));
+            }
+
+            return result;
         }
     };
 }

@@ -267,6 +267,8 @@ namespace IrisClientMetro
                         m_Audio.Restart();
                         break;
                     case CommunicatingCommandType.cctOpenWriteCommand:
+                        // As on the relay, the host is asked for 30 frames a second.
+                        SendSetFPSCommandChannelMessage(30, channel.address, channel.nPort, null, strKey);
                         StartPing(ssData);
                         break;
                 }
@@ -345,8 +347,8 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Reads TLV frames from a channel socket until it closes: S2C commands go to the handler
-        /// of the read-command channel, audio to the player, whole video frames to the media
+        /// Reads TLV frames from a channel socket until it closes: S2C commands and data go through
+        /// the relay path's handlers, audio to the player, whole video frames to the media
         /// source, each answered with the next video token. When the socket is lost while still
         /// registered, the open channels are told so and it is released.
         /// </summary>
@@ -368,6 +370,11 @@ namespace IrisClientMetro
                     else if (tag == TLVTAG.TLV_AUDIO && ssData.IsStreamOpened(tag))
                     {
                         PlayAudio(ssData, payload);
+                    }
+                    else if (tag == TLVTAG.TLV_DATA_S2C && ssData.IsStreamOpened(tag))
+                    {
+                        ssData.GetStreamBuffer(tag).Enqueue(payload);
+                        ProcessDataStream(ssData.cmdItem, ssData);
                     }
                     else if ((tag == TLVTAG.TLV_VIDEO1 || tag == TLVTAG.TLV_VIDEO2) && ssData.IsStreamOpened(TLVTAG.TLV_VIDEO1))
                     {
@@ -402,34 +409,21 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// An S2C command goes to the read-command handler as the relay path hands it (code 21); a
-        /// ping counts as the host's answer and reaches the handler only when it reports a
-        /// bandwidth under LOW_BANDWIDTH_THRESHOLD (code 22).
+        /// An S2C command goes to the handler of its plugin, as on the relay: the remote desktop
+        /// (ping, host request, client info, hot swap) or the annotation.
         /// </summary>
         void ReadCommand(SingleStreamConnectionData ssData, byte[] payload)
         {
-            CommandMsgHdr msg = new CommandMsg();
-            int nErr = (int)IRIS_ERROR_CODE.IRIS_ERROR_UNEXPECTED_MESSAGE;
-            msg.Write(payload, 0, payload.Length);
-            if (msg.pluginId == 0 && msg.msgType == (ushort)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING)
+            CommandMsgHdr cmdHdr = new CommandMsgHdr();
+            cmdHdr.Write(payload, 0, payload.Length);
+            if (cmdHdr.pluginId == 0)
             {
-                ssData.BenchmarkStatistics.AddPing();
-                CommandMsgPing ping = new CommandMsgPing();
-                ping.Write(payload, 0, payload.Length);
-                if (ping.bandwidth == 0 || ping.bandwidth >= LOW_BANDWIDTH_THRESHOLD)
-                {
-                    return;
-                }
-                msg = ping;
-                nErr = (int)IRIS_ERROR_CODE.IRIS_ERROR_POOR_NETWORK;
+                RemoteDesktopCommandHandler(ssData, payload);
             }
-            else if (msg.pluginId == 0 && msg.msgType == (ushort)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST)
+            else if (cmdHdr.pluginId == 16)
             {
-                // As on the relay: wparam 1 tells the host takes Windows gestures, 0 a smooth login.
-                SupportWin8Gesture |= ((CommandMsg)msg).wparam == 1;
-                SmoothLogin |= ((CommandMsg)msg).wparam == 0;
+                AnnotationCommandHandler(ssData, payload);
             }
-            ReportChannel(ssData, TLVTAG.TLV_CMD_S2C, CommunicatingCommandType.cctOpenReadCommand, msg, nErr);
         }
 
         /// <summary>
@@ -486,6 +480,14 @@ namespace IrisClientMetro
                 SendABWPingCommandChannelMessage(bench.pingAvg, bench.framesReceiveTime, bench.bpsLastAvg, bench.fpsLastAvg,
                     ssData.ippParam.address, ssData.ippParam.nPort, null, ChannelKey(ssData.ippParam));
             }, TimeSpan.FromSeconds(1));
+        }
+
+        /// <summary>
+        /// A command or file read by the shared handlers goes to the handler of its channel.
+        /// </summary>
+        protected override void InvokeHandler(SingleStreamConnectionData ssData, TLVTAG tag, int nErrCode, object objData)
+        {
+            ReportChannel(ssData, tag, tag == TLVTAG.TLV_DATA_S2C ? CommunicatingCommandType.cctReadData : CommunicatingCommandType.cctCmdData, objData, nErrCode);
         }
 
         /// <summary>

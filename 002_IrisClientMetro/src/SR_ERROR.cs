@@ -2,9 +2,9 @@ namespace IrisClientMetro
 {
     /// <summary>
     /// Streamer login results that App.ConnectCallback sorts by. The refusals take the numbers
-    /// ConnectManager.ParseAuthAck gives them: 7 rejected (wrong password), 8 busy; 9 is the
-    /// code the remote page reports a dropped control connection with; 2 is the code the relay
-    /// path gives while its relay connection is not open (CommonConstant.ERR_CONNECTION_REFUSED).
+    /// ConnectManager.ParseAuthAck gives them: 7 rejected (wrong password), 8 busy; 9 stands for a
+    /// dropped control connection; 2 is the code the relay path gives while its relay connection
+    /// is not open (CommonConstant.ERR_CONNECTION_REFUSED).
     /// </summary>
     public enum SR_ERROR
     {

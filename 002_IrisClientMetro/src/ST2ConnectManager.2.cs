@@ -134,24 +134,6 @@ namespace IrisClientMetro
             IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
             AddCommand(CommunicatingCommandType.cctRequireVideoFrame, handler, ippdata, CommandPriority.High);
         }
-
-        protected void SendSetFPSCommandChannelMessage(UInt32 nFPS, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
-        {
-            if (nPort == 0) nPort = SINGLE_STREAM_PORT;
-            CommandMsg msg = new CommandMsg();
-            msg.pluginId = 0;
-            msg.msgType = 2;
-            msg.wparam = nFPS;
-            msg.lparam = nFPS;
-            StreamerInfo objData = new StreamerInfo();
-            if (objParam != null) objData.key = objParam as string;
-            objData.relayAddress = strAddress;
-            objData.relayPort = nPort.ToString();
-            objData.cmdMsg = msg;
-            App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Set FPS to {0}({1}:{2} key {3})", nFPS, strAddress, nPort, objData.key));
-            IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
-            AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
-        }
 #endregion
 
         protected override void SendCommandChannelMessage(CommandMsg msg, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)

@@ -262,49 +262,5 @@ namespace IrisClientMetro
             App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("FATAL GetDomainName error: Can't get the FQDN of relay, IP={0}", strIP));
             return strIP;
         }
-
-        private async void ProcessDataStream(NetworkingCmdItem item, object objData)
-        {
-            SingleStreamConnectionData data = objData as SingleStreamConnectionData;
-            if (data == null)
-            {
-                return;
-            }
-            ConcurrentQueue<byte[]> dataBuffer = data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C);
-            if ((dataBuffer == null) || (dataBuffer.Count == 0))
-            {
-                return;
-            }
-            byte[] peekA = null;
-            IPPortParam<string> ippParam = item.CommandData as IPPortParam<string>;
-            while (dataBuffer.TryDequeue(out peekA))
-            {
-                if ((this.m_offset + peekA.Length) > this.m_buffer.Length)
-                {
-                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Data msg exceeds buffer size {0}, dropped, offset {1}, chunk {2}", this.m_buffer.Length, this.m_offset, peekA.Length));
-                    this.m_offset = 0;
-                    continue;
-                }
-                if (this.m_offset == 0)
-                {
-                    this.m_peekPacket.Write(peekA, 0, peekA.Length);
-                }
-                Array.Copy(peekA, 0, this.m_buffer, this.m_offset, peekA.Length);
-                this.m_offset += peekA.Length;
-                if (this.m_offset < this.m_peekPacket.length)
-                {
-                    continue;
-                }
-                DataPacket peekpkt = new DataPacket();
-                peekpkt.Write(this.m_buffer, 0, (int) this.m_peekPacket.length);
-                this.m_offset = 0;
-                App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Read data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, from {0}:{1}", new object[] { (ippParam == null) ? "x.x.x.x" : ippParam.address, (ippParam == null) ? 0 : ippParam.nPort, peekpkt.pluginId, peekpkt.indexpkt, peekpkt.totalpkt, peekpkt.length, peekpkt.trans, peekpkt.fmt, peekpkt.timestamp }));
-                if (peekpkt.length == 0)
-                {
-                    continue;
-                }
-                await this.ReadData(peekpkt, data);
-            }
-        }
     }
 }

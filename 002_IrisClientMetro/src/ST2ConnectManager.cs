@@ -161,13 +161,6 @@ namespace IrisClientMetro
         private int m_nAckCycle = MAX_ACK_CYCLE;
         private int m_nCurrentCycle = 0;
 
-        private DataPacket m_peekPacket = new DataPacket();
-
-        /// <summary>
-        /// 1460 bytes matches a typical TCP payload per Ethernet frame.
-        /// </summary>
-        private byte[] m_buffer = new byte[1460];
-
         private List<String> m_DomainStrList = null;
         private ThreadPoolTimer m_tptAckTimer = null;
         private ThreadPoolTimer m_tptPingTimer = null;
@@ -176,8 +169,6 @@ namespace IrisClientMetro
         private int nCount = 0;
 
         uint m_nAudioPacketBytesLeft = 0;
-        int m_offset = 0;
-        FileInfo m_dataFileInfo = null;
         public ST2ConnectManager()
         {
         }
