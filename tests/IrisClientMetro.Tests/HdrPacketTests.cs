@@ -14,13 +14,13 @@ namespace IrisClientMetro.Tests
 
         public static IEnumerable<object[]> HdrPackets()
         {
-            yield return new object[] { new PROBE { type = 1, size = 8 } };
-            yield return new object[] { new AUTH { type = 2, size = 196 } };
-            yield return new object[] { new FOR_AUTH { type = 2, size = 40 } };
-            yield return new object[] { new LITE_PROBE { type = 11, size = 4 } };
-            yield return new object[] { new LITE_PROBE_ACK { type = 12, size = 132 } };
-            yield return new object[] { new LITE_AUTH { type = 13, size = 76 } };
-            yield return new object[] { new LITE_AUTH_ACK { type = 14, size = 24 } };
+            yield return new object[] { new PROBE { type = 1 } };
+            yield return new object[] { new AUTH { type = 2 } };
+            yield return new object[] { new FOR_AUTH { type = 2 } };
+            yield return new object[] { new LITE_PROBE { type = 11 } };
+            yield return new object[] { new LITE_PROBE_ACK { type = 12 } };
+            yield return new object[] { new LITE_AUTH { type = 13 } };
+            yield return new object[] { new LITE_AUTH_ACK { type = 14 } };
             yield return new object[] { new LITE_OSC_AUTH { type = 13, v2 = true } };
             yield return new object[] { new LITE_OSC_AUTH { type = 17 } };
             yield return new object[] { new FOR_PROBE { type = 1 } };

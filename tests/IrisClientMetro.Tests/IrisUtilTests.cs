@@ -42,10 +42,11 @@ namespace IrisClientMetro.Tests
         {
             byte[] pwdHash = IRISUtil.ComputeHash("streamer");
             byte[] withoutPwd = IRISUtil.AuthenticationHash("user@mail.example", "secret", null);
+            byte[] withPwd = IRISUtil.AuthenticationHash("user@mail.example", "secret", pwdHash);
 
             Assert.Equal(IRISUtil.ComputeHash("user@mail.examplesecret"), withoutPwd);
-            Assert.Equal(20, IRISUtil.AuthenticationHash("user@mail.example", "secret", pwdHash).Length);
-            Assert.NotEqual(withoutPwd, IRISUtil.AuthenticationHash("user@mail.example", "secret", pwdHash));
+            Assert.Equal(20, withPwd.Length);
+            Assert.NotEqual(withoutPwd, withPwd);
         }
 
         [Theory]

@@ -7,12 +7,6 @@ namespace IrisClientMetro.Tests
 {
     public class TlvAndDataPacketTests
     {
-        public TlvAndDataPacketTests()
-        {
-            if (App.logManager == null)
-                App.logManager = new LogManager();
-        }
-
         [Fact]
         public void TlvHeader_RoundTrip()
         {
