@@ -23,6 +23,7 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.Web.Http;
 using Windows.Web.Http.Filters;
+using IrisClientMetro.ServerData;
 
 namespace IrisClientMetro
 {
@@ -307,6 +308,20 @@ namespace IrisClientMetro
             AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
         }
 
+        protected void SendABWPingCommandChannelMessage(SingleStreamConnectionData data)
+        {
+            if (data == null)
+                return;
+            StreamerInfo si = data.ippParam.objData as StreamerInfo;
+            if (si == null)
+                return;
+
+            SRBenchmarkStatistics benchData = data.BenchmarkStatistics;
+            benchData.ResetPingTime();
+            SendABWPingCommandChannelMessage(benchData.pingAvg, benchData.framesReceiveTime,
+                benchData.bpsLastAvg, benchData.fpsLastAvg, data.ippParam.address, data.ippParam.nPort, null, si.key);
+        }
+
         protected void SendSetFPSCommandChannelMessage(UInt32 nFPS, string strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, object objParam = null)
         {
             if (nPort == 0) nPort = SINGLE_STREAM_PORT;
@@ -323,6 +338,38 @@ namespace IrisClientMetro
             App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Set FPS to {0}({1}:{2} key {3})", nFPS, strAddress, nPort, objData.key));
             IPPortParam<string> ippdata = new IPPortParam<string>(strAddress, nPort, objData);
             AddCommand(CommunicatingCommandType.cctSendWriteCommand, handler, ippdata);
+        }
+
+        /// <summary>
+        /// Copies the security code and, for a server item, its key and share data into the
+        /// StreamerInfo a login sends.
+        /// </summary>
+        protected static void CopySecurityCodeAndShare(StreamerInfo streamerInfo, StreamerSecurityCode ssc, object objParam)
+        {
+            // A null security code leaves the credential fields at their StreamerInfo defaults.
+            if (ssc !=null)
+            {
+                streamerInfo.force_auth = ssc.force_auth;
+                streamerInfo.pwdHash = ssc.pwdHash;
+                streamerInfo.osc_domain = ssc.domain;
+                streamerInfo.osc_user = ssc.username;
+                streamerInfo.osc_pwd = ssc.password;
+                streamerInfo.osc_personalCode = ssc.personalcode;
+            }
+            if (objParam != null)
+            {
+                // Share fields are copied only when objParam is a ServerDataItem; any other object
+                // is ignored without error.
+                ServerDataItem svitem = objParam as ServerDataItem;
+                if (svitem != null)
+                {
+                    streamerInfo.key = svitem.Key;
+                    streamerInfo.share = svitem.Shared;
+                    streamerInfo.s_spid = svitem.ShareOwnerID;
+                    streamerInfo.s_key = svitem.ShareKey;
+                    streamerInfo.s_token = svitem.ShareToken;
+                }
+            }
         }
 
         public void SendFeatureDoAuthCommandChannelMessage(UInt32 nFeature, String strAddress, int nPort = 0, CommunicatingCompletedHandler handler = null, Object objParam = null)
@@ -1316,6 +1363,24 @@ namespace IrisClientMetro
                 default:
                     App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("S2C command plugin={1},type={0} not been handled", cmdMsghdr.msgType, cmdMsghdr.pluginId));
                     break;
+            }
+        }
+
+        /// <summary>
+        /// An S2C command goes to the handler of its plugin: the remote desktop (ping, host
+        /// request, client info, hot swap) or the annotation.
+        /// </summary>
+        protected void ReadCommand(SingleStreamConnectionData ssData, byte[] payload)
+        {
+            CommandMsgHdr cmdHdr = new CommandMsgHdr();
+            cmdHdr.Write(payload, 0, payload.Length);
+            if (cmdHdr.pluginId == 0)
+            {
+                RemoteDesktopCommandHandler(ssData, payload);
+            }
+            else if (cmdHdr.pluginId == 16)
+            {
+                AnnotationCommandHandler(ssData, payload);
             }
         }
 

@@ -65,25 +65,7 @@ namespace IrisClientMetro
                 return;
             }
             StreamerInfo info = new StreamerInfo();
-            if (ssc != null)
-            {
-                info.force_auth = ssc.force_auth;
-                info.pwdHash = ssc.pwdHash;
-                info.osc_domain = ssc.domain;
-                info.osc_user = ssc.username;
-                info.osc_pwd = ssc.password;
-                info.osc_personalCode = ssc.personalcode;
-            }
-            ServerData.ServerDataItem svitem = objParam as ServerData.ServerDataItem;
-            if (svitem != null)
-            {
-                info.uuid = svitem.UUID;
-                info.key = svitem.Key;
-                info.share = svitem.Shared;
-                info.s_spid = svitem.ShareOwnerID;
-                info.s_key = svitem.ShareKey;
-                info.s_token = svitem.ShareToken;
-            }
+            CopySecurityCodeAndShare(info, ssc, objParam);
             AddCommand(CommunicatingCommandType.cctAuth, handler, new IPPortParam(addr, nPort == 0 ? DEFAULT_PORT : nPort, info, nResIdx));
         }
 
@@ -409,24 +391,6 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// An S2C command goes to the handler of its plugin, as on the relay: the remote desktop
-        /// (ping, host request, client info, hot swap) or the annotation.
-        /// </summary>
-        void ReadCommand(SingleStreamConnectionData ssData, byte[] payload)
-        {
-            CommandMsgHdr cmdHdr = new CommandMsgHdr();
-            cmdHdr.Write(payload, 0, payload.Length);
-            if (cmdHdr.pluginId == 0)
-            {
-                RemoteDesktopCommandHandler(ssData, payload);
-            }
-            else if (cmdHdr.pluginId == 16)
-            {
-                AnnotationCommandHandler(ssData, payload);
-            }
-        }
-
-        /// <summary>
         /// The audio channel carries the 8-byte format block first, then each frame as an 8-byte
         /// header (size, timestamp) followed by its payload.
         /// </summary>
@@ -475,10 +439,7 @@ namespace IrisClientMetro
                     timer.Cancel();
                     return;
                 }
-                SRBenchmarkStatistics bench = ssData.BenchmarkStatistics;
-                bench.ResetPingTime();
-                SendABWPingCommandChannelMessage(bench.pingAvg, bench.framesReceiveTime, bench.bpsLastAvg, bench.fpsLastAvg,
-                    ssData.ippParam.address, ssData.ippParam.nPort, null, ChannelKey(ssData.ippParam));
+                SendABWPingCommandChannelMessage(ssData);
             }, TimeSpan.FromSeconds(1));
         }
 
@@ -524,14 +485,14 @@ namespace IrisClientMetro
         /// A message to send comes in info, filled before the command is queued: the worker may take
         /// the command at once.
         /// </summary>
-        StreamerInfo AddChannelCommand(CommunicatingCommandType type, string strAddress, int nPort, CommunicatingCompletedHandler handler, object objParam, CommandPriority priority = CommandPriority.Normal, StreamerInfo info = null)
+        void AddChannelCommand(CommunicatingCommandType type, string strAddress, int nPort, CommunicatingCompletedHandler handler, object objParam, CommandPriority priority = CommandPriority.Normal, StreamerInfo info = null)
         {
+            if (nPort == 0) nPort = DEFAULT_PORT;
             info = info ?? new StreamerInfo();
             info.key = objParam as string;
             info.relayAddress = strAddress;
-            info.relayPort = (nPort == 0 ? DEFAULT_PORT : nPort).ToString();
-            AddCommand(type, handler, new IPPortParam<string>(strAddress, nPort == 0 ? DEFAULT_PORT : nPort, info), priority);
-            return info;
+            info.relayPort = nPort.ToString();
+            AddCommand(type, handler, new IPPortParam<string>(strAddress, nPort, info), priority);
         }
 
         SingleStreamConnectionData FindChannelSocket(IPPortParam<string> channel)

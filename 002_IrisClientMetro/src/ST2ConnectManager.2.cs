@@ -107,20 +107,6 @@ namespace IrisClientMetro
         }
 #region ABW & Ping
 
-        void SendABWPingCommandChannelMessage(SingleStreamConnectionData data)
-        {
-            if (data == null)
-                return;
-            StreamerInfo si = data.ippParam.objData as StreamerInfo;
-            if (si == null)
-                return;
-
-            SRBenchmarkStatistics benchData = data.BenchmarkStatistics;
-            benchData.ResetPingTime();
-            SendABWPingCommandChannelMessage(benchData.pingAvg, benchData.framesReceiveTime,
-                benchData.bpsLastAvg, benchData.fpsLastAvg, data.ippParam.address, data.ippParam.nPort, null, si.key);
-        }
-
 #endregion
 
 #region Query frames routine

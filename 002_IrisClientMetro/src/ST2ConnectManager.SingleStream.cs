@@ -41,18 +41,7 @@ namespace IrisClientMetro
                         }
                         break;
                     case TLVTAG.TLV_CMD_S2C:
-                        {
-                            CommandMsgHdr cmdHdr = new CommandMsgHdr();
-                            cmdHdr.Write(payload, 0, payload.Length);
-                            if (cmdHdr.pluginId == 0)
-                            {
-                                RemoteDesktopCommandHandler(data, payload);
-                            }
-                            else if (cmdHdr.pluginId == 16)
-                            {
-                                AnnotationCommandHandler(data, payload);
-                            }
-                        }
+                        ReadCommand(data, payload);
                         break;
                     case TLVTAG.TLV_DATA_S2C:
                         // A file has no reader before the read-data channel opens; its result

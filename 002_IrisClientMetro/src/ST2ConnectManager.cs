@@ -645,30 +645,7 @@ namespace IrisClientMetro
             streamerInfo.relayAddress = strAddress;
             streamerInfo.relayPort = nPort.ToString();
             streamerInfo.resolutionIndex = nResIdx;
-            // A null security code leaves the credential fields at their StreamerInfo defaults.
-            if (ssc !=null)
-            {
-                streamerInfo.force_auth = ssc.force_auth;
-                streamerInfo.pwdHash = ssc.pwdHash;
-                streamerInfo.osc_domain = ssc.domain;
-                streamerInfo.osc_user = ssc.username;
-                streamerInfo.osc_pwd = ssc.password;
-                streamerInfo.osc_personalCode = ssc.personalcode;
-            }
-            if (objParam != null)
-            {
-                // Share fields are copied only when objParam is a ServerDataItem; any other object
-                // is ignored without error.
-                ServerDataItem svitem = objParam as ServerDataItem;
-                if (svitem != null)
-                {
-                    streamerInfo.key = svitem.Key;
-                    streamerInfo.share = svitem.Shared;
-                    streamerInfo.s_spid = svitem.ShareOwnerID;
-                    streamerInfo.s_key = svitem.ShareKey;
-                    streamerInfo.s_token = svitem.ShareToken;
-                }
-            }
+            CopySecurityCodeAndShare(streamerInfo, ssc, objParam);
 
             IPPortParam<string> pParam = new IPPortParam<string>(strAddress, nPort, streamerInfo);
             AddCommand(CommunicatingCommandType.cctAuth, handler, pParam, CommandPriority.Normal);
