@@ -28,7 +28,7 @@ namespace WelneVio.Internals.Networking {
 
         /// <summary>
         /// Sends the queue until it is empty, oldest message first. A message the service did not take
-        /// goes back in the queue, the pass stops there and the failure is logged, not thrown.
+        /// goes back at the end of the queue, the pass stops there and the failure is logged, not thrown.
         /// </summary>
         public async Task SendQueuedAsync() {
             if (ServiceAddress == null) return;
