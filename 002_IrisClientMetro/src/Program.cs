@@ -1,3 +1,4 @@
+using System.Threading;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml;
 
@@ -13,7 +14,12 @@ namespace IrisClientMetro
         [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks", " 4.0.0.0")]
         private static void Main(string[] args)
         {
-            Application.Start((p) => new App());
+            global::WinRT.ComWrappersSupport.InitializeComWrappers();
+            Application.Start((p) =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new global::Windows.System.DispatcherQueueSynchronizationContext(global::Windows.System.DispatcherQueue.GetForCurrentThread()));
+                new App();
+            });
         }
     }
 }
