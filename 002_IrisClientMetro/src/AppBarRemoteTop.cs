@@ -28,11 +28,18 @@ namespace IrisClientMetro
             BtnWBOn.setDefaultIcon("/Images/appbar_whiteboard.png", "/Images/appbar_whiteboard.png", "/Images/appbar_whiteboard.png");
 
             App app = App.GetAppInstance();
-            if (app.WithProductivityPack == true)
+            ShowWhiteboardButton(app.WithProductivityPack);
+        }
+
+        /// <summary>
+        /// Shows the whiteboard button with the productivity pack, hides it without.
+        /// </summary>
+        public void ShowWhiteboardButton(bool bWithPP)
+        {
+            if (bWithPP == true)
                 BtnWBOn.Visibility = Windows.UI.Xaml.Visibility.Visible;
             else
                 BtnWBOn.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
-
         }
 
         public void PopupOpened(object sender, object e)

@@ -551,9 +551,9 @@ namespace IrisClientMetro
                     case (int)IRIS_ERROR_CODE.IRIS_ERROR_RSP_STATUS_FAILURE:
                         bWithPP = false;
                         break;
-                    // The feature list is read only on success; every other code, including
-                    // unknown ones, leaves the flag false.
-                    case (int)IRIS_ERROR_CODE.IRIS_ERROR_SUCCESS:
+                    // The feature list is read only on the backend's success code (20200);
+                    // every other code, including unknown ones, leaves the flag false.
+                    case (int)ConnectManager.BackendVerifyStausCode.STATUS_OK:
                         // features comes from an "as" cast, so a reply whose irisMsg is not a
                         // List<FeatureInfo> reaches this Count with a null list.
                         if (features.Count == 0)
@@ -593,6 +593,7 @@ namespace IrisClientMetro
             if (appCurrent != null)
             {
                 appCurrent.WithProductivityPack = bWithPP;
+                m_AppBarRemoteTop.ShowWhiteboardButton(bWithPP);
                 return; 
             }
         }
