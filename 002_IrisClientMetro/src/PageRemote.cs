@@ -82,7 +82,7 @@ namespace IrisClientMetro
         {
             int i = 0;
             // The app-bar order is fixed: commands 0 to 4 are the Windows 8 buttons, 5 is ks and 6
-            // is disconnect, so reordering PrimaryCommands breaks this method.
+            // is the separator shown with them, so reordering PrimaryCommands breaks this method.
             UIElement ks = (UIElement)m_AppBar.PrimaryCommands.ElementAt(5);
             UIElement disconnect = (UIElement)m_AppBar.PrimaryCommands.ElementAt(6);
             // The first five commands are cached only once; later calls reuse the same elements.
@@ -105,7 +105,7 @@ namespace IrisClientMetro
             }
             Rect contentBounds = Windows.UI.Xaml.Window.Current.Bounds;
 
-            // At 1366 or more pixels wide, all five Windows 8 buttons and disconnect are shown.
+            // At 1366 or more pixels wide, all five Windows 8 buttons and their separator are shown.
             // Narrower windows show only ks.
             if (contentBounds.Width >= 1366)
             {

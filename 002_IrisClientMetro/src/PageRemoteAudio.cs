@@ -106,7 +106,8 @@ namespace IrisClientMetro
 
             try
             {
-                this.m_DelegateDecode(package.package.data, this.m_WavDecoded[this.m_IndexToPlay], this.m_FrameSize);
+                // The packet size is passed as the decoder's third argument.
+                this.m_DelegateDecode(package.package.data, this.m_WavDecoded[this.m_IndexToPlay], (int)package.package.size);
                 
 
                 package.package.data = null;

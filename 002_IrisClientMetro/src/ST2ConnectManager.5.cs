@@ -40,6 +40,7 @@ namespace IrisClientMetro
             // While this flag is false, DoSingleStreamReceive refuses to start a second receive
             // loop.
             m_bSSReceiveIdle = false; // started
+            m_nVideoFramesQueued = 0;
             if (m_Audio != null)
             {
                 m_Audio.Restart(); // clear audio buffer and statistics first

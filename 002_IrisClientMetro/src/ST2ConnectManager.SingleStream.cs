@@ -5,9 +5,17 @@ namespace IrisClientMetro
     public partial class ST2ConnectManager : ConnectManager
     {
         /// <summary>
-        /// Reads one TLV frame from the shared socket and hands its payload to the channel its tag
-        /// names: video, audio and S2C data through their stream queues once opened, S2C commands
-        /// by plugin. Blocks until a frame arrives; a failed read stops the receive loop.
+        /// Whole video frames in the video queue that are not yet handed to the media source; they
+        /// wait there until the video channel is open. Only the receive loop touches it.
+        /// </summary>
+        int m_nVideoFramesQueued = 0;
+
+        /// <summary>
+        /// Reads one TLV frame from the shared socket and keeps its payload in the queue of the
+        /// channel its tag names, whatever that channel's state. Each open channel then hands on
+        /// what it holds: whole video frames, audio, S2C commands by plugin and S2C data, so a
+        /// frame that came before its channel opened is handled once it opens. Blocks until a
+        /// frame arrives; a failed read stops the receive loop.
         /// </summary>
         private void SingleStreamReceive(SingleStreamConnectionData data)
         {
@@ -24,37 +32,37 @@ namespace IrisClientMetro
                 {
                     case TLVTAG.TLV_VIDEO1:
                     case TLVTAG.TLV_VIDEO2:
-                        if (data.IsStreamOpened(TLVTAG.TLV_VIDEO1))
+                        data.GetStreamBuffer(TLVTAG.TLV_VIDEO1).Enqueue(payload);
+                        if (VideoFrameReceived(data, payload))
                         {
-                            data.GetStreamBuffer(TLVTAG.TLV_VIDEO1).Enqueue(payload);
-                            if (VideoFrameReceived(data, payload))
-                            {
-                                ProcessVideoStream(data);
-                            }
+                            m_nVideoFramesQueued++;
                         }
                         break;
                     case TLVTAG.TLV_AUDIO:
-                        if (data.IsStreamOpened(TLVTAG.TLV_AUDIO))
-                        {
-                            data.GetStreamBuffer(TLVTAG.TLV_AUDIO).Enqueue(payload);
-                            DefaultAudioHandler(data.cmdItem, data, 0);
-                        }
-                        break;
                     case TLVTAG.TLV_CMD_S2C:
-                        ReadCommand(data, payload);
-                        break;
                     case TLVTAG.TLV_DATA_S2C:
-                        // A file has no reader before the read-data channel opens; its result
-                        // would otherwise go to the sign-in handler.
-                        if (data.IsStreamOpened(TLVTAG.TLV_DATA_S2C))
-                        {
-                            data.GetStreamBuffer(TLVTAG.TLV_DATA_S2C).Enqueue(payload);
-                            ProcessDataStream(data.cmdItem, data);
-                        }
+                        data.GetStreamBuffer(tag).Enqueue(payload);
                         break;
                     default:
                         App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SingleStreamReceive: tag {0}, {1} bytes not handled", tag, payload.Length));
                         break;
+                }
+                for (; m_nVideoFramesQueued > 0 && data.IsStreamOpened(TLVTAG.TLV_VIDEO1); m_nVideoFramesQueued--)
+                {
+                    ProcessVideoStream(data);
+                }
+                if (data.IsStreamOpened(TLVTAG.TLV_AUDIO))
+                {
+                    DefaultAudioHandler(data.cmdItem, data, 0);
+                }
+                byte[] command;
+                while (data.IsStreamOpened(TLVTAG.TLV_CMD_S2C) && data.GetStreamBuffer(TLVTAG.TLV_CMD_S2C).TryDequeue(out command))
+                {
+                    ReadCommand(data, command);
+                }
+                if (data.IsStreamOpened(TLVTAG.TLV_DATA_S2C))
+                {
+                    ProcessDataStream(data.cmdItem, data);
                 }
             }
             catch (Exception ex)
