@@ -43,9 +43,20 @@ namespace IrisClientMetro
             m_bAskCode = (forceAuth & ((long)PAIRING_FLAG.SMK_KEY | (long)PAIRING_FLAG.OTP_KEY | (long)PAIRING_FLAG.RSAPUB_KEY)) != 0;
             m_bAskOSAccount = (forceAuth & OS_ACCOUNT_AUTH) != 0;
 
+            // The OS account kept for this computer fills the sign-in boxes, so Connect sends it
+            // as if typed; the computer's settings can clear it.
+            App app = App.GetAppInstance();
+            ServerData.ServerDataItem server = app.GetCurrentServerTarget();
+            if (m_bAskOSAccount && server != null && app.UserSettingFile.GetOSCSaved(server.UUID))
+            {
+                TextDomain.Text = app.UserSettingFile.GetOSCDomain(server.UUID);
+                TextUserName.Text = app.UserSettingFile.GetOSCUsername(server.UUID);
+                PwdOSPassword.Password = app.UserSettingFile.GetOSCPassword(server.UUID);
+            }
+
             if (m_bAskCode || m_bAskOSAccount)
             {
-                TextStatus.Text = "This computer asks you to sign in.";
+                TextStatus.Text = App.GetResString("CONNECTING_001");
                 ShowInput();
             }
             else
@@ -63,56 +74,72 @@ namespace IrisClientMetro
             App.GetAppInstance().LogingStreamer(null, m_SecurityCode);
         }
 
+        /// <summary>
+        /// After a sign-in to the computer succeeds, keeps the OS account that was sent to it.
+        /// </summary>
+        public void SaveOSAccount()
+        {
+            App app = App.GetAppInstance();
+            ServerData.ServerDataItem server = app.GetCurrentServerTarget();
+            if (!m_bAskOSAccount || m_SecurityCode == null || server == null)
+                return;
+            app.UserSettingFile.SetOSCDomain(server.UUID, TextDomain.Text);
+            app.UserSettingFile.SetOSCUsername(server.UUID, TextUserName.Text);
+            app.UserSettingFile.SetOSCPassword(server.UUID, PwdOSPassword.Password);
+            app.UserSettingFile.SetOSCSaved(server.UUID, true);
+            app.UserSettingFile.SaveAsync(null, null);
+        }
+
         public void ShowErrorResult(int nErrCode)
         {
             string strMsg;
             switch (nErrCode)
             {
                 case (int)SR_ERROR.SrErr_Incorrect_Password:
-                    strMsg = "The security code or the sign-in details are not correct.";
+                    strMsg = App.GetResString("CONNECTING_002");
                     // a computer that refuses the stored password asks for its security code
                     m_bAskCode = m_bAskCode || !m_bAskOSAccount;
                     break;
                 case (int)SR_ERROR.SrErr_Incompatible_Version:
-                    strMsg = "The software on this computer is not compatible with this app.";
+                    strMsg = App.GetResString("CONNECTING_003");
                     break;
                 case (int)SR_ERROR.SrErr_Streamer_Is_Busy:
-                    strMsg = "The computer is busy with another connection.";
+                    strMsg = App.GetResString("CONNECTING_004");
                     break;
                 case (int)SR_ERROR.SrErr_Relay_Has_Not_Connected:
                 case (int)SR_ERROR.SrErr_Server_Offline:
-                    strMsg = "The computer is not online.";
+                    strMsg = App.GetResString("CONNECTING_005");
                     break;
                 case (int)SR_ERROR.SrErr_Service_Auth_Failed:
-                    strMsg = "The service could not sign you in.";
+                    strMsg = App.GetResString("CONNECTING_006");
                     break;
                 case (int)SR_ERROR.SrErr_Communication_Timeout:
-                    strMsg = "The connection timed out.";
+                    strMsg = App.GetResString("CONNECTING_007");
                     break;
                 case (int)SR_ERROR.SrErr_Communication_Disconnect:
-                    strMsg = "The connection was lost.";
+                    strMsg = App.GetResString("CONNECTING_008");
                     break;
                 // the connect managers' own codes
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_CONNECTION_NOT_OPEN:
-                    strMsg = "The computer could not be reached, or the connection to it was lost.";
+                    strMsg = App.GetResString("CONNECTING_009");
                     break;
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_SOCKET_READ:
-                    strMsg = "The computer did not answer.";
+                    strMsg = App.GetResString("CONNECTING_010");
                     break;
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_USER_CANCEL:
-                    strMsg = "The connection was declined on the computer.";
+                    strMsg = App.GetResString("CONNECTING_011");
                     break;
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_USER_TIMEOUT:
-                    strMsg = "The connection was not accepted on the computer in time.";
+                    strMsg = App.GetResString("CONNECTING_012");
                     break;
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_AUTH_WRONG_OSC:
-                    strMsg = "The user name or password for the computer is not correct.";
+                    strMsg = App.GetResString("CONNECTING_013");
                     break;
                 case (int)ConnectManager.ErrorCode.CONNECT_ERROR_AUTH_WRONG_PSC:
-                    strMsg = "The personal code is not correct.";
+                    strMsg = App.GetResString("CONNECTING_014");
                     break;
                 default:
-                    strMsg = string.Format("Could not connect (error {0}).", nErrCode);
+                    strMsg = string.Format(App.GetResString("CONNECTING_015"), nErrCode);
                     break;
             }
             TextStatus.Text = strMsg;
@@ -121,7 +148,7 @@ namespace IrisClientMetro
 
         private void ShowProgress()
         {
-            TextStatus.Text = SmoothLogin ? "Signing in to the computer..." : "Connecting...";
+            TextStatus.Text = SmoothLogin ? App.GetResString("CONNECTING_016") : App.GetResString("CONNECTING_017");
             RingConnecting.IsActive = true;
             PanelSecurityCode.Visibility = PanelOSAccount.Visibility = BtnConnect.Visibility = Visibility.Collapsed;
         }

@@ -34,6 +34,7 @@ namespace IrisClientMetro
 			m_MediaSource.SetReconnectHandler(DisconnectAndReconnect);
 			var app = App.GetAppInstance();
 			m_SessionStage = RemoteSessionStage.rssConnectingControl;
+			m_PageConnectingPage.SaveOSAccount();
 			
 			//init control connection.
 			m_connectManager.OpenControlConnection(app.RemoteSessionData.Address, app.RemoteSessionData.PortCtrl, OnOpenControlConnection, app.RemoteSessionData.StreamerKey);

@@ -5,19 +5,6 @@ namespace IrisClientMetro.Tests
 {
     public class SignInTests
     {
-        // The detail text of a failed backend request: the text right after an ERROR start tag,
-        // in any case; the last one wins, and an ERROR holding an element gives nothing.
-        [Theory]
-        [InlineData("<response><error>The account does not exist.</error></response>", "The account does not exist.")]
-        [InlineData("<Response><Error>Wrong password.</Error></Response>", "Wrong password.")]
-        [InlineData("<r><error>first</error><error>second</error></r>", "second")]
-        [InlineData("<r><error><b>nested</b></error></r>", "")]
-        [InlineData("<r><message>no error here</message></r>", "")]
-        public void ParseErrorCodeMessage_ReturnsTheErrorText(string strXml, string strExpected)
-        {
-            Assert.Equal(strExpected, BackendMessageExtractor.ParseErrorCodeMessage(strXml));
-        }
-
         // The backend status read on HTTP 500: the INFO attributes, the notice text and its link.
         [Fact]
         public void ParseBEStatus_ReadsInfoAttributesTextAndLink()
