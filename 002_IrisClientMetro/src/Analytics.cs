@@ -41,10 +41,10 @@ namespace IrisClientMetro
         public const String EVENT_UNHANDLED_EXCEPTION = "__UNHANDLED_EXCEPTION";
 
         /// <summary>
-        /// Starts true, so events logged before StartSession are passed on; StartSession then
+        /// Starts false, so events logged before StartSession are dropped; StartSession then
         /// overwrites it from the user setting.
         /// </summary>
-        static private bool _IsEnabled = true;
+        static private bool _IsEnabled = false;
 
         /// <summary>
         /// The key App started the session with; StartSession(ApiKey) applies a changed opt-in at once.
