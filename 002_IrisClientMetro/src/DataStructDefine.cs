@@ -347,8 +347,7 @@ namespace IrisClientMetro
                     SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYDOWN, (UInt16)args.VirtualKey));
                     SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, (UInt16)args.VirtualKey));
                     // 0x11 is the Control virtual key, so the remote Ctrl is released right after
-                    // the chord. The local Ctrl key-up is never forwarded while text buffering or
-                    // the on-screen keyboard is active.
+                    // the chord, before the local Ctrl key is released.
                     SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, 0x11));
                     // Clears any character the chord typed into the input box so it is not also
                     // sent as text.
@@ -415,6 +414,16 @@ namespace IrisClientMetro
         {
             if (m_bIsTextBufEnabled || VirtualKeyboardVisible)
             {
+                if (args.VirtualKey == Windows.System.VirtualKey.Control)
+                {
+                    if (m_bControlPressed)
+                    {
+                        SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, (UInt16)args.VirtualKey));
+                        m_bControlPressed = false;
+                    }
+                    return;
+                }
+
                 // The buffer was trimmed on key-down, so no key-up is sent. This keeps the remote
                 // side from seeing an unpaired Back release.
                 if (m_bIsTextBufEnabled && initInfo.TextBoxBuffer.Text != "" && args.VirtualKey == Windows.System.VirtualKey.Back)
