@@ -23,7 +23,7 @@ namespace IrisClientMetro
 
         public static void Deactivate()
         {
-            if (m_displayRequest != null)
+            if (m_displayRequest != null && m_nActivateTimes > 0)
             {
                 m_nActivateTimes--;
                 m_displayRequest.RequestRelease();
