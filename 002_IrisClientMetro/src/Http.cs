@@ -151,7 +151,7 @@ namespace IrisClientMetro
                     // POST and PUT bodies.
                     req.Content = new HttpStringContent(this.PostData, Windows.Storage.Streams.UnicodeEncoding.Utf8, m_strContentType);
 
-                    resp = await this.m_client.PostAsync(uri, req.Content);
+                    resp = await this.m_client.PostAsync(uri, req.Content).AsTask(cts.Token);
                 }
                 catch (TaskCanceledException ex)
                 {
@@ -175,7 +175,7 @@ namespace IrisClientMetro
                     var req = new HttpRequestMessage(HttpMethod.Post, uri);
                     req.Content = new HttpStringContent(this.PostData, Windows.Storage.Streams.UnicodeEncoding.Utf8, m_strContentType);
 
-                    resp = await this.m_client.PutAsync(uri, req.Content);
+                    resp = await this.m_client.PutAsync(uri, req.Content).AsTask(cts.Token);
                 }
                 catch (TaskCanceledException ex)
                 {
@@ -191,7 +191,7 @@ namespace IrisClientMetro
             {
                 try
                 {
-                    resp = await this.m_client.GetAsync(uri);
+                    resp = await this.m_client.GetAsync(uri).AsTask(cts.Token);
                 }
                 catch (TaskCanceledException ex)
                 {
