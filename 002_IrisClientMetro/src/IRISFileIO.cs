@@ -66,7 +66,7 @@ namespace IrisClientMetro
                     // A preallocation or an existing file already over the limit is rolled over
                     // before any write. The new file then goes through this same handler.
                     await file.RenameAsync(string.Format("{0}.old", File), NameCollisionOption.ReplaceExisting);
-                    CloseFile();
+                    m_streamFile.Dispose();
                     CreateFile(OnGetFileAsync);
                 }
                 else
@@ -144,47 +144,67 @@ namespace IrisClientMetro
             // is written and 0 is returned.
             if (m_evtCanWriteFile.WaitOne(5000) == true)
             {
-                if (m_streamFile != null)
+                bool bRelease = true;
+                try
                 {
-                    // A fresh writer is made at each call's position, so a positioned write never
-                    // affects where the next append lands.
-                    if (nFilePos == IRISStreamIO.APPEND_FILE_END)
+                    if (m_streamFile != null)
                     {
-                        m_iOutputStream = m_streamFile.GetOutputStreamAt(m_streamFile.Size);
-                    }
-                    else
-                    {
-                        m_iOutputStream = m_streamFile.GetOutputStreamAt(nFilePos);
-                    }
-                    m_dataWriter = new DataWriter(m_iOutputStream);
-                }
-
-                if (m_dataWriter != null)
-                {
-                    // Only bytes from nBufPos to the end of the array are written. If nBufPos is
-                    // at or past the length, nothing is stored.
-                    for (int i = nBufPos; i < btData.Length; i++)
-                    {
-                        m_dataWriter.WriteByte(btData[i]);
-                    }
-                    nBytesWritten = await m_dataWriter.StoreAsync();
-                    // Size only grows. It keeps the largest length seen, starting from the
-                    // preallocated value.
-                    if (m_streamFile.Size > Size)
-                    {
-                        Size = m_streamFile.Size;
+                        if (m_dataWriter != null)
+                        {
+                            m_dataWriter.DetachStream();
+                            m_dataWriter.Dispose();
+                        }
+                        if (m_iOutputStream != null)
+                        {
+                            m_iOutputStream.Dispose();
+                        }
+                        // A fresh writer is made at each call's position, so a positioned write never
+                        // affects where the next append lands.
+                        if (nFilePos == IRISStreamIO.APPEND_FILE_END)
+                        {
+                            m_iOutputStream = m_streamFile.GetOutputStreamAt(m_streamFile.Size);
+                        }
+                        else
+                        {
+                            m_iOutputStream = m_streamFile.GetOutputStreamAt(nFilePos);
+                        }
+                        m_dataWriter = new DataWriter(m_iOutputStream);
                     }
 
-                    // Once the file passes the limit, it becomes "<name>.old", replacing any
-                    // earlier copy, and a new file with the original name is opened.
-                    if (m_streamFile.Size > MAX_FILE_SIZE)
+                    if (m_dataWriter != null)
                     {
-                        await m_file.RenameAsync(string.Format("{0}.old", File), NameCollisionOption.ReplaceExisting);
-                        CloseFile();
-                        CreateFile(OnGetFileAsync);
+                        // Only bytes from nBufPos to the end of the array are written. If nBufPos is
+                        // at or past the length, nothing is stored.
+                        for (int i = nBufPos; i < btData.Length; i++)
+                        {
+                            m_dataWriter.WriteByte(btData[i]);
+                        }
+                        nBytesWritten = await m_dataWriter.StoreAsync();
+                        // Size only grows. It keeps the largest length seen, starting from the
+                        // preallocated value.
+                        if (m_streamFile.Size > Size)
+                        {
+                            Size = m_streamFile.Size;
+                        }
+
+                        // Once the file passes the limit, it becomes "<name>.old", replacing any
+                        // earlier copy, and a new file with the original name is opened.
+                        if (m_streamFile.Size > MAX_FILE_SIZE)
+                        {
+                            await m_file.RenameAsync(string.Format("{0}.old", File), NameCollisionOption.ReplaceExisting);
+                            await CloseStreams();
+                            bRelease = false;
+                            CreateFile(OnGetFileAsync);
+                        }
                     }
                 }
-                m_evtCanWriteFile.Set();
+                finally
+                {
+                    if (bRelease)
+                    {
+                        m_evtCanWriteFile.Set();
+                    }
+                }
             }
             return nBytesWritten;
         }
@@ -253,8 +273,7 @@ namespace IrisClientMetro
             if (m_evtCanWriteFile.WaitOne(5000) == true)
             {
                 await m_file.DeleteAsync(StorageDeleteOption.PermanentDelete);
-                CloseFile();
-                m_evtCanWriteFile.Set();
+                await CloseStreams();
             }
         }
 
@@ -263,31 +282,36 @@ namespace IrisClientMetro
         {
             if (m_evtCanWriteFile.WaitOne(5000) == true)
             {
-                if (m_dataWriter != null)
-                {
-                    // Pending bytes are flushed before detaching. Detaching keeps disposing the
-                    // writer from closing the output stream, which is disposed on its own below.
-                    await m_dataWriter.FlushAsync();
-                    m_dataWriter.DetachStream();
-                    m_dataWriter.Dispose();
-                    m_dataWriter = null;
-                }
+                await CloseStreams();
+            }
+        }
 
-                if ( m_dataReader != null )
-                {
-                    m_dataReader.DetachStream();
-                    m_dataReader.Dispose();
-                    m_dataReader = null;
-                }
+        private async Task CloseStreams()
+        {
+            if (m_dataWriter != null)
+            {
+                // Pending bytes are flushed before detaching. Detaching keeps disposing the
+                // writer from closing the output stream, which is disposed on its own below.
+                await m_dataWriter.FlushAsync();
+                m_dataWriter.DetachStream();
+                m_dataWriter.Dispose();
+                m_dataWriter = null;
+            }
 
-                if (m_file != null)
-                {
-                    m_iOutputStream.Dispose();
-                    m_iOutputStream = null;
-                    m_streamFile.Dispose();
-                    m_streamFile = null;
-                    m_file = null;
-                }
+            if ( m_dataReader != null )
+            {
+                m_dataReader.DetachStream();
+                m_dataReader.Dispose();
+                m_dataReader = null;
+            }
+
+            if (m_file != null)
+            {
+                m_iOutputStream.Dispose();
+                m_iOutputStream = null;
+                m_streamFile.Dispose();
+                m_streamFile = null;
+                m_file = null;
             }
         }
 
