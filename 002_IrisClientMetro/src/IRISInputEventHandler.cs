@@ -287,7 +287,7 @@ namespace IrisClientMetro
                 {
                     if (Win8GestureEnable)
                     {
-                        m_ctrlMsgSender.SendMsg(IRISPointerConstants.MSG_POINTER_MOVE, args.Position, 0);
+                        m_ctrlMsgSender.SendMsg(IRISPointerConstants.MSG_POINTER_MOVE, args.Position, nPointerId);
                         return;
                     }
 
