@@ -84,13 +84,14 @@ namespace IrisClientMetro
         /// </summary>
         virtual public async void CloseFile()
         {
-            if (m_streamFile != null)
+            IRandomAccessStream streamFile = m_streamFile;
+            if (streamFile != null)
             {
-                await m_streamFile.FlushAsync(); // Flush remaining bytes in buffer
-
-                m_streamFile.Dispose();
                 // Cleared so a second close does nothing and writes skip the stream.
                 m_streamFile = null;
+                await streamFile.FlushAsync(); // Flush remaining bytes in buffer
+
+                streamFile.Dispose();
             }
         }
 
@@ -114,16 +115,28 @@ namespace IrisClientMetro
         virtual public async Task<UInt32> WriteToFile(byte[] btData, int nBufPos = 0, UInt64 nFilePos = UInt64.MaxValue)
         {
             UInt32 nSoFar = 0;
+            UInt64 nWritePos = 0;
             if (m_streamFile != null)
             {
+                if (m_dataWriter != null)
+                {
+                    m_dataWriter.DetachStream();
+                    m_dataWriter.Dispose();
+                }
+                if (m_iOutputStream != null)
+                {
+                    m_iOutputStream.Dispose();
+                }
                 // UInt64.MaxValue means no position was given, so the write starts at the current
                 // end of the stream.
                 if (nFilePos == UInt64.MaxValue)
                 {
-                    m_iOutputStream = m_streamFile.GetOutputStreamAt(m_streamFile.Size);
+                    nWritePos = m_streamFile.Size;
+                    m_iOutputStream = m_streamFile.GetOutputStreamAt(nWritePos);
                 }
                 else
                 {
+                    nWritePos = nFilePos;
                     m_iOutputStream = m_streamFile.GetOutputStreamAt(nFilePos);
                 }
                 m_dataWriter = new DataWriter(m_iOutputStream);
@@ -131,17 +144,17 @@ namespace IrisClientMetro
             }
 
             // Check to ensure our DataWriter object has been constructed
-            if (m_dataWriter != null)
+            if (m_streamFile != null && m_dataWriter != null)
             {
                 // Only a fallback; it is replaced below whenever any room is left.
                 UInt32 uWrite = MAX_FILE_SIZE;
 
                 // If our current position if our file is past the maximum file size
                 // then don't write any bytes
-                if (m_streamFile.Position < MAX_FILE_SIZE)
+                if (nWritePos < MAX_FILE_SIZE)
                 {
                     // Find out how many more bytes we can write in our buffer
-                    uWrite = MAX_FILE_SIZE - (UInt32)m_streamFile.Position;
+                    uWrite = MAX_FILE_SIZE - (UInt32)nWritePos;
 
                     // Write out all the bytes (while we have in the buffer)
                     for (int i = nBufPos; i < btData.Length && i < nBufPos + uWrite; ++i)
