@@ -38,12 +38,17 @@ namespace IrisClientMetro.IrisCommon
             {
                 address = "255.255.255.255";
             }
-            // Assumes a dotted IPv4 address. Fewer than three dots makes ip[2] throw.
+            // The subnet broadcast is sent only when the address is a dotted IPv4 address.
             string[] ip = address.Split('.');
+            bool isIpv4 = new HostName(address).Type == HostNameType.Ipv4 && ip.Length == 4;
             var socket = new DatagramSocket();
             IOutputStream stream = await socket.GetOutputStreamAsync(new HostName(address), port);
             IOutputStream stream2 = await socket.GetOutputStreamAsync(new HostName("255.255.255.255"), port);
-            IOutputStream stream3 = await socket.GetOutputStreamAsync(new HostName(string.Format("{0}.{1}.{2}.255", ip[0], ip[1], ip[2])), port);
+            IOutputStream stream3 = null;
+            if (isIpv4)
+            {
+                stream3 = await socket.GetOutputStreamAsync(new HostName(string.Format("{0}.{1}.{2}.255", ip[0], ip[1], ip[2])), port);
+            }
 
             // Magic packet: 6 bytes of 0xFF, then the 6-byte MAC repeated 16 times, 6 + 16*6 =
             // 102.
@@ -68,10 +73,16 @@ namespace IrisClientMetro.IrisCommon
             IBuffer buffer = BytesToBuffer(bytes);
             await stream.WriteAsync(buffer);
             await stream2.WriteAsync(buffer);
-            await stream3.WriteAsync(buffer);
+            if (stream3 != null)
+            {
+                await stream3.WriteAsync(buffer);
+            }
             stream.Dispose();
             stream2.Dispose();
-            stream3.Dispose();
+            if (stream3 != null)
+            {
+                stream3.Dispose();
+            }
         }
     }
 }
