@@ -34,6 +34,7 @@ namespace IrisClientMetro
         private bool m_bLogFileEnabled;
         private uint m_nLineNum;
         private bool m_bEnableTimeCriticalLog;
+        private bool m_bRetryingCreate;
 
 
         public const int MAX_LOG_FILE_SIZE = 2000000;
@@ -194,14 +195,22 @@ namespace IrisClientMetro
                     // log instead of overwriting it.
                     var outputStream = m_streamFile.GetOutputStreamAt(m_streamFile.Size);
                     m_dataWriter = new DataWriter(outputStream);
+                    m_bRetryingCreate = false;
                 }
             }
             catch (Exception ex)
             {
                 Log(this, LogLevel.LOG_LEVEL_WARNING, String.Format("{0}(Log file)", ex.Message));
-                // Any failure here retries creation, and that retry lands back in this handler, so
-                // a persistent error keeps retrying.
-                CreateLog(OnGetFileAsync);
+                // A failure here retries creation once; if that retry also fails, opening stops.
+                if (!m_bRetryingCreate)
+                {
+                    m_bRetryingCreate = true;
+                    CreateLog(OnGetFileAsync);
+                }
+                else
+                {
+                    m_bRetryingCreate = false;
+                }
             }
         }
 
@@ -241,26 +250,34 @@ namespace IrisClientMetro
             // rollover still holds the event is dropped rather than queued.
             if (m_evtCanWriteFile.WaitOne(1))
             {
-                if (m_dataWriter != null)
+                try
                 {
-                    m_dataWriter.WriteString(strMsg + "\r\n");
-                    await m_dataWriter.StoreAsync();
-
-                    // Rollover is checked after each store, so the file can exceed
-                    // MAX_LOG_FILE_SIZE by up to one line before being renamed to "<LogFile>.old",
-                    // replacing any earlier .old file.
-                    if (m_streamFile.Size > MAX_LOG_FILE_SIZE)
+                    if (m_dataWriter != null)
                     {
-                        await m_fileLog.RenameAsync(String.Format("{0}.old", LogFile), NameCollisionOption.ReplaceExisting);
-                        CloseLog();
-                        CreateLog(OnGetFileAsync);                            
+                        m_dataWriter.WriteString(strMsg + "\r\n");
+                        await m_dataWriter.StoreAsync();
+
+                        // Rollover is checked after each store, so the file can exceed
+                        // MAX_LOG_FILE_SIZE by up to one line before being renamed to "<LogFile>.old",
+                        // replacing any earlier .old file.
+                        if (m_streamFile.Size > MAX_LOG_FILE_SIZE)
+                        {
+                            await m_fileLog.RenameAsync(String.Format("{0}.old", LogFile), NameCollisionOption.ReplaceExisting);
+                            CloseLog();
+                            CreateLog(OnGetFileAsync);                            
+                        }
                     }
                 }
-
-                // Set only runs when this call took the event, so it is never released twice; an
-                // exception from StoreAsync or RenameAsync skips this line and leaves every later
-                // write waiting out its timeout.
-                m_evtCanWriteFile.Set();
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex.Message);
+                }
+                finally
+                {
+                    // Set only runs when this call took the event, so it is never released twice;
+                    // it runs even when StoreAsync or RenameAsync throws.
+                    m_evtCanWriteFile.Set();
+                }
             }
         }
 
