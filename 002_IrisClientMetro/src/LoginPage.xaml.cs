@@ -408,6 +408,8 @@ namespace IrisClientMetro
             MemoryStream stream = new MemoryStream(buffer);
             StringBuilder b = new StringBuilder();
             byte[] buf = new byte[4096];
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(4096)];
             int nBreaks = 0;
             while (true)
             {
@@ -416,12 +418,12 @@ namespace IrisClientMetro
                 {
                     break;
                 }
-                for (int i = 0; i<bytes; ++i)
+                int nChars = decoder.GetChars(buf, 0, bytes, chars, 0);
+                for (int i = 0; i<nChars; ++i)
                 {
-                    // Each byte is cast straight to a char, so any multi-byte UTF-8 sequence in
-                    // the converted HTML becomes several Latin-1 characters. nBreaks is counted
-                    // but never read.
-                    char c = (char)buf[i];
+                    // Each chunk is decoded as UTF-8, and a sequence split across chunks is
+                    // carried over by the decoder. nBreaks is counted but never read.
+                    char c = chars[i];
                     b.Append(c);
 
                     if (c == RTFReservedWords.LINE_BREAK)
@@ -604,8 +606,10 @@ namespace IrisClientMetro
                 else if (nErrCode == (int)CC_ERROR.cc_error_joinmailcom_check_dup)
                 {
                     TextBlockCreateAccountMsg.Text = App.GetAppInstance().AppResLoader.GetString("CREATE_ACCOUNT_023");
-                    // This branch returns early, so the error icon stays hidden and
-                    // IsHitTestVisible is not restored to true.
+                    // This branch returns early, so it shows the error icon and restores
+                    // IsHitTestVisible itself.
+                    ImageCreateAccountError.Visibility = Visibility.Visible;
+                    this.IsHitTestVisible = true;
                     return;
                 }
                 else
