@@ -153,7 +153,7 @@ namespace IrisClientMetro
             TextBlockLoginMsg.Text = "";
             ImageLoginError.Visibility = Visibility.Collapsed;
 
-            if (string.IsNullOrEmpty(TxtBoxCreateEmail.Text))
+            if (string.IsNullOrEmpty(TxtBoxLoginEmail.Text))
             {
                 TxtBoxLoginEmail.Text = "example@example.com";
                 TxtBoxLoginEmail.Foreground = new SolidColorBrush(Colors.Gray);
