@@ -343,15 +343,17 @@ namespace IrisClientMetro
                             // requests go out. A poll does not wait for the previous reply before
                             // the next one is sent.
                             var ipoll = 0;
-                            while (ipoll <= 5)
+                            var bLoggedIn = false;
+                            while (ipoll <= 5 && !bLoggedIn)
                             {
                                 ipoll++;
                                 App.GetConnectManager(CONNECT_TYPE.ctRelay).Clouds2SV(rcTrust, PasswordBoxLoginPassword.Password, new CommunicatingCompletedHandler(delegate (NetworkingCmdItem item_tr, Object objData_tr, int nErrCode_tr)
                                 {
                                     // Only a successful reply moves on to ProcessLogin; failed
                                     // polls are ignored and the next poll follows.
-                                    if (nErrCode_tr == 0)
+                                    if (nErrCode_tr == 0 && !bLoggedIn)
                                     {
+                                        bLoggedIn = true;
                                         var rc = item_tr.CommandData as RES_VERIFY_ACCOUNT;
                                         this.ProcessLogin(rc);
                                     }
