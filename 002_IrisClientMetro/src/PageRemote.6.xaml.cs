@@ -318,9 +318,9 @@ namespace IrisClientMetro
 
             TimeSpan duration;
             // The duration is log base SPEED_ZOOM of the horizontal speed. A speed of 0 gives
-            // negative infinity, which TimeSpan.FromSeconds rejects, and speeds below 1 give a
+            // a zero duration, and other speeds below 1 give a
             // negative duration.
-            duration = TimeSpan.FromSeconds(Math.Log(speed, SPEED_ZOOM));
+            duration = speed > 0 ? TimeSpan.FromSeconds(Math.Log(speed, SPEED_ZOOM)) : TimeSpan.Zero;
 
             // Gestures are ignored while a slide animation is already running.
             if (m_bDoingAnimation == false)
