@@ -201,6 +201,7 @@ namespace IrisClientMetro
 
             // The file is read from the local app folder. The share request gets its file in a
             // completion callback, after this handler has already returned.
+            DataRequestDeferral deferral = args.Request.GetDeferral();
             IAsyncOperation<StorageFile> operation = ApplicationData.Current.LocalFolder.GetFileAsync("data\\image.jpg");
             operation.Completed += (asyncOp, asyncStatus) =>
             {
@@ -214,7 +215,7 @@ namespace IrisClientMetro
                         storageItems.Add(file);
                         args.Request.Data.SetStorageItems(storageItems);
                     }
-                    catch (NullReferenceException ex)
+                    catch (Exception ex)
                     {
                         App.logManager.LogException(LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("File 'image.jpg' not found"), ex);
                     }
@@ -224,6 +225,7 @@ namespace IrisClientMetro
                     // The DONE message is sent to the host on every path, including when the file
                     // was not found.
                     this.CurrentConnectManager.AnnotationSendFileTransferCommandChannelMessage(FILE_TRANSFER.DONE, appCurrent.RemoteSessionData.Address, appCurrent.RemoteSessionData.PortCommand, null, appCurrent.RemoteSessionData.StreamerKey);
+                    deferral.Complete();
                 }
             };
         }
