@@ -99,16 +99,12 @@ namespace IrisClientMetro
             cd0.Width = new GridLength((dRequiredWidth-800) / 2);
             GridPageWarningMain.ColumnDefinitions.Add(cd0);
 
-            GridPageWarningMain.ColumnDefinitions.Clear();
-
             ColumnDefinition cd1 = new ColumnDefinition();
-            cd0.Width = new GridLength(800);
+            cd1.Width = new GridLength(800);
             GridPageWarningMain.ColumnDefinitions.Add(cd1);
 
-            GridPageWarningMain.ColumnDefinitions.Clear();
-
             ColumnDefinition cd2 = new ColumnDefinition();
-            cd0.Width = new GridLength((dRequiredWidth - 800) / 2);
+            cd2.Width = new GridLength((dRequiredWidth - 800) / 2);
             GridPageWarningMain.ColumnDefinitions.Add(cd2);
 
             // The message grid takes half the window height, the same as the middle row.
