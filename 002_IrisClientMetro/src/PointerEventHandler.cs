@@ -626,11 +626,18 @@ namespace IrisClientMetro
         }
 
         /// <summary>
-        /// Only drops the recognizer reference. The handlers attached to touchArea stay subscribed,
-        /// so they still fire after disposal.
+        /// Detaches the handlers from touchArea and drops the recognizer reference, so no pointer
+        /// events reach this object after disposal.
         /// </summary>
         public void Dispose()
         {
+            m_pmiInfo.touchArea.PointerPressed -= ProcessDownEvent;
+            m_pmiInfo.touchArea.PointerReleased -= ProcessUpEvent;
+            m_pmiInfo.touchArea.PointerMoved -= ProcessMoveEvents;
+            m_pmiInfo.touchArea.PointerWheelChanged -= ProcessMouseWheelEvent;
+            m_pmiInfo.touchArea.PointerExited -= ProcessPointerExited;
+            m_pmiInfo.touchArea.PointerCaptureLost -= ProcessPointerCaptureLost;
+            m_pmiInfo.touchArea.PointerCanceled -= ProcessPointerCanceled;
             // After this, any handler that reaches the recognizer, including a catch block calling
             // CompleteGesture, throws NullReferenceException.
             m_gestureRgr = null;
