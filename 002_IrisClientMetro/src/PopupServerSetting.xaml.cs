@@ -242,7 +242,7 @@ namespace IrisClientMetro
         public async void SaveSettings()
         {
             App app = App.GetAppInstance();
-            if (app.IsSuspending() == false)
+            if (app.IsSuspending() == false && this.m_Server != null)
             {
                 app.UserSettingFile.SetResolutionIndex(this.m_Server.UUID, this.cbResolution.SelectedIndex);
                 this.m_Server.ResolutionIndex = this.cbResolution.SelectedIndex;
