@@ -6,6 +6,7 @@ namespace IrisClientMetro
     public class SRBenchmarkStatistics: IDisposable
     {
         ThreadPoolTimer m_tmrCalculate = null;
+        readonly object m_lock = new object();
 
         // for calculating fps
         uint m_fpsLastTotal = 0;        // save last fpsTotal
@@ -92,6 +93,7 @@ namespace IrisClientMetro
         {
             // Ticks from any earlier timer are ignored, so calling Start again leaves only the
             // newest timer updating the statistics.
+            lock( m_lock )
             if( timer == m_tmrCalculate )
             {
                 // This is incremented before Calculate runs, so the division there never divides
@@ -150,6 +152,7 @@ namespace IrisClientMetro
         */
         public void Stop()
         {
+            lock( m_lock )
             if( m_tmrCalculate != null )
             {
                 m_tmrCalculate.Cancel();
