@@ -329,6 +329,10 @@ namespace IrisClientMetro
                         // for the success report.
                         InvokeUIThreadHandler(new SingleStreamConnectionData(item, null, null), 0);
                     }
+                    else if (result != (4 + packet.Length))
+                    {
+                        nErr = 1;
+                    }
                 }
             }
 
