@@ -353,12 +353,12 @@ namespace IrisClientMetro
             {
                 if (m_nAudioPacketBytesLeft == 0 && btBuffer.Length - nOffset >= 8)
                 {
-                    m_nAudioPacketBytesLeft = BitConverter.ToUInt32(btBuffer, 0);
-                    m_nAudioPacketBytesLeft -= (uint)(btBuffer.Length - 8);
+                    m_nAudioPacketBytesLeft = BitConverter.ToUInt32(btBuffer, nOffset);
+                    m_nAudioPacketBytesLeft -= (uint)(btBuffer.Length - nOffset - 8);
                 }
-                else if (m_nAudioPacketBytesLeft >= btBuffer.Length)
+                else if (m_nAudioPacketBytesLeft >= btBuffer.Length - nOffset)
                 {
-                    m_nAudioPacketBytesLeft -= (uint)btBuffer.Length;
+                    m_nAudioPacketBytesLeft -= (uint)(btBuffer.Length - nOffset);
                     if (m_nAudioPacketBytesLeft == 0)
                         bResult = true;
                 }
@@ -367,7 +367,7 @@ namespace IrisClientMetro
                     int cCopyed = (int)m_nAudioPacketBytesLeft;
                     m_nAudioPacketBytesLeft = 0;
                     bResult = true;
-                    ProcessAudioPacket(hdr, btBuffer, btBuffer.Length - cCopyed);
+                    ProcessAudioPacket(hdr, btBuffer, nOffset + cCopyed);
                 }
             }
             return bResult;
@@ -582,6 +582,9 @@ namespace IrisClientMetro
 
                 rData = new CommonConnectionData(item, data.objSocket);
                 data.fCreatedTime = DateTime.Now;
+                if (null != item.completedHandler)
+                    item.completedHandler(this, unchecked((int)item.CommandType), nResult, rData);
+                SendABWPingCommandChannelMessage(data);
 
                 StartSingleStreamReceive(data);
                 App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("{0}: StartSingleStreamReceive({1}:{2})",
@@ -594,6 +597,8 @@ namespace IrisClientMetro
             catch (Exception ex)
             {
                 App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Connect to server failed, reason:{0} nErr: ConnectFailed", ex.Message + ": " + ex.StackTrace));
+                if (null != item.completedHandler)
+                    item.completedHandler(this, unchecked((int)item.CommandType), (int)AsyncStatus.Error, new CommonConnectionData(item, null));
             }
         }
 #endif
@@ -767,6 +772,8 @@ namespace IrisClientMetro
             catch(Exception ex)
             {
                 App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, item.CommandType == (UInt32)CommunicatingCommandType.cctOpen ? "Server was busy" : "Connect to server failed, " + ex.Message + ": " + ex.StackTrace);
+                if (item.completedHandler != null)
+                    item.completedHandler(this, unchecked((int)item.CommandType), (int)AsyncStatus.Error, new CommonConnectionData(item, null));
             }
         }
 
