@@ -85,8 +85,7 @@ namespace IrisClientMetro
             Task<NetworkServerPacket> snmpTask = null;
             Task<string> ipv4Task = null;
             Task<string> ipv6Task = null;
-            // The loop repeats only after a caught exception other than HostUnreachable. Every
-            // normal path breaks out after a single attempt.
+            // Every path, including a caught exception, leaves the loop after a single attempt.
             while (true)
             {
                 try
@@ -145,12 +144,13 @@ namespace IrisClientMetro
                     string strMsg = string.Format("Get DNS name failed, HResult:{0:x8}, {1}.snmpTask={2},ipv4Task={3},ipv6Task={4}",
                         e.HResult, e.Message, snmpTask, ipv4Task, ipv6Task);
                     App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, strMsg);
-                    // An unreachable host is rethrown to the caller instead of being retried.
-                    // Other errors loop and query again.
+                    // An unreachable host is rethrown to the caller.
+                    // Other errors end the query with a null result.
                     if (e.HResult == (int)SocketError.HostUnreachable)
                     {
                         throw e;
                     }
+                    break;
                 }
             }
             return strResult;
