@@ -285,7 +285,7 @@ namespace IrisClientMetro
 				LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("RelaySrc: status = {0}", strMsg));
 
 			// A body made only of whitespace counts as no relay information.
-			if (!string.IsNullOrEmpty(	strMsg.Trim())	) {
+			if (!string.IsNullOrWhiteSpace(strMsg)) {
 				StreamerInfo relayInfo = new StreamerInfo();
 				relayInfo = BackendMessageExtractor.parseRelayInfo(strMsg);
 
@@ -360,7 +360,7 @@ namespace IrisClientMetro
 			App.logManager.LogHttpMessage(this,
 				LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Service: status = {0}", strMsg));
 
-			if (!string.IsNullOrEmpty(	strMsg.Trim())	) {
+			if (!string.IsNullOrWhiteSpace(strMsg)) {
 				StreamerInfo aserviceInfo = new StreamerInfo();
 				aserviceInfo = BackendMessageExtractor.parseServiceInfo(strMsg);
 
@@ -431,7 +431,7 @@ namespace IrisClientMetro
 			App.logManager.LogHttpMessage(this,
 				LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Service: status = {0}", strMsg));
 
-			if (!string.IsNullOrEmpty(	strMsg.Trim())	) {
+			if (!string.IsNullOrWhiteSpace(strMsg)) {
 				StreamerInfo aserviceInfo = new StreamerInfo();
 				aserviceInfo = BackendMessageExtractor.parseSRSServiceToken(strMsg);
 
@@ -456,7 +456,8 @@ namespace IrisClientMetro
 #if LEFT_OUT
 		private async Task<int> ST2SendStreamThreadProc(NetworkingCmdItem item) {
 
-			string strKey = item.CommandData as string;
+			SingleStreamConnectionData keyParam = item.CommandData as SingleStreamConnectionData;
+			string strKey = (keyParam != null && keyParam.irisMsg is StreamerInfo) ? ((StreamerInfo)keyParam.irisMsg).key : null;
 
 			// サーバ性能指定にもよるが最低100ms以上間隔を置くこと
 			await Task.Delay(	100	);
@@ -488,7 +489,7 @@ namespace IrisClientMetro
 
             result = await task;	
 
-			// This cast and the one at 469 read the same CommandData that 427 read as a string, so
+			// This cast and the one at 469 read the same CommandData the key was taken from, so
 			// both hold only when the item carries connection data.
 			param = (CommonConnectionData)item.CommandData;// one time to void casting more than one time
 			if (result < 0) {
