@@ -245,8 +245,11 @@ namespace IrisClientMetro
                             endpoint = null;
                             continue;
                         }
-                        domainSetting.Value = this.m_DomainStrList[i];
-                        await app.SaveSettingFile(app.RootSettingItem);
+                        if (domainSetting != null)
+                        {
+                            domainSetting.Value = this.m_DomainStrList[i];
+                            await app.SaveSettingFile(app.RootSettingItem);
+                        }
                         break;
                     }
                     catch (Exception exception)
