@@ -225,6 +225,7 @@ namespace IrisClientMetro
                 catch (Exception ex)
                 {
                     App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Socket read probe failed.", ex);
+                    nErr = (int)LibErrorCode.IERR_NET_READ_SOCKET;
                 }
             }
             // The handler runs before the connection data is released, so it can still read
@@ -279,8 +280,17 @@ namespace IrisClientMetro
             }
             if (nErr == (int)LibErrorCode.IERR_OK)
             {
-                var readLen = await data.dataReader.LoadAsync((uint)tlvHeader.len);
-                if (readLen != tlvHeader.len)
+                uint readLen = 0;
+                try
+                {
+                    readLen = await data.dataReader.LoadAsync((uint)tlvHeader.len);
+                }
+                catch (Exception ex)
+                {
+                    App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("SocketReadAuth: body read error, type={0}, HResult:{1:x8}, {2}", ex.GetType().ToString(), ex.HResult, ex.Message));
+                    nErr = (int)LibErrorCode.IERR_NET_READ_SOCKET;
+                }
+                if (nErr != (int)LibErrorCode.IERR_OK || readLen != tlvHeader.len)
                 {
                     nErr = (int)LibErrorCode.IERR_NET_READ_SOCKET;
                 }
