@@ -81,8 +81,9 @@ namespace IrisClientMetro
             // START WITH STARTING POSITION AND ADVANCE UP TO END OF ST_RESANN2_MODE STRUCTURE
 
             int nStart = nOffset;
-            // Read always starts at the first field and does not use Position.
+            // Read starts at the current position and advances it by the bytes returned.
             int nCur = nStart;
+            long nSkip = m_nPosition;
             int nEnd = nCur + nCount;     // nEND IS EXCLUSIVE, WILL WRONG IF WE PASS THIS VALUE
             Byte[] b = null;
 
@@ -106,16 +107,23 @@ namespace IrisClientMetro
                         b = Ext;
                         break;
                 }
+                if (nSkip >= b.Length)
+                {
+                    nSkip -= b.Length;
+                    continue;
+                }
                 // A field that does not fit whole stops the read. With nCount 10 the 49-byte Ext
                 // does not fit, so 3 is returned.
-                if (nCur + (int)b.Length > nEnd)
+                if (nCur + (int)(b.Length - nSkip) > nEnd)
                 {
                     break;
                 }
-                Array.Copy(b, 0, buffer, nCur, (int)b.Length);
-                nCur += (int)b.Length;
+                Array.Copy(b, (int)nSkip, buffer, nCur, (int)(b.Length - nSkip));
+                nCur += (int)(b.Length - nSkip);
+                nSkip = 0;
             }
 
+            m_nPosition += nCur - nStart;
             return nCur - nStart;
         }
 
@@ -194,7 +202,6 @@ namespace IrisClientMetro
 
         public override void Flush()
         {
-            throw new NotSupportedException("This method is not supported on a fix-size stream.");
         }
 
     }
