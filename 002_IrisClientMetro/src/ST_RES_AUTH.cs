@@ -80,11 +80,10 @@ namespace IrisClientMetro
         {
             // START WITH STARTING POSITION AND ADVANCE UP TO END OF ST_RES_AUTH STRUCTURE
 
-            int nStart = nOffset;
-            // Read always starts at the first field and does not use Position.
-            int nCur = nStart;
-            int nEnd = nCur + nCount;     // nEND IS EXCLUSIVE, WILL WRONG IF WE PASS THIS VALUE
+            // The whole structure is laid out first, then copied out starting at Position.
+            int nCur = 0;
             Byte[] b = null;
+            Byte[] data = new Byte[SIZE];
 
             for (int i = 0; i < 3; i++)
             {
@@ -101,18 +100,16 @@ namespace IrisClientMetro
                         b = System.BitConverter.GetBytes(cli_feat_must);
                         break;
                 }
-                // A field that does not fit whole stops the read. With nCount 5 only pluginId is
-                // copied and 2 is returned.
-                if (nCur + (int)b.Length > nEnd)
-                {
-                    break;
-                }
-                Array.Copy(b, 0, buffer, nCur, (int)b.Length);
+                Array.Copy(b, 0, data, nCur, (int)b.Length);
                 nCur += (int)b.Length;
             }
 
-            // Ext is not part of what Read copies, so a full read returns 10.
-            return nCur - nStart;
+            // Ext follows the feature words; bytes are then copied from Position onward.
+            Array.Copy(Ext, 0, data, nCur, Math.Min(Ext.Length, SIZE - nCur));
+            int nRead = (int)Math.Max(0L, Math.Min((long)nCount, SIZE - m_nPosition));
+            Array.Copy(data, (int)m_nPosition, buffer, nOffset, nRead);
+            m_nPosition += nRead;
+            return nRead;
         }
 
         public override void Write(byte[] buffer, int nOffset, int nCount)
@@ -184,7 +181,6 @@ namespace IrisClientMetro
 
         public override void Flush()
         {
-            throw new NotSupportedException("This method is not supported on a fix-size stream.");
         }
 
     }

@@ -62,14 +62,14 @@ namespace IrisClientMetro.Tests
             yield return new object[] { new ControlMsg() };
             yield return new object[] { new DataMsgHdr() };
             yield return new object[] { new FileTransferHdr() };
-            yield return new object[] { new ST_RES_AUTH(), 42 };  // Read leaves the 42 Ext bytes out
+            yield return new object[] { new ST_RES_AUTH(), 42 };  // Write leaves the 42 Ext bytes unparsed
             yield return new object[] { new ST_RESANN2_MODE() };
         }
 
-        // Write parses every field that Read puts out, at any offset.
+        // Read puts out the whole Length, and Write parses every field of it, at any offset.
         [Theory]
         [MemberData(nameof(ParsedPackets))]
-        public void WriteThenRead_GivesBackTheWireBytes(Stream packet, int nLeftOut = 0)
+        public void WriteThenRead_GivesBackTheWireBytes(Stream packet, int nUnparsed = 0)
         {
             int nLength = (int)packet.Length;
             byte[] wire = new byte[nLength + 5];
@@ -80,8 +80,8 @@ namespace IrisClientMetro.Tests
             byte[] back = new byte[nLength];
             int nRead = packet.Read(back, 0, nLength);
 
-            Assert.Equal(nLength - nLeftOut, nRead);
-            Assert.Equal(wire.Skip(5).Take(nRead), back.Take(nRead));
+            Assert.Equal(nLength, nRead);
+            Assert.Equal(wire.Skip(5).Take(nLength - nUnparsed), back.Take(nLength - nUnparsed));
         }
 
         public static IEnumerable<object[]> RepliesParsedFromTheSocket()
