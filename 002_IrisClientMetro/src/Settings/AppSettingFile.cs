@@ -198,7 +198,7 @@ namespace IrisClientMetro.Settings
             {
                 string strLine = strSettings[nIndex];
                 int nCommentIndex = strLine.IndexOf(';');
-                if (nCommentIndex != -1)
+                if (nCommentIndex == 0)
                 {
                     strLine = strLine.Substring(0, nCommentIndex);
                 }
@@ -213,7 +213,7 @@ namespace IrisClientMetro.Settings
                 }
 
                 int nLocalIndex = strLine.IndexOf('[');
-                if (nLocalIndex == -1)
+                if (nLocalIndex != 0)
                 {
                     AddParam(parentItem, strLine);
                     nIndex++;
