@@ -62,6 +62,7 @@ namespace IrisClientMetro.Settings
     public SettingItem(string strName, object objValue)
     {
       this.m_strName = strName;
+      this.m_clnChildItems = new Collection<SettingItem>();
       this.m_objValue = objValue;
     }
 
