@@ -114,6 +114,7 @@ namespace IrisClientMetro
                             //Make sure swipe has happen within specific swipe duration
                             if (DateTime.Now - m_dtStartSwipe > m_tsMaxSwipeDuration)
                             { //<!Don't care about slow swipe
+                                m_nSwipeDirection = 0;
                                 break; 
                             }
 
