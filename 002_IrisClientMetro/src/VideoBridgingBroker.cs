@@ -104,7 +104,10 @@ namespace IrisClientMetro
         public void Dispose()
         {
             if (m_MFThread != null)
+            {
+                m_MFThread.Cancel();
                 m_MFThread.Close();
+            }
             m_MFThread = null;
             m_MFSocketListener.Dispose();
             m_MFSocketListener = null;
