@@ -92,7 +92,7 @@ namespace IrisClientMetro
                 // A non-OK status can still carry a body, so parsing depends on whether text came
                 // back, not on the status. A body of whitespace only counts as empty and yields
                 // the localized error text.
-                if (!string.IsNullOrEmpty(strResponse.Trim()))
+                if (!string.IsNullOrWhiteSpace(strResponse))
                 {
                     // On a 500 the parsed text is the status fetched separately above, not the
                     // response body; every other status, including OK, parses the body as verify
