@@ -204,15 +204,14 @@ namespace IrisClientMetro
         private void BtnAddNew_Click(object sender, RoutedEventArgs args)
         {
             Rect rcBounds = Window.Current.Bounds;
-            // The names are swapped: nOffsetX holds the vertical offset, so the popup's bottom
-            // sits 100 above the window's bottom edge.
-            double nOffsetX = rcBounds.Height - m_PopupEdit.BorderHeight - 100;
-            m_PopupCtrl.VerticalOffset = nOffsetX;
+            // The popup's bottom sits 100 above the window's bottom edge.
+            double nOffsetY = rcBounds.Height - m_PopupEdit.BorderHeight - 100;
+            m_PopupCtrl.VerticalOffset = nOffsetY;
 
             rcBounds = Window.Current.Bounds;
             // Puts the popup's right edge on the window's right edge.
-            double nOffsetY = rcBounds.Width - m_PopupEdit.BorderWidth;
-            m_PopupCtrl.HorizontalOffset = nOffsetY;
+            double nOffsetX = rcBounds.Width - m_PopupEdit.BorderWidth;
+            m_PopupCtrl.HorizontalOffset = nOffsetX;
 
             // 表示系の初期化
             m_PopupEdit.Initialize(null);

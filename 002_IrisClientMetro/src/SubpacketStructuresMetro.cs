@@ -119,15 +119,14 @@ namespace IrisClientMetro
             int nStartPos = nOffset;
             int nCurrPos = nOffset;
             int nEndPos = nCurrPos + nCount;
-            int nSizeOfCurrVar;
+            int nEndOfCurrVar;
             Byte[] data = new Byte[2];
 
             for (int i = 0; i < 2; i++)
             {
-                // Despite its name, this holds the end offset of the field, not its size.
-                nSizeOfCurrVar = nCurrPos + 2;
-                if (nSizeOfCurrVar <= nStartPos) continue;
-                if (nSizeOfCurrVar > nEndPos) break;
+                nEndOfCurrVar = nCurrPos + 2;
+                if (nEndOfCurrVar <= nStartPos) continue;
+                if (nEndOfCurrVar > nEndPos) break;
 
                 Array.Copy(buffer, nCurrPos, data, 0, 2);
                 nCurrPos += 2;
