@@ -89,7 +89,7 @@ namespace IrisClientMetro
             if (_IsEnabled)
             {
                 // The cast only selects the IDictionary overload of SessionEvent.
-                System.Collections.Generic.IDictionary<string, string> parameters = (System.Collections.Generic.IDictionary<string, string>)ParamValuePairs;
+                System.Collections.Generic.IDictionary<string, string> parameters = ParamValuePairs;
                 WelneVio.AnalyticClient.SessionEvent(eventName, parameters);
             }
         }

@@ -220,7 +220,7 @@ namespace IrisClientMetro
             m_PopupCtrl.IsOpen = true;
 
             // The popup is opened before the click is raised, so listeners see it open already.
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_ADD_NEW, args);
+            AppBarBtnClick(sender, APPBAR_BUTTON_ADD_NEW, args);
         }
 
 
@@ -228,7 +228,7 @@ namespace IrisClientMetro
         private void BtnAdd_Click(object sender, RoutedEventArgs args)
         {
             App app = App.GetAppInstance();
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_ADD, args);
+            AppBarBtnClick(sender, APPBAR_BUTTON_ADD, args);
         }
 
 
@@ -237,7 +237,7 @@ namespace IrisClientMetro
         {
             PopupEdit(sender, e);
 
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_EDIT, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_EDIT, e);
         }
 
 		/// <summary>
@@ -255,7 +255,7 @@ namespace IrisClientMetro
                 }
             }
 
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_REFRESH, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_REFRESH, e);
 
             if (app != null)
             {
@@ -300,7 +300,7 @@ namespace IrisClientMetro
                 UpdateSearchButtonImages();
             }
 
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_SEARCH, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_SEARCH, e);
 
             if (app != null)
             {
@@ -313,7 +313,7 @@ namespace IrisClientMetro
 
         private void BtnHelp_Click(object sender, RoutedEventArgs e)
         {
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_HELP, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_HELP, e);
         }
 
 		private void BtnRemove_Click(object sender, RoutedEventArgs e)
@@ -323,13 +323,13 @@ namespace IrisClientMetro
 			// PopupClosed, which saves settings.
 			m_PopupCtrl.IsOpen = false;
 
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_REMOVE, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_REMOVE, e);
            
         }
 
         private void BtnFavorite_Click(object sender, RoutedEventArgs e)
 		{
-            AppBarBtnClick((object)sender, APPBAR_BUTTON_FAVORITE, e);
+            AppBarBtnClick(sender, APPBAR_BUTTON_FAVORITE, e);
         }
 
         private void PopupEdit(object sender, RoutedEventArgs e)

@@ -940,10 +940,10 @@ namespace IrisClientMetro
             // serv_ver_ms go to the top two bytes and the two bytes of serv_ver_ls go to the low
             // two. The shifts look mismatched, but the masks keep only one byte each. Example:
             // ms=0x0102, ls=0x0304 gives 0x01020304. Any other field layout is lost.
-            serverVersion = (((UInt32)msg.serv_ver_ms << 8) & 0xFF000000) |
-                            (((UInt32)msg.serv_ver_ms << 16) & 0x00FF0000) |
-                            (((UInt32)msg.serv_ver_ls >> 8) & 0x0000FF00) |
-                            ((UInt32)msg.serv_ver_ls & 0x000000FF);
+            serverVersion = ((msg.serv_ver_ms << 8) & 0xFF000000) |
+                            ((msg.serv_ver_ms << 16) & 0x00FF0000) |
+                            ((msg.serv_ver_ls >> 8) & 0x0000FF00) |
+                            (msg.serv_ver_ls & 0x000000FF);
             // Only accept==0 fills in resolution and feature flags. On a refusal the ResetStatus
             // values stay in place, so width, height and every channel flag read as zero or false
             // after a failed login.
@@ -951,7 +951,7 @@ namespace IrisClientMetro
             {
                 // serv_res packs the width in the high 16 bits and the height in the low 16 bits.
                 // Example: 0x07800438 gives 1920x1080.
-                videoWidth = ((UInt32)msg.serv_res & 0xFFFF0000) >> 16;
+                videoWidth = (msg.serv_res & 0xFFFF0000) >> 16;
                 videoHeight = msg.serv_res & 0x0000FFFF;
 
                 // m_MediaSource is static and is never assigned here. It must be created before
@@ -1174,7 +1174,7 @@ namespace IrisClientMetro
                 StreamerInfo objData = commandData.objData as StreamerInfo;
                 if (objData != null)
                 {
-                    ulong streamId = this.GenConnectDataKey(commandData.address, (long) commandData.nPort, objData.key);
+                    ulong streamId = this.GenConnectDataKey(commandData.address, commandData.nPort, objData.key);
                     CommonConnectionData obj2 = null;
                     this.m_nVideoFrameCount++;
                     if (this.m_nVideoFrameCount == 20)
@@ -1232,7 +1232,7 @@ namespace IrisClientMetro
             }
             if (num != 0)
             {
-                this.InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket) null), num);
+                this.InvokeUIThreadHandler(new CommonConnectionData(item, null), num);
             }
         }
 
@@ -1434,7 +1434,7 @@ namespace IrisClientMetro
                     continue;
                 }
                 DataPacket peekpkt = new DataPacket();
-                peekpkt.Write(this.m_buffer, 0, (int) this.m_peekPacket.length);
+                peekpkt.Write(this.m_buffer, 0, m_peekPacket.length);
                 this.m_offset = 0;
                 App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("Read data msg plugid {2}({3}/{4}),length {5}\n\ttrans {6}, fmt {7}, timestamp {8:x}, from {0}:{1}", new object[] { (ippParam == null) ? "x.x.x.x" : ippParam.address, (ippParam == null) ? 0 : ippParam.nPort, peekpkt.pluginId, peekpkt.indexpkt, peekpkt.totalpkt, peekpkt.length, peekpkt.trans, peekpkt.fmt, peekpkt.timestamp }));
                 if (peekpkt.length == 0)

@@ -96,14 +96,14 @@ namespace IrisClientMetro
                 {
                     case 0:
                         pbtBuffer = new byte[1];
-                        pbtBuffer[0] = (byte)checksum;
+                        pbtBuffer[0] = checksum;
                         break;
                     case 1:
                         pbtBuffer = new byte[1];
-                        pbtBuffer[0] = (byte)reserve2;
+                        pbtBuffer[0] = reserve2;
                         break;
                     case 2:
-                        pbtBuffer = BitConverter.GetBytes((ushort)pluginId);
+                        pbtBuffer = BitConverter.GetBytes(pluginId);
                         break;
                     case 3:
                         pbtBuffer = new byte[1];

@@ -82,7 +82,7 @@ namespace IrisClientMetro
         {
             byte check = 0;
             byte[] buffer = new byte[Math.Max(MAX_DATAPACKET_LEN, (int)this.length)];
-            this.Read(buffer, 0, (int)this.length);
+            this.Read(buffer, 0, length);
             for (int i = 1; i < this.length; i++)
             {
                 check ^= buffer[i];

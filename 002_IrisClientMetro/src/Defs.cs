@@ -165,8 +165,8 @@ namespace IrisClientMetro
     /// </summary>
     public enum IRIS_ERROR_CODE
     {
-        IRIS_ERROR_SUCCESS = (int)LibErrorCode.IERR_OK,
-        IRIS_ERROR_TIMEOUT = (int)LibErrorCode.IERR_NET_TIMEOUT,
+        IRIS_ERROR_SUCCESS = LibErrorCode.IERR_OK,
+        IRIS_ERROR_TIMEOUT = LibErrorCode.IERR_NET_TIMEOUT,
         IRIS_ERROR_RSP_STATUS_FAILURE = 15,
         IRIS_ERROR_DISCONNECTED_FROM_SERVER = 16,
         IRIS_ERROR_SERVER_DATA_INVALID = 18,
@@ -246,19 +246,19 @@ namespace IrisClientMetro
 
     public enum STMR_COMMAND
     {
-        STMR_COMMAND_BANDWIDTH = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING
+        STMR_COMMAND_BANDWIDTH = IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PING
     }
 
     // wparam 1 (IRIS.STREAMER_REQ_TYPE_MULTITOUCH) or 0 (user session switch).
     public enum CLIENT_COMMAND
     {
-        IRIS_CLIENT_COMMAND_THROTTLE_SERVER = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST
+        IRIS_CLIENT_COMMAND_THROTTLE_SERVER = IRIS.CommandMsgType.CMD_DESKTOP_TYPE_STREAMER_REQUEST
     }
 
     // The plugin hot-swap command; its wparam says what happened to the plugin.
     public enum HOTSWAP_COMMAND
     {
-        HOTSWAP_COMMAND_REMOTE = (int)IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PLUGIN_HOTSWAP,
+        HOTSWAP_COMMAND_REMOTE = IRIS.CommandMsgType.CMD_DESKTOP_TYPE_PLUGIN_HOTSWAP,
         HOTSWAP_AUTH = 0,
         HOTSWAP_RUN,
         HOTSWAP_STOP
@@ -274,7 +274,7 @@ namespace IrisClientMetro
         // The device id reported in the client info.
         public enum ePlatform
         {
-            Metro_WIN8 = (int)DEV_TYPE.DEV_TYPE_WINDOWS_METRO
+            Metro_WIN8 = DEV_TYPE.DEV_TYPE_WINDOWS_METRO
         }
     }
 }

@@ -202,7 +202,7 @@ namespace IrisClientMetro
                     return;
                 }
                 ConnectionData data = new ConnectionData(item, ippParam, socket);
-                TryAddConnection(data, ippParam.nAddress.ToString(), ippParam.nPort, (long)item.CommandType);
+                TryAddConnection(data, ippParam.nAddress.ToString(), ippParam.nPort, item.CommandType);
                 SocketWriteAuth(data);
                 return;
             }

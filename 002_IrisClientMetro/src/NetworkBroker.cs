@@ -75,7 +75,7 @@ namespace IrisClientMetro
             // Nothing is forwarded until a handler has been set, because the dispatcher is
             // captured in that setter.
             if(coreDispatcher != null && m_networkStatusChangedHandler != null)
-                coreDispatcher.RunAsync(CoreDispatcherPriority.Normal, () => m_networkStatusChangedHandler((bool)isNetworkAvailable));
+                coreDispatcher.RunAsync(CoreDispatcherPriority.Normal, () => m_networkStatusChangedHandler(isNetworkAvailable));
         }
 
         /// <summary>

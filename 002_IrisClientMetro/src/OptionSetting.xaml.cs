@@ -180,7 +180,7 @@ namespace IrisClientMetro
 			// choice is always saved.
 			if (settingItem == null)
 			{
-				settingItem = new IrisClientMetro.Settings.SettingItem("BackgroundMode", (Object)(System.Convert.ToString(nBackgroundMode)));
+				settingItem = new IrisClientMetro.Settings.SettingItem("BackgroundMode", System.Convert.ToString(nBackgroundMode));
 				settingItemRoot.Add(settingItem);
 			}
 			else

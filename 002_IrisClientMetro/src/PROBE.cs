@@ -58,7 +58,7 @@ namespace IrisClientMetro
                         break;
                     case 3:
                         target = new byte[res1.Length];
-                        Array.Copy(res1, 0, target, 0, (int)res1.Length);
+                        Array.Copy(res1, 0, target, 0, res1.Length);
                         break;
                 }
 

@@ -147,8 +147,8 @@ namespace IrisClientMetro
             App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_NORMAL, string.Format("OnWindowSizeChanged(): resolution={0},{1}, new win size={3},{4},connect manager={2}", previousWidth, previousHeight, (CurrentConnectManager == null) ? "X" : "O", (args != null) ? args.Size.Width : 0, (args != null) ? args.Size.Height : 0));
             // The render and touch grids follow the stored screen resolution, not the new window
             // size, so they keep the resolution from before this change.
-            gridTouch.Width = gridRender.Width = ((double)previousWidth);
-            gridTouch.Height = gridRender.Height = ((double)previousHeight);
+            gridTouch.Width = gridRender.Width = previousWidth;
+            gridTouch.Height = gridRender.Height = previousHeight;
             if(PageRemote.m_PopupConnecting.IsOpen)
             {
                 PageRemote.m_PopupConnecting.Width = Windows.UI.Xaml.Window.Current.Bounds.Width;

@@ -812,7 +812,7 @@ namespace IrisClientMetro
 							if ((auth.cli_feat_must & (byte)CLIENT_FEATURE.CLIENT_FEATURE_ANNOTATION_MASK) == 0)
 							{
 								app.RemoteSessionData.AnnotationInfo.IsWorking = false;
-								switch ((byte)expireFlag)
+								switch (expireFlag)
 								{
 									case (byte)IRIS_ERROR_CODE.IRIS_ERROR_FAILED:
 										notifyMsg +="Rejected.";

@@ -39,7 +39,7 @@ namespace IrisClientMetro
             if (format.bitspersample != 32)
                 return false;
 
-            if (this.m_Decoder.Create((int)format.sample, (int)format.framesize, this.m_Channels) == false)
+            if (this.m_Decoder.Create((int)format.sample, format.framesize, this.m_Channels) == false)
                 return false;
 
             this.m_FrameSize = format.framesize;

@@ -188,24 +188,24 @@ namespace IrisClientMetro
                 if (!m_bIsLeftPressing && currentPoint.Properties.IsLeftButtonPressed)
                 {
                     m_bIsLeftPressing = true;
-                    msgid = (UInt32)IRISPointerConstants.MSG_LB_DOWN;
+                    msgid = IRISPointerConstants.MSG_LB_DOWN;
                 }
 
                 if (!m_bIsRightPressing && currentPoint.Properties.IsRightButtonPressed)
                 {
                     m_bIsRightPressing = true;
-                    msgid = (UInt32)IRISPointerConstants.MSG_RB_DOWN;
+                    msgid = IRISPointerConstants.MSG_RB_DOWN;
                 }
 
                 if (!m_bIsMiddlePressing && currentPoint.Properties.IsMiddleButtonPressed)
                 {
                     m_bIsMiddlePressing = true;
-                    msgid = (UInt32)IRISPointerConstants.MSG_MB_DOWN;
+                    msgid = IRISPointerConstants.MSG_MB_DOWN;
                 }
 
                 // A down event that changes no tracked button state sends nothing.
                 if(msgid !=0)
-                    Emit((UInt32)args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
+                    Emit(args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
 
                 args.Handled = true;
                 return;
@@ -229,7 +229,7 @@ namespace IrisClientMetro
                     {
                         // translate from screen resolution to definition resolution. preferred client
                         // resolution is definition.
-                        Emit((UInt32)index, (UInt32)IRISPointerConstants.MSG_POINTER_DOWN, currentPoint.Position.X, currentPoint.Position.Y);
+                        Emit((UInt32)index, IRISPointerConstants.MSG_POINTER_DOWN, currentPoint.Position.X, currentPoint.Position.Y);
 
                     }
                 }
@@ -287,22 +287,22 @@ namespace IrisClientMetro
                 if (m_bIsLeftPressing && !currentPoint.Properties.IsLeftButtonPressed)
                 {
                     m_bIsLeftPressing = false;
-                    msgid = (UInt32)IRISPointerConstants.MSG_LB_UP;
+                    msgid = IRISPointerConstants.MSG_LB_UP;
                 }
 
                 if (m_bIsRightPressing && !currentPoint.Properties.IsRightButtonPressed)
                 {
                     m_bIsRightPressing = false;
-                    msgid = (UInt32)IRISPointerConstants.MSG_RB_UP;
+                    msgid = IRISPointerConstants.MSG_RB_UP;
                 }
 
                 if (m_bIsMiddlePressing && !currentPoint.Properties.IsMiddleButtonPressed)
                 {
                     m_bIsMiddlePressing = false;
-                    msgid = (UInt32)IRISPointerConstants.MSG_MB_UP;
+                    msgid = IRISPointerConstants.MSG_MB_UP;
                 }
 
-                Emit((UInt32)args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
+                Emit(args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
 
                 args.Handled = true;
                 return;
@@ -319,7 +319,7 @@ namespace IrisClientMetro
                     App.logManager.LogInput(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("ProcessUpEvents(): {0},pos={1},{2}", index, currentPoint.Position.X, currentPoint.Position.Y));
 
                     LastContact = currentPoint.Position;
-                    Emit((UInt32)index, (UInt32)IRISPointerConstants.MSG_POINTER_UP, currentPoint.Position.X, currentPoint.Position.Y);
+                    Emit((UInt32)index, IRISPointerConstants.MSG_POINTER_UP, currentPoint.Position.X, currentPoint.Position.Y);
 
                 }
                 else
@@ -359,9 +359,9 @@ namespace IrisClientMetro
 
 
 
-                msgid = (UInt32)IRISPointerConstants.MSG_MV_MOVE;
+                msgid = IRISPointerConstants.MSG_MV_MOVE;
 
-                Emit((UInt32)args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
+                Emit(args.Pointer.PointerId, msgid, ptPos.X, ptPos.Y);
 
                 args.Handled = true;
                 return;
@@ -382,7 +382,7 @@ namespace IrisClientMetro
                     {
                         // translate from screen resolution to definition resolution. preferred client
                         // resolution is definition.
-                        Emit((UInt32)index, (UInt32)IRISPointerConstants.MSG_POINTER_MOVE, currentPoint.Position.X, currentPoint.Position.Y);
+                        Emit((UInt32)index, IRISPointerConstants.MSG_POINTER_MOVE, currentPoint.Position.X, currentPoint.Position.Y);
 
                     }
                 }
@@ -417,10 +417,10 @@ namespace IrisClientMetro
             if (args.Pointer.PointerDeviceType == PointerDeviceType.Mouse)
             {
                 LastContact = currentPoint.Position;
-                UInt32 msgid = (UInt32)IRISPointerConstants.MSG_MV_MOUSEWHEEL;
+                UInt32 msgid = IRISPointerConstants.MSG_MV_MOUSEWHEEL;
                 // The X argument is unused for wheel messages. The wheel delta is carried in the Y
                 // argument instead.
-                Emit((UInt32)args.Pointer.PointerId, msgid, 0 /* reserved */, (double)currentPoint.Properties.MouseWheelDelta);
+                Emit(args.Pointer.PointerId, msgid, 0 /* reserved */, currentPoint.Properties.MouseWheelDelta);
 
                 args.Handled = true;
                 return;
@@ -546,8 +546,8 @@ namespace IrisClientMetro
             Point ptPos = args.Position;
 
             // a multi touch down/up pair is sent instead of left mouse down/up.
-             Emit(1, (UInt32)IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
-             Emit(1, (UInt32)IRISPointerConstants.MSG_POINTER_UP, ptPos.X, ptPos.Y);
+             Emit(1, IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
+             Emit(1, IRISPointerConstants.MSG_POINTER_UP, ptPos.X, ptPos.Y);
 
 
         }
@@ -565,16 +565,16 @@ namespace IrisClientMetro
             {
                             // In gesture mode a right-tap is sent on index 0 as two downs followed
                             // by one up. The non-gesture branch sends a right mouse click instead.
-                            Emit(0, (UInt32)IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
-                            Emit(0, (UInt32)IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
-                            Emit(0, (UInt32)IRISPointerConstants.MSG_POINTER_UP, ptPos.X, ptPos.Y);
+                            Emit(0, IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
+                            Emit(0, IRISPointerConstants.MSG_POINTER_DOWN, ptPos.X, ptPos.Y);
+                            Emit(0, IRISPointerConstants.MSG_POINTER_UP, ptPos.X, ptPos.Y);
 
             }
             else  // wn7 single touch 
             {
                 // generate right mouse click via two messages
-                Emit(1, (UInt32)IRISPointerConstants.MSG_RB_DOWN, ptPos.X, ptPos.Y);
-                Emit(1, (UInt32)IRISPointerConstants.MSG_RB_UP, ptPos.X, ptPos.Y);
+                Emit(1, IRISPointerConstants.MSG_RB_DOWN, ptPos.X, ptPos.Y);
+                Emit(1, IRISPointerConstants.MSG_RB_UP, ptPos.X, ptPos.Y);
             }
             LastContact = args.Position;
 
@@ -595,7 +595,7 @@ namespace IrisClientMetro
 
             // Recognizer manipulations always use index 1, the same index taps use, so the
             // receiver sees a single contact regardless of how many fingers are down.
-            Emit(1, (UInt32)IRISPointerConstants.MSG_POINTER_DOWN, args.Position.X, args.Position.Y);
+            Emit(1, IRISPointerConstants.MSG_POINTER_DOWN, args.Position.X, args.Position.Y);
 
             // Records how many fingers were down at this step, so later steps can tell whether
             // fingers were added or lifted.
@@ -607,7 +607,7 @@ namespace IrisClientMetro
 
             App.logManager.LogInput(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("OnManipulationCompleted: touch={2},X={0},Y={1}", logPos.X, logPos.Y, TouchCount));
 
-            Emit(1, (UInt32)IRISPointerConstants.MSG_POINTER_UP, args.Position.X, args.Position.Y);
+            Emit(1, IRISPointerConstants.MSG_POINTER_UP, args.Position.X, args.Position.Y);
 
             LastContact = logPos;
             LastTouchCount = TouchCount;
@@ -619,7 +619,7 @@ namespace IrisClientMetro
             App.logManager.LogInput(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, String.Format("OnManipulationUpdated(): touch={2},X={0},Y={1}", aPos.X, aPos.Y, TouchCount));
 
             // Pass the updated manipulation event arguments on.
-            Emit(1, (UInt32)IRISPointerConstants.MSG_POINTER_MOVE, args);
+            Emit(1, IRISPointerConstants.MSG_POINTER_MOVE, args);
 
             LastTouchCount = TouchCount;
 

@@ -195,7 +195,7 @@ namespace IrisClientMetro
                 }
                 else
                 {
-                    CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                    CommonConnectionData data = new CommonConnectionData(item, null);
                     // On failure, CommandData is replaced with the error string, so the handler
                     // for code 15 reads a string here rather than the IPPortParam.
                     item.CommandData = result.Error;
@@ -204,11 +204,11 @@ namespace IrisClientMetro
             }
             else if (statusCode == Windows.Web.Http.HttpStatusCode.InternalServerError)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), (int)statusCode);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)statusCode);
             }
             else
             {
-                CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                CommonConnectionData data = new CommonConnectionData(item, null);
                 item.CommandData = App.GetAppInstance().AppResLoader.GetString("TextUnableReachServer");
                 InvokeUIThreadHandler(data, 27);
             }
@@ -266,18 +266,18 @@ namespace IrisClientMetro
                 }
                 else
                 {
-                    CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                    CommonConnectionData data = new CommonConnectionData(item, null);
                     item.CommandData = result.Error;
                     InvokeUIThreadHandler(data, 15);
                 }
             }
             else if (statusCode == Windows.Web.Http.HttpStatusCode.InternalServerError)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), (int)statusCode);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)statusCode);
             }
             else
             {
-                CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                CommonConnectionData data = new CommonConnectionData(item, null);
                 item.CommandData = App.GetAppInstance().AppResLoader.GetString("TextUnableReachServer");
                 InvokeUIThreadHandler(data, 27);
             }
@@ -329,22 +329,22 @@ namespace IrisClientMetro
                 }
                 else
                 {
-                    CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                    CommonConnectionData data = new CommonConnectionData(item, null);
                     item.CommandData = result.Error;
                     InvokeUIThreadHandler(data, 18);
                 }
             }
             else if (statusCode == Windows.Web.Http.HttpStatusCode.NotFound)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), 18);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), 18);
             }
             else if (statusCode == Windows.Web.Http.HttpStatusCode.InternalServerError)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), (int)statusCode);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)statusCode);
             }
             else
             {
-                CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+                CommonConnectionData data = new CommonConnectionData(item, null);
                 InvokeUIThreadHandler(data, 27);
             }
         }
@@ -393,16 +393,16 @@ namespace IrisClientMetro
                 else
                 {
                     item.CommandData = result.Error;
-                    InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), 18);
+                    InvokeUIThreadHandler(new CommonConnectionData(item, null), 18);
                 }
             }
             else if (statusCode == Windows.Web.Http.HttpStatusCode.InternalServerError)
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), (int)statusCode);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), (int)statusCode);
             }
             else
             {
-                InvokeUIThreadHandler(new CommonConnectionData(item, (StreamSocket)null), 18);
+                InvokeUIThreadHandler(new CommonConnectionData(item, null), 18);
             }
         }
 
@@ -433,14 +433,14 @@ namespace IrisClientMetro
             catch (Exception exp)
             {
                 App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, "Login backend error: ", exp);
-                CommonConnectionData errorData = new CommonConnectionData(item, (StreamSocket)null);
+                CommonConnectionData errorData = new CommonConnectionData(item, null);
                 if (errorData != null)
                     errorData.irisMsg = m_featureList;
                 InvokeUIThreadHandler(errorData, 16);
                 return;
             }
 
-            CommonConnectionData data = new CommonConnectionData(item, (StreamSocket)null);
+            CommonConnectionData data = new CommonConnectionData(item, null);
             if (data != null)
             {
                 IPPortParam<string> IPParam = item.CommandData as IPPortParam<string>;

@@ -92,7 +92,7 @@ namespace IrisClientMetro
                         item.CommandData as IPPortParam<string>,
                         null
                     ),
-                    (int)status
+                    status
                 );
                 return;
             }
@@ -375,7 +375,7 @@ namespace IrisClientMetro
                         item.CommandData as IPPortParam<string>,
                         null
                     ),
-                    (int)status
+                    status
                 );
             }
         }

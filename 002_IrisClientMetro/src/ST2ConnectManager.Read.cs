@@ -59,7 +59,7 @@ namespace IrisClientMetro
                 }
                 else
                 {
-                    uint length = await data.dataReader.LoadAsync((uint)header.len);
+                    uint length = await data.dataReader.LoadAsync(header.len);
                     if (length != header.len)
                     {
                         result = 0x18;

@@ -117,7 +117,7 @@ namespace IrisClientMetro
             }
             else
             {
-                var key = GenConnectDataKey(int64Addr, int64Port, (long)data.cmdItem.CommandType);
+                var key = GenConnectDataKey(int64Addr, int64Port, data.cmdItem.CommandType);
                 ReleaseConnectionDataDirectly(key, data);
             }
             if (nErr != (int)LibErrorCode.IERR_OK)
@@ -179,7 +179,7 @@ namespace IrisClientMetro
                 {
                     // LoadAsync may return fewer bytes than asked when the stream ends, and a
                     // short body is treated as a read error.
-                    uint readLen = await data.dataReader.LoadAsync((uint)tlvHeader.len);
+                    uint readLen = await data.dataReader.LoadAsync(tlvHeader.len);
                     if (readLen != tlvHeader.len)
                     {
                         nErr = (int)LibErrorCode.IERR_NET_READ_SOCKET;
@@ -233,7 +233,7 @@ namespace IrisClientMetro
             InvokeUIThreadHandler(data, nErr);
 
             {
-                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, (long)data.cmdItem.CommandType);
+                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, data.cmdItem.CommandType);
                 ReleaseConnectionDataDirectly(key, data);
             }
         }
@@ -283,7 +283,7 @@ namespace IrisClientMetro
                 uint readLen = 0;
                 try
                 {
-                    readLen = await data.dataReader.LoadAsync((uint)tlvHeader.len);
+                    readLen = await data.dataReader.LoadAsync(tlvHeader.len);
                 }
                 catch (Exception ex)
                 {
@@ -328,7 +328,7 @@ namespace IrisClientMetro
 
             if (data != null)
             {
-                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, (long)data.cmdItem.CommandType);
+                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, data.cmdItem.CommandType);
                 ReleaseConnectionDataDirectly(key, data);
             }
         }
@@ -358,7 +358,7 @@ namespace IrisClientMetro
                 else
                 {
                     App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Expect Probe command but got {0}.", ((CommunicatingCommandType)data.cmdItem.CommandType).ToString().Substring(3)));
-                    key = GenConnectDataKey(int64Addr, int64Port, (long)data.cmdItem.CommandType);
+                    key = GenConnectDataKey(int64Addr, int64Port, data.cmdItem.CommandType);
                     ReleaseConnectionDataDirectly(key, null);
                 }
             }
@@ -369,7 +369,7 @@ namespace IrisClientMetro
                 // released with a null data argument.
                 if (data.cmdItem.CommandType != (uint)CommunicatingCommandType.cctProbe)
                 {
-                    key = GenConnectDataKey(int64Addr, int64Port, (long)data.cmdItem.CommandType);
+                    key = GenConnectDataKey(int64Addr, int64Port, data.cmdItem.CommandType);
                     ReleaseConnectionDataDirectly(key, null);
                 }
             }
@@ -528,13 +528,13 @@ namespace IrisClientMetro
                 data.dataWriter = new DataWriter(data.socket.OutputStream);
             }
             // WriteCompletedHandler runs when the write finishes and then starts the probe read.
-            TLVHeader.StreamWrite(data.dataWriter, byteArray, (int)hdr.Length, TLVTAG.TLV_IRISMSG, MSG_TYPE.MSG_TYPE_ST2_PROBE, (asyncInfo, status) => { WriteCompletedHandler((Windows.Foundation.IAsyncOperation<uint>)asyncInfo, data); });
+            TLVHeader.StreamWrite(data.dataWriter, byteArray, (int)hdr.Length, TLVTAG.TLV_IRISMSG, MSG_TYPE.MSG_TYPE_ST2_PROBE, (asyncInfo, status) => { WriteCompletedHandler(asyncInfo, data); });
             App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, string.Format("Probing ip:port={0}:{1}", IRISUtil.IPv4LongToString(data.ippParam.nAddress), data.ippParam.nPort));
             if (nErr != (int)LibErrorCode.IERR_OK)
             {
                 InvokeUIThreadHandler(data, nErr);
 
-                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, (long)data.cmdItem.CommandType);
+                var key = GenConnectDataKey(data.ippParam.nAddress, data.ippParam.nPort, data.cmdItem.CommandType);
                 ReleaseConnectionDataDirectly(key, data);
             }
         }
@@ -617,7 +617,7 @@ namespace IrisClientMetro
             }
 
             // The wire message type follows lite_auth.type, so it is 13 or 17 to match the body.
-            TLVHeader.StreamWrite(data.dataWriter, byteArray, (int)lite_auth.Length, TLVTAG.TLV_IRISMSG, (MSG_TYPE)lite_auth.type, (asyncInfo, status) => { WriteCompletedHandler((Windows.Foundation.IAsyncOperation <uint> )asyncInfo, data); });
+            TLVHeader.StreamWrite(data.dataWriter, byteArray, (int)lite_auth.Length, TLVTAG.TLV_IRISMSG, (MSG_TYPE)lite_auth.type, (asyncInfo, status) => { WriteCompletedHandler(asyncInfo, data); });
         }
 #endregion  //  [PRIVATE FUNCTIONS]
     }

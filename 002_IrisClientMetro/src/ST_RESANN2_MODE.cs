@@ -31,7 +31,7 @@ namespace IrisClientMetro
 
         public override long Length
         {
-            get { return (long)SIZE; }
+            get { return SIZE; }
         }
 
         public override long Position

@@ -31,7 +31,7 @@ namespace IrisClientMetro
 
         public override long Length
         {
-            get { return (long)SIZE; }
+            get { return SIZE; }
         }
 
         public override long Position
@@ -100,13 +100,13 @@ namespace IrisClientMetro
                         b = System.BitConverter.GetBytes(cli_feat_must);
                         break;
                 }
-                Array.Copy(b, 0, data, nCur, (int)b.Length);
-                nCur += (int)b.Length;
+                Array.Copy(b, 0, data, nCur, b.Length);
+                nCur += b.Length;
             }
 
             // Ext follows the feature words; bytes are then copied from Position onward.
             Array.Copy(Ext, 0, data, nCur, Math.Min(Ext.Length, SIZE - nCur));
-            int nRead = (int)Math.Max(0L, Math.Min((long)nCount, SIZE - m_nPosition));
+            int nRead = (int)Math.Max(0L, Math.Min(nCount, SIZE - m_nPosition));
             Array.Copy(data, (int)m_nPosition, buffer, nOffset, nRead);
             m_nPosition += nRead;
             return nRead;

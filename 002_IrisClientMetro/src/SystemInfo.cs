@@ -102,10 +102,10 @@ namespace IrisClientMetro
                     {
                         return "8.x";
                     }
-                    Version ver = new Version((int)(ushort)(version >> 48),
-                                               (int)(ushort)(version >> 32),
-                                               (int)(ushort)(version >> 16),
-                                               (int)(ushort)(version));
+                    Version ver = new Version((ushort)(version >> 48),
+                                               (ushort)(version >> 32),
+                                               (ushort)(version >> 16),
+                                               (ushort)(version));
                     return ver.ToString();
                 }
                 else

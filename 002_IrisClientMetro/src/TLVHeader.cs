@@ -125,10 +125,10 @@ namespace IrisClientMetro
 
                 if (current + val.Length > end) break;
                 Array.Copy(val, 0, buffer, current, val.Length);
-                current += (int)val.Length;
+                current += val.Length;
                 
             }
-            return (int)(current - nOldOffset);
+            return current - nOldOffset;
         }
 
         /// <summary>

@@ -116,19 +116,19 @@ namespace IrisClientMetro
             }
             uint Current_Width = (uint)Window.Current.Bounds.Width;
             uint Current_Height = (uint)Window.Current.Bounds.Height;
-            this.GridTrackPadHintsMain.Width = this.gridMain.Width = (double)Current_Width;
-            this.GridTrackPadHintsMain.Height = this.gridMain.Height = (double)Current_Height;
+            this.GridTrackPadHintsMain.Width = this.gridMain.Width = Current_Width;
+            this.GridTrackPadHintsMain.Height = this.gridMain.Height = Current_Height;
             Thickness margin = default(Thickness);
             // The top margin here is 10, while the constructor sets 0.
             margin.Top = 10.0;
             margin.Bottom = 0.0;
             if (Current_Width == 1024u)
             {
-                margin.Left = (double)Current_Width * 0.210;
+                margin.Left = Current_Width * 0.210;
             }
             else
             {
-                margin.Left = (double)Current_Width * 0.28099999999999997;
+                margin.Left = Current_Width * 0.28099999999999997;
             }
             margin.Right = 0.0;
             this.TrackPadLeftButtom.Margin = margin;

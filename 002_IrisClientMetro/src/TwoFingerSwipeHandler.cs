@@ -63,7 +63,7 @@ namespace IrisClientMetro
                 // Record the pointerID on fingers down
                 m_pointerId[nIndex] = (int)args.Pointer.PointerId;
                 // Record the start position of two fingers
-                m_ptStartPosition[nIndex] = args.GetCurrentPoint((UIElement)Window.Current.Content).Position;
+                m_ptStartPosition[nIndex] = args.GetCurrentPoint(Window.Current.Content).Position;
             }
              Point p=args.GetCurrentPoint(Window.Current.Content).Position;
                  App.logManager.LogInput(this, LogManager.LogLevel.LOG_LEVEL_DEBUG, 

@@ -406,7 +406,7 @@ namespace IrisClientMetro
                 // For example, nDataSize 100 gives size 236 and dwDataSize 172. Other types leave
                 // size at 0 and objExtra null.
                 fileInfo.size = 136u + nDataSize;
-                fileInfo.fileTransferHdr.dwDataSize = (uint)(ClipboardHeader.SIZE + nDataSize);
+                fileInfo.fileTransferHdr.dwDataSize = ClipboardHeader.SIZE + nDataSize;
                 fileHeader = new ClipboardHeader();
                 fileHeader.dwClipboardSize = nDataSize;
                 fileInfo.objExtra = new object[1]{fileHeader};

@@ -53,7 +53,7 @@ namespace IrisClientMetro.Settings
       this.m_clnChildItems = new Collection<SettingItem>();
       // A default item holds its own child collection as its value, which is what lets Find
       // descend into it.
-      this.m_objValue = (object)m_clnChildItems;
+      this.m_objValue = m_clnChildItems;
     }
 
     /// <summary>
