@@ -88,9 +88,7 @@ namespace IrisClientMetro
         {
             if (_IsEnabled)
             {
-                // The cast only selects the IDictionary overload of SessionEvent.
-                System.Collections.Generic.IDictionary<string, string> parameters = ParamValuePairs;
-                WelneVio.AnalyticClient.SessionEvent(eventName, parameters);
+                WelneVio.AnalyticClient.SessionEvent(eventName, ParamValuePairs);
             }
         }
         #endregion

@@ -143,8 +143,7 @@ namespace IrisClientMetro
         public static bool ShowQueryControls(bool show)
         {
             _bShowQuery = show;
-            bool bChanged = _serverData.ShowQuery(_bShowQuery);
-            return bChanged;
+            return _serverData.ShowQuery(_bShowQuery);
         }
 
         /// <summary>
@@ -496,8 +495,7 @@ namespace IrisClientMetro
                     Frame rootFrame = Window.Current.Content as Frame;
                     if (rootFrame != null)
                     {
-                        PageServerList p = rootFrame.Content as PageServerList;
-                        return p;
+                        return rootFrame.Content as PageServerList;
                     }
                 }
                 return null;
@@ -518,8 +516,7 @@ namespace IrisClientMetro
                     Frame rootFrame = Window.Current.Content as Frame;
                     if (rootFrame != null)
                     {
-                        PageRemote p = rootFrame.Content as PageRemote;
-                        return p;
+                        return rootFrame.Content as PageRemote;
                     }
                 }
                 return null;
@@ -1344,8 +1341,7 @@ namespace IrisClientMetro
 
         static public App GetAppInstance()
         {
-            App appCurrent = (Windows.UI.Xaml.Application.Current as App);
-            return appCurrent;
+            return Windows.UI.Xaml.Application.Current as App;
         }
 
         static public string GetResString(string resource)

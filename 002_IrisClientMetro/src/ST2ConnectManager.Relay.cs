@@ -222,14 +222,12 @@ namespace IrisClientMetro
 		/// </returns>
 		public async Task<int> SendRequestToRelayProbeAsync(SingleStreamConnectionData ssData, bool bHandleResult)
 		{
-			int irisResult = await SendRequestToRelay(RelayRequest.RR_PROBE, ssData, bHandleResult);
-			return irisResult;
+			return await SendRequestToRelay(RelayRequest.RR_PROBE, ssData, bHandleResult);
 		}
 
 		public async Task<int> SendRequestToRelayConnectAsync(SingleStreamConnectionData ssData, bool bHandleResult)
 		{
-			int irisResult = await SendRequestToRelay(RelayRequest.RR_CONNECT, ssData, bHandleResult);
-			return irisResult;
+			return await SendRequestToRelay(RelayRequest.RR_CONNECT, ssData, bHandleResult);
 		}
 
 		/// <summary> 

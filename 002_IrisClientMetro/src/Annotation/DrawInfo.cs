@@ -535,8 +535,7 @@ namespace IrisClientMetro.Annotation
                 index = 0;
             }
 
-            StampType stampType = (StampType)index;
-            return stampType;
+            return (StampType)index;
         }
 
         private LineType SubType2LineType(uint subtype)
