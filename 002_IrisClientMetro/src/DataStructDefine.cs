@@ -346,9 +346,9 @@ namespace IrisClientMetro
                 {
                     SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYDOWN, (UInt16)args.VirtualKey));
                     SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, (UInt16)args.VirtualKey));
-                    // 0x11 is the Control virtual key, so the remote Ctrl is released right after
-                    // the chord, before the local Ctrl key is released.
-                    SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, 0x11));
+                    // The remote Ctrl is released right after the chord, before the local Ctrl key
+                    // is released.
+                    SendKeyEvent(new KeyInfo(ControlMessage.CTRLMSG_TYPE_KEYUP, (UInt16)Windows.System.VirtualKey.Control));
                     // Clears any character the chord typed into the input box so it is not also
                     // sent as text.
                     initInfo.inputTB.Text = "";

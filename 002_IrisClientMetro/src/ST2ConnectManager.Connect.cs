@@ -297,7 +297,7 @@ namespace IrisClientMetro
                         // then ends Canceled and the await throws TaskCanceledException, which is
                         // logged as a timeout. Control falls through to the status check below, so
                         // a timeout is handled like any other failed connect.
-                        CancelConnectingToken.CancelAfter(15000);  // let Task count 15 seconds before promise reject.
+                        CancelConnectingToken.CancelAfter(SOCKET_CONNECT_TIMEOUT);  // let Task count 15 seconds before promise reject.
 
                         Task task = asyncAction.AsTask(CancelConnectingToken.Token);   // GO!
 
@@ -310,7 +310,7 @@ namespace IrisClientMetro
                             App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING,
                                 String.Format(
                                     "TIMEOUT: Connect to {0}:{1}, command {2}, timeout({3} milli-seconds) Msg={4}",
-                                    ippParam.address, ippParam.nPort, item.CommandType, 15000, e.Message), e);
+                                    ippParam.address, ippParam.nPort, item.CommandType, SOCKET_CONNECT_TIMEOUT, e.Message), e);
                         }
                         catch (Exception e)
                         {

@@ -61,7 +61,7 @@ namespace IrisClientMetro
                 // Port 0 means the default port, 6783.
                 if (nPort == 0)
                 {
-                    nPort = 6783;
+                    nPort = DEFAULT_PORT;
                 }
                 var ippParam = new IPPortParam(addr, nPort, objParam);
                 AddCommand(CommunicatingCommandType.cctProbe, handler, ippParam);
@@ -251,7 +251,7 @@ namespace IrisClientMetro
             try
             {
                 // The sign-in answer is given 15 seconds, against 3 for a probe.
-                int millisecond = 15*1000;
+                int millisecond = SOCKET_TIMEOUT;
                 hr = TLVHeader.StreamRead(data.dataReader);
                 hr.Wait(millisecond);
                 if (hr.Status != TaskStatus.RanToCompletion)
@@ -404,7 +404,7 @@ namespace IrisClientMetro
                     var cts = new System.Threading.CancellationTokenSource();
                     // The connect is cancelled after 15 seconds, which surfaces as
                     // TaskCanceledException.
-                    cts.CancelAfter(15*1000);
+                    cts.CancelAfter(SOCKET_CONNECT_TIMEOUT);
                     var connectTask = connectAsyncInfo.AsTask(cts.Token);
 
                     try
@@ -413,7 +413,7 @@ namespace IrisClientMetro
                     }
                     catch (System.Threading.Tasks.TaskCanceledException ex)
                     {
-                        App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to {0}:{1}, command {2}, timeout({3} milli-seconds) Msg={4}", IRISUtil.IPv4LongToString(ippParam.nAddress), ippParam.nPort, item.CommandType, 15*1000, ex.Message), ex);
+                        App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to {0}:{1}, command {2}, timeout({3} milli-seconds) Msg={4}", IRISUtil.IPv4LongToString(ippParam.nAddress), ippParam.nPort, item.CommandType, SOCKET_CONNECT_TIMEOUT, ex.Message), ex);
                     }
                     catch (Exception ex)
                     {
