@@ -149,15 +149,7 @@ namespace IrisClientMetro
                 {
                     if (m_streamFile != null)
                     {
-                        if (m_dataWriter != null)
-                        {
-                            m_dataWriter.DetachStream();
-                            m_dataWriter.Dispose();
-                        }
-                        if (m_iOutputStream != null)
-                        {
-                            m_iOutputStream.Dispose();
-                        }
+                        ReleaseWriter();
                         // A fresh writer is made at each call's position, so a positioned write never
                         // affects where the next append lands.
                         if (nFilePos == IRISStreamIO.APPEND_FILE_END)

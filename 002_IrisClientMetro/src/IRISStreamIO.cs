@@ -112,21 +112,29 @@ namespace IrisClientMetro
             return await WriteToFile(btData, 0, nPos);
         }
 
+        /// <summary>
+        /// Disposes the writer and output stream of the previous write before a new pair is made.
+        /// </summary>
+        protected void ReleaseWriter()
+        {
+            if (m_dataWriter != null)
+            {
+                m_dataWriter.DetachStream();
+                m_dataWriter.Dispose();
+            }
+            if (m_iOutputStream != null)
+            {
+                m_iOutputStream.Dispose();
+            }
+        }
+
         virtual public async Task<UInt32> WriteToFile(byte[] btData, int nBufPos = 0, UInt64 nFilePos = UInt64.MaxValue)
         {
             UInt32 nSoFar = 0;
             UInt64 nWritePos = 0;
             if (m_streamFile != null)
             {
-                if (m_dataWriter != null)
-                {
-                    m_dataWriter.DetachStream();
-                    m_dataWriter.Dispose();
-                }
-                if (m_iOutputStream != null)
-                {
-                    m_iOutputStream.Dispose();
-                }
+                ReleaseWriter();
                 // UInt64.MaxValue means no position was given, so the write starts at the current
                 // end of the stream.
                 if (nFilePos == UInt64.MaxValue)
