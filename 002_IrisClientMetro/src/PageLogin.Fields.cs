@@ -350,11 +350,11 @@ namespace IrisClientMetro
             {
                 if (PasswordBoxLoginPassword.Visibility == Visibility.Visible)
                 {
-                    stayLoggedIn["password"] = PasswordBoxLoginPassword.Password;
+                    stayLoggedIn["password"] = AESCrypt.AES_Encrypt(PasswordBoxLoginPassword.Password, "<aes-key>");
                 }
                 else
                 {
-                    stayLoggedIn["password"] = TxtPasswordBoxLoginPassword.Text;
+                    stayLoggedIn["password"] = AESCrypt.AES_Encrypt(TxtPasswordBoxLoginPassword.Text, "<aes-key>");
                 }
             }
             else
