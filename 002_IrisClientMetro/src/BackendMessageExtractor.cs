@@ -218,7 +218,11 @@ namespace IrisClientMetro
                                     // Only text directly after the ERROR start tag counts.
                                     // Whitespace or a child element in between leaves DetailError
                                     // unchanged. With several ERROR elements, the last one wins.
-                                    xmlReader.Read();
+                                    try {
+                                        xmlReader.Read();
+                                    } catch (Exception exp) {
+                                        App.logManager.LogException(LogManager.LogLevel.LOG_LEVEL_WARNING, String.Format("parseErrorCodeMessage error: "), exp);
+                                    }
                                     if (xmlReader.NodeType == XmlNodeType.Text)
                                         DetailError = xmlReader.Value;
                                 }
@@ -785,6 +789,9 @@ namespace IrisClientMetro
                                 break;
                         }
                     }
+                    // The loop ends at the end of the document and also after a logged read
+                    // error; only a document read to its end counts as parsed.
+                    retVal = (xmlReader.ReadState == ReadState.EndOfFile);
                 }
             }
 

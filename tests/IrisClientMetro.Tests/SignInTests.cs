@@ -18,8 +18,7 @@ namespace IrisClientMetro.Tests
                 "</status>";
             BEStatusResult status = new BEStatusResult();
 
-            BackendMessageExtractor.parseBEStatus(strStatus, ref status);
-
+            Assert.True(BackendMessageExtractor.parseBEStatus(strStatus, ref status));
             Assert.Equal("maintenance", status.Kind);
             Assert.Equal("12", status.Number);
             Assert.Equal("high", status.Severity);
@@ -47,6 +46,19 @@ namespace IrisClientMetro.Tests
             Assert.False(BackendMessageExtractor.parseBEStatus(null, ref status));
             Assert.Equal("", status.NotificationText);
             Assert.Equal("", status.Kind);
+        }
+
+        // A document cut short is logged and read as far as it goes: the status reports it as not
+        // parsed, and the error message keeps the text found before the break.
+        [Fact]
+        public void MalformedReplies_AreLoggedAndReadUpToTheBreak()
+        {
+            App.logManager = App.logManager ?? new LogManager();
+            BEStatusResult status = new BEStatusResult();
+
+            Assert.False(BackendMessageExtractor.parseBEStatus("<status><info kind=\"notice\">", ref status));
+            Assert.Equal("notice", status.Kind);
+            Assert.Equal("Wrong password", BackendMessageExtractor.ParseErrorCodeMessage("<errors><error>Wrong password</error><error>"));
         }
 
         // Stay signed in: the password saved encrypted with the page's key comes back at the next
