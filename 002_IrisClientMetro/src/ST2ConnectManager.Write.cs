@@ -32,7 +32,7 @@ namespace IrisClientMetro
             // Bit 0x10 of force_auth selects the account form, type 0x11, which carries domain,
             // user, password and an optional hashed personal code. Otherwise type 13 with the v2
             // flag is sent.
-            if ((objData.force_auth & 0x10) != 0)
+            if ((objData != null) && (objData.force_auth & 0x10) != 0)
             {
                 o.type = 0x11;
                 array3 = Encoding.UTF8.GetBytes(objData.osc_domain);
