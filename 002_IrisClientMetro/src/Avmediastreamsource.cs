@@ -121,8 +121,8 @@ namespace IrisClientMetro
 
         public void Shutdown()
         {
-            // Set before taking the lock, so a SampleRequested handler spinning on the empty queue
-            // exits promptly.
+            // Set before taking the lock, so a SampleRequested handler spinning on the empty queue,
+            // and a pusher holding the lock on a full one, exit promptly.
             m_EventShutdown.Set();
             lock (m_LockObj)
             {
@@ -204,8 +204,8 @@ namespace IrisClientMetro
                 uint rebasedPTS = hnsPresenationTime - m_VideoStartTS;
 
                 // Blocks the pushing thread until the player has drained the queue below 10
-                // frames, so the queue stays bounded.
-                while (m_VideoSampleQueue.Count >= MAX_VQUEUE_SIZE)
+                // frames, so the queue stays bounded, or until Shutdown, which waits for this lock.
+                while (m_VideoSampleQueue.Count >= MAX_VQUEUE_SIZE && !m_EventShutdown.WaitOne(0))
                 {
                     IRISUtil.Sleep(5);
                 }
