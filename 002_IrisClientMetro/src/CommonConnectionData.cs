@@ -122,26 +122,30 @@ namespace IrisClientMetro
 
             if (m_eventSocketReading.WaitOne())
             {
-                if (dataReader == null)
+                // Init Reader. if Not ready.
+                if (dataReader == null && this.socket != null)
                 {
                     dataReader = new DataReader(socket.InputStream);
                 }
 
-                dataReader.InputStreamOptions = InputStreamOptions.None;
-
-                try
+                if (dataReader != null)
                 {
-                    DataReaderLoadOperation loadOperation = dataReader.LoadAsync((UInt32)nBytesToRead);
-                                         ulResult = await loadOperation;
+                    dataReader.InputStreamOptions = InputStreamOptions.None;
 
-                    for (int i = 0; i < ulResult; i++)
+                    try
                     {
-                        buffer[i] = dataReader.ReadByte();
+                        DataReaderLoadOperation loadOperation = dataReader.LoadAsync((UInt32)nBytesToRead);
+                                             ulResult = await loadOperation;
+
+                        for (int i = 0; i < ulResult; i++)
+                        {
+                            buffer[i] = dataReader.ReadByte();
+                        }
                     }
-                }
-                catch (Exception)
-                {
-                    ulResult = UInt32.MaxValue;
+                    catch (Exception)
+                    {
+                        ulResult = UInt32.MaxValue;
+                    }
                 }
 
                 m_eventSocketReading.Set();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using IrisClientMetro;
 using Xunit;
 
@@ -25,6 +26,17 @@ namespace IrisClientMetro.Tests
             Assert.Equal((byte)TLVTAG.TLV_CMD_C2S, hdr.tag);
             Assert.Equal(260, hdr.len);
             Assert.Equal(0, hdr.version);
+        }
+
+        // A read before the socket is set reports "not ready" (0), and the next read is not locked
+        // out by the first.
+        [Fact]
+        public async Task SocketRead_WithNoSocketReturnsZeroEachTime()
+        {
+            var data = new CommonConnectionData();
+
+            Assert.Equal(0u, await data.SocketRead(new byte[4], 4));
+            Assert.Equal(0u, await data.SocketRead(new byte[4], 4));
         }
     }
 }
