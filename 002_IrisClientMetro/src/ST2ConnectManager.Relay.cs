@@ -53,9 +53,9 @@ namespace IrisClientMetro
                     App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to relay {0}:{1}, key {2}, timeout({3} milli-seconds)", 
                                                                                                             strInfo.relayAddress, strInfo.relayPort, strInfo.key, SOCKET_CONNECT_TIMEOUT), ex);
                 }
-                // Result is read even after a timeout; if the connect task has not finished, this
-                // blocks until it does, and if it faulted this throws.
-                irisResult = connectTask.Result;
+                // A connect that timed out or faulted counts as a connect timeout; it goes to the
+                // error branch below, and the entry is released at the end.
+                irisResult = (connectTask.Status == TaskStatus.RanToCompletion) ? connectTask.Result : CommonConstant.ERR_CONNECT_TIMEOUT;
 
                 if (connectTask.Status == TaskStatus.RanToCompletion)
                 {
@@ -128,7 +128,7 @@ namespace IrisClientMetro
                             {
                                 await SendMessage(message, write);
 
-                                response = await ReadReply(reader, 10);
+                                response = await ReadReply(reader, 10).WithTimeout(TimeSpan.FromMilliseconds(SOCKET_CONNECT_TIMEOUT));
                             }
                             catch (Exception ex)
                             {
@@ -142,8 +142,10 @@ namespace IrisClientMetro
                         // request, so this re-derives the same value as seriesName.
                         seriesName = response.Replace("\0", "");
 
-                        // Has no timeout or retry limit: it ends only on an exact "SRS:Ready"
-                        // match or on a send or read exception.
+                        // Ends on an exact "SRS:Ready" match, or on a send or read failure; a read
+                        // that stays silent, or no "SRS:Ready" within the connect timeout, fails
+                        // as a connect timeout.
+                        DateTime readyDeadline = DateTime.Now.AddMilliseconds(SOCKET_CONNECT_TIMEOUT);
                         while (!seriesName.Equals("SRS:Ready"))
                         {
                             response = "";
@@ -151,9 +153,10 @@ namespace IrisClientMetro
 
                             try
                             {
+                                if (DateTime.Now > readyDeadline) throw new TimeoutException("SRS:Ready not received");
                                 await SendMessage(message, write);
 
-                                response = await ReadReply(reader, 10);
+                                response = await ReadReply(reader, 10).WithTimeout(TimeSpan.FromMilliseconds(SOCKET_CONNECT_TIMEOUT));
                             }
                             catch (Exception ex)
                             {
