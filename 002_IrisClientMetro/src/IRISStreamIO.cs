@@ -242,6 +242,12 @@ namespace IrisClientMetro
                 // actually loaded. At the end of the stream this gives an empty array.
                 btRetVal = new byte[uBytes];
                 m_dataReader.ReadBytes(btRetVal);
+                // A read with no position moves Position past the bytes read, so the next such
+                // read continues where this one ended.
+                if (nFilePos == UInt64.MaxValue)
+                {
+                    m_streamFile.Seek(m_streamFile.Position + uBytes);
+                }
             }
 
             // Stays null only when no stream was ever opened, since no reader exists then.
