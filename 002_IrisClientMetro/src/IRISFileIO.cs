@@ -54,10 +54,11 @@ namespace IrisClientMetro
                 StorageFile file = m_file;
                 m_streamFile = await file.OpenAsync(FileAccessMode.ReadWrite);
 
-                if (Size > 0)
+                if (Size > 0 && m_streamFile.Size == 0)
                 {
-                    // Preallocating sets the stream length up front. OpenFile caps Size at
-                    // MAX_FILE_SIZE, so this alone never triggers the rollover below.
+                    // Preallocating sets the length of a new, empty file up front; an existing
+                    // file keeps its length and data. OpenFile caps Size at MAX_FILE_SIZE, so this
+                    // alone never triggers the rollover below.
                     m_streamFile.Size = Size;
                 }
 
