@@ -53,12 +53,9 @@ namespace IrisClientMetro
                     App.logManager.LogException(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect to relay {0}:{1}, key {2}, timeout({3} milli-seconds)", 
                                                                                                             strInfo.relayAddress, strInfo.relayPort, strInfo.key, SOCKET_CONNECT_TIMEOUT), ex);
                 }
-                // A connect that timed out or faulted counts as a connect timeout; it goes to the
-                // error branch below, and the entry is released at the end.
-                irisResult = (connectTask.Status == TaskStatus.RanToCompletion) ? connectTask.Result : CommonConstant.ERR_CONNECT_TIMEOUT;
-
                 if (connectTask.Status == TaskStatus.RanToCompletion)
                 {
+                    irisResult = connectTask.Result;
                     App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Complete src_connect.json command...result={0}",connectTask.Result));
                     if (irisResult == CommonConstant.OK)
                     {
@@ -187,6 +184,9 @@ namespace IrisClientMetro
                 }
                 else
                 {
+                    // A connect that timed out or faulted counts as a connect timeout, and the
+                    // entry is released at the end.
+                    irisResult = CommonConstant.ERR_CONNECT_TIMEOUT;
                     App.logManager.Log(this, LogManager.LogLevel.LOG_LEVEL_WARNING, string.Format("Connect relay status={0}, result={1}", connectTask.Status.ToString(), irisResult));
                 }
             }
